@@ -1,0 +1,12 @@
+namespace NorvaTro.Gfp.Controllers
+{
+    /// <summary>
+    /// Adapter enablement as reported to the app.
+    /// </summary>
+    public enum BluetoothStateType
+    {
+        Unknown,
+        Enabled,
+        Disabled
+    }
+}

@@ -1,0 +1,10 @@
+namespace NorvaTro.Gfp.Controllers
+{
+    /// <summary>
+    /// Only Unknown is defined.
+    /// </summary>
+    public enum BurnerType
+    {
+        Unknown,
+    }
+}

@@ -1,0 +1,11 @@
+namespace NorvaTro.Gfp.Controllers
+{
+    /// <summary>
+    /// Whether a connection was started by the user or automatically.
+    /// </summary>
+    public enum ConnectType
+    {
+        User,
+        Auto
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NorvaTro.Valbetra.Hmi.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PairRemoteBluetooth : ContentPage
+    {
+        public PairRemoteBluetooth()
+        {
+            // Builds the page from its compiled XAML; the labels and images exist only afterwards.
+            InitializeComponent();
+        }
+    }
+}

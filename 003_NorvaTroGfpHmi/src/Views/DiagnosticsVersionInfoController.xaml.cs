@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Essentials;
+using NorvaTro.Gfp.Wait;
+using NorvaTro.Gfp.Languages;
+using NorvaTro.Gfp.Hmi.Control;
+
+namespace NorvaTro.Gfp.Hmi.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DiagnosticsVersionInfoController : ContentPage
+    {
+        public DiagnosticsVersionInfoController()
+        {
+            // Every binding names its own static source, so this page needs no BindingContext.
+            InitializeComponent();
+        }
+    }
+}

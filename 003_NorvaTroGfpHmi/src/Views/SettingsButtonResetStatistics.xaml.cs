@@ -1,0 +1,27 @@
+using System;
+using NorvaTro.Gfp.Controllers;
+
+namespace NorvaTro.Gfp.Hmi.Views
+{
+    public partial class SettingsButtonResetStatistics
+    {
+        public SettingsButtonResetStatistics()
+        {
+            InitializeComponent();
+        }
+
+        #region ===================== Events Ui
+
+        private void Button_Clicked(object sender, EventArgs e)
+        {
+            // The XAML enables this button only while GfpState is Idle; the flags reset GfJob and
+            // CarbJob statistics together.
+            Application.ConfirmHandler(
+                string.Format(Languages.Translations.ConfirmResetData, Languages.Translations.Statistics), 
+                Application.ResetController, 
+                ResetFlags.GfJob | ResetFlags.CarbJob);
+        }
+
+        #endregion
+    }
+}
