@@ -159,10 +159,10 @@ namespace NorvaTro.Gfp.Droid
                         permission = Gfp.Services.Permission.Location;
                         break;
                     case "android.permission.BLUETOOTH_CONNECT":
-                        permission = Gfp.Services.Permission.BLEConnect;
+                        permission = Gfp.Services.Permission.Connecting;
                         break;
                     case "android.permission.BLUETOOTH_SCAN":
-                        permission = Gfp.Services.Permission.BLEScan;
+                        permission = Gfp.Services.Permission.Scanning;
                         break;
                     default:
                         this.Log(4, 0, $"{Component.Onbekend}", LogLevel.Info_1, $"{permissions[i]} wordt niet ondersteund.");

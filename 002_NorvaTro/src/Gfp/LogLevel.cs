@@ -27,6 +27,10 @@ namespace NorvaTro.Gfp
 
         Critical = 0x00_00_10_00,
 
+        Info = Info_1,
+        Warn = Warn_1,
+        Error = Error_1,
+
         /// <summary>
         /// Sum of distinct bits, the same as OR: 0xF0 + 0xF00 + 0x1000 = 0x1FF0.
         /// </summary>

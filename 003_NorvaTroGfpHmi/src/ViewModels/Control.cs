@@ -285,7 +285,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                       {
                         switch (Gfp.Controllers.Gfp.Instance.FireplaceType)
                         {
-                          case Services.FireplaceType.E_Fire:
+                          case Services.FireplaceType.Electric:
                             Application.ShowView<FirePattern>();
                             break;
 
@@ -312,7 +312,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                           {
                             switch (Gfp.Controllers.Gfp.Instance.FireplaceType)
                             {
-                              case Services.FireplaceType.E_Fire:
+                              case Services.FireplaceType.Electric:
                                 Application.ShowView<FirePattern>();
                                 break;
 
@@ -411,7 +411,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     else
                     {
                       newFireplaceMode = selectedFireplaceMode;
-                      if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.E_Fire)
+                      if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.Electric)
                         Fire.EnablePattern(0); // When switching from Manual/Off mode to Thermostat mode, the thermostat does not have info about the current fire pattern, there pattern 0 must be set.
                     }
                     break;
@@ -735,7 +735,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 else
                   statusIconBigRotary.ResourcePath = "OEM_vlammen_Splash.svg";
               }
-              else if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.E_Fire)
+              else if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.Electric)
               {
                 OnFireplacePropertyChanged(this, new PropertyChangedEventArgs(nameof(Fireplace.PatternId)));
               }
@@ -873,7 +873,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
               case StepType.StepOnOffPicker:
                 switch (Gfp.Controllers.Gfp.Instance.FireplaceType)
                 {
-                  case Services.FireplaceType.E_Fire:
+                  case Services.FireplaceType.Electric:
                     // The picture is used only when the step value indexes inside the table, and
                     // otherwise the value is logged.
                     if (Fire.StepValue.Value < SKPickerStepDuo.STEP_CIRCLE_PICTURE_FILE_NAME.Length)

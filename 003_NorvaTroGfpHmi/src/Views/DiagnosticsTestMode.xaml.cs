@@ -16,11 +16,11 @@ namespace NorvaTro.Gfp.Hmi.Views {
 		/// </summary>
 		private void ToggleDiagnosticTestModeEnabled(object sender, System.EventArgs e) {
 			switch (Middleware.Interfaces.Fire.RunningMode.Value) {
-			case RunningMode.Diagnostic:
+			case RunningMode.Test:
 				Middleware.Interfaces.Fire.RunningMode.Value = RunningMode.None;
 				break;
 			case RunningMode.None:
-				Middleware.Interfaces.Fire.RunningMode.Value = RunningMode.Diagnostic;
+				Middleware.Interfaces.Fire.RunningMode.Value = RunningMode.Test;
 				break;
 			default:
 				Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(RunningMode)} '{Middleware.Interfaces.Fire.RunningMode.Value}' wordt niet ondersteund.");

@@ -99,7 +99,7 @@ namespace NorvaTro.Gfp.Droid.DependencyServices
                         // system.
                         return PermissionStatus.Granted;
                     }
-                case Permission.BluetoothConnect:
+                case Permission.Connecting:
                     // Check permission
                     if (DeviceInfo.Version.Major < 12)
                     {
@@ -114,7 +114,7 @@ namespace NorvaTro.Gfp.Droid.DependencyServices
                     {
                         return await Xamarin.Essentials.Permissions.CheckStatusAsync<Permissions.BluetoothConnect>();
                     }
-                case Permission.BluetoothScan:
+                case Permission.Scanning:
                     // Check permission
                     if (DeviceInfo.Version.Major < 12)
                     {
@@ -155,18 +155,18 @@ namespace NorvaTro.Gfp.Droid.DependencyServices
                     // current settings state and never prompts.
                     if (locationSettingResponse.LocationSettingsStates.IsLocationUsable)
                     {
-                        return LocationStatus.On;
+                        return LocationStatus.Available;
                     }
                     else
                     {
-                        return LocationStatus.Off;
+                        return LocationStatus.Disabled;
                     }
                 }
                 catch (ApiException)
                 {
                     // A settings API failure is treated as location being off rather than as an
                     // error. Any other exception reaches the caller.
-                    return LocationStatus.Off;
+                    return LocationStatus.Disabled;
                 }
                 catch (Exception)
                 {
@@ -178,7 +178,7 @@ namespace NorvaTro.Gfp.Droid.DependencyServices
                 Logging.Log(this, Project.ID, (uint)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Info_1,
                             $"Locatie service is niet benodigd voor het vinden van Bluetooth-haarden op Android SW {DeviceInfo.Version.Major}.");
 
-                return LocationStatus.On;
+                return LocationStatus.Available;
             }
         }
 
@@ -205,7 +205,7 @@ namespace NorvaTro.Gfp.Droid.DependencyServices
                                     $"{permission} wordt niet ondersteund.");
                         break;
                     }
-                case Permission.BluetoothConnect:
+                case Permission.Connecting:
                     // Request permission
                     if (DeviceInfo.Version.Major < 12)
                     {
@@ -218,7 +218,7 @@ namespace NorvaTro.Gfp.Droid.DependencyServices
                     {
                         return await MainThread.InvokeOnMainThreadAsync(async () => await Xamarin.Essentials.Permissions.RequestAsync<Permissions.BluetoothConnect>());
                     }
-                case Permission.BluetoothScan:
+                case Permission.Scanning:
                     // Request permission
                     if (DeviceInfo.Version.Major < 12)
                     {
@@ -275,7 +275,7 @@ namespace NorvaTro.Gfp.Droid.DependencyServices
                     {
                         // Location cannot be enabled by a dialog, so the user has to change it
                         // manually.
-                        return EnableLocationStatus.CannotBeResolved;
+                        return EnableLocationStatus.CannotRequestEnableLocation;
                     }
                 }
                 catch (Exception)

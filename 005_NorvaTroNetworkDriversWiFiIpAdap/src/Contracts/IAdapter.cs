@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 
 namespace NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts
 {
@@ -15,6 +16,7 @@ namespace NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts
         WiFiAdapter WiFiIpAdapter { get; }
         void OpenSettings();
         int TriggerAuthorizationPopup();
+        Task<bool> RequestAdapterConnectionAsync();
     }
 
     public enum WiFiAdapterCode

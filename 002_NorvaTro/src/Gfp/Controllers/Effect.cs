@@ -43,7 +43,7 @@ namespace NorvaTro.Gfp.Controllers
 			// Module settings are only pushed on iOS, both at start and, switched off, at stop.
 			if (Device.RuntimePlatform == Device.iOS)
 			{
-				UpdateBewegingsModuleSettings(FenveDex.Middleware.Interfaces.Effect.IsBelevingsModuleSettingsAutoUpdate);
+				UpdateBewegingsModuleSettings(Middleware.Interfaces.Effect.IsBelevingsModuleSettingsAutoUpdate);
 			}
 		}
 
@@ -77,8 +77,8 @@ namespace NorvaTro.Gfp.Controllers
 			// after the check has run.
 			Shared.ScheduledAction(() =>
 			{
-				if (FenveDex.Middleware.Interfaces.Effect.IsBedBasicConnected ||
-					FenveDex.Middleware.Interfaces.Effect.IsSpotBasicConnected)
+				if (Middleware.Interfaces.Effect.IsBedBasicConnected ||
+					Middleware.Interfaces.Effect.IsSpotBasicConnected)
 				{
 					UpdateRequest(UPDATE_BELEVING_LED_FORCE);
 					tcs.SetResult(0);
@@ -99,23 +99,23 @@ namespace NorvaTro.Gfp.Controllers
 				Enable,
 				MoodId,
 				MoodIntensity,
-				FenveDex.Middleware.Interfaces.Effect.BedBasicIntensity,
-				FenveDex.Middleware.Interfaces.Effect.SpotBasicIntensity,
-				FenveDex.Middleware.Interfaces.Effect.Strip1Intensity,
-				FenveDex.Middleware.Interfaces.Effect.Strip2Intensity,
-				FenveDex.Middleware.Interfaces.Effect.Strip3Intensity,
-				FenveDex.Middleware.Interfaces.Effect.Strip4Intensity,
-				FenveDex.Middleware.Interfaces.Effect.AudioVolume,
-				FenveDex.Middleware.Interfaces.Effect.IsBelevingEdit,
-                FenveDex.Middleware.Interfaces.Effect.MyMoodName,
-                FenveDex.Middleware.Interfaces.Effect.MoodEditTopTransition,
-                FenveDex.Middleware.Interfaces.Effect.MoodEditTopPixel,
-                FenveDex.Middleware.Interfaces.Effect.FireLedIntensity,
-				FenveDex.Middleware.Interfaces.Effect.MoodEditFireLed,
-                FenveDex.Middleware.Interfaces.Effect.MoodEditBottomTransition,
-                FenveDex.Middleware.Interfaces.Effect.MoodEditBottomPixel,
-				FenveDex.Middleware.Interfaces.Effect.MoodEditGroundTransition,
-				FenveDex.Middleware.Interfaces.Effect.MoodEditGroundPixel
+				Middleware.Interfaces.Effect.BedBasicIntensity,
+				Middleware.Interfaces.Effect.SpotBasicIntensity,
+				Middleware.Interfaces.Effect.Strip1Intensity,
+				Middleware.Interfaces.Effect.Strip2Intensity,
+				Middleware.Interfaces.Effect.Strip3Intensity,
+				Middleware.Interfaces.Effect.Strip4Intensity,
+				Middleware.Interfaces.Effect.AudioVolume,
+				Middleware.Interfaces.Effect.IsBelevingEdit,
+                Middleware.Interfaces.Effect.MyMoodName,
+                Middleware.Interfaces.Effect.MoodEditTopTransition,
+                Middleware.Interfaces.Effect.MoodEditTopPixel,
+                Middleware.Interfaces.Effect.FireLedIntensity,
+				Middleware.Interfaces.Effect.MoodEditFireLed,
+                Middleware.Interfaces.Effect.MoodEditBottomTransition,
+                Middleware.Interfaces.Effect.MoodEditBottomPixel,
+				Middleware.Interfaces.Effect.MoodEditGroundTransition,
+				Middleware.Interfaces.Effect.MoodEditGroundPixel
 			);
 		}
 	}

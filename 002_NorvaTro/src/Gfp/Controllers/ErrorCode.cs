@@ -21,5 +21,7 @@ namespace NorvaTro.Gfp.Controllers
         ThermostatProgramCorrupted,
         RetryAttemptsExceeded,
         InvalidInput,
+        EnableBluetoothFailed,
+        EnableWiFiFailed,
     }
 }

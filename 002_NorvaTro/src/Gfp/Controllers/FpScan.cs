@@ -357,7 +357,7 @@ namespace NorvaTro.Gfp.Controllers
         public async void CheckNetworkStatus()
         {
             CheckBluetoothStates();
-            SetAdapterState(wifiAdapter.AdapterState == AdapterState.PoweredOn, FpType.WiFi);
+            SetAdapterState(wifiAdapter.AdapterState == AdapterState.WiFiAvailable, FpType.WiFi);
 
             // Permissions are checked in sequence; each setter updates IsScanningLimited on its
             // own, so the UI may briefly show a partial result.
@@ -734,18 +734,18 @@ namespace NorvaTro.Gfp.Controllers
                 name = Shared.BytesToString((nameRecord.Data.Skip(7).Take((nameRecord.Data.Length) - 7).ToArray()));
             }
 
-            FireplaceType fireplaceType = FireplaceType.Undefined;
+            Services.FireplaceType fireplaceType = Services.FireplaceType.NotDetected;
             uint interfaceId = 0;
             if (nameRecord?.Data.Length >= 6)
             {
                 // For example, byte 5 = 0x21 gives type 2 and interface 1.
-                fireplaceType = (FireplaceType)(Shared.GetByte(nameRecord.Data, 5) >> 4);
+                fireplaceType = (Services.FireplaceType)(Shared.GetByte(nameRecord.Data, 5) >> 4);
                 interfaceId = (uint)(Shared.GetByte(nameRecord.Data, 5) & 0x0F);
             }
             else
             {
                 // Without a type byte the device is treated as a gas fireplace on interface 1.
-                fireplaceType = FireplaceType.Gas;
+                fireplaceType = Services.FireplaceType.Gas;
                 interfaceId = 1;
             }
 
@@ -786,7 +786,7 @@ namespace NorvaTro.Gfp.Controllers
                 }
                 break;
             case FpType.WiFi:
-                if (wifiAdapter.AdapterState != AdapterState.PoweredOn)
+                if (wifiAdapter.AdapterState != AdapterState.WiFiAvailable)
                 {
                     if (!await wifiAdapter.RequestAdapterConnectionAsync())
                     {
@@ -808,7 +808,7 @@ namespace NorvaTro.Gfp.Controllers
         {
             // BLE scans are started through NetworkScheduler, which calls back with an id when the
             // scan may run.
-            NetworkScheduler.RequestCallback((s, id) => BleScanScheduled(id));
+            NetworkScheduler.RequestCallback((s, id) => BleScanScheduled(id), SchedulerPriority.QueueOnce);
         }
 
         private void BleScanScheduled(long id)
@@ -912,7 +912,7 @@ namespace NorvaTro.Gfp.Controllers
 
         private void StartWiFiAliveCheck()
         {
-            if (wifiAdapter.AdapterState != AdapterState.PoweredOff)
+            if (wifiAdapter.AdapterState != AdapterState.Disabled)
             {
                 // Only fireplaces not yet nearby are probed. Each probe gets its own
                 // GfpAliveCheck, and this class never unsubscribes from it.
@@ -996,7 +996,7 @@ namespace NorvaTro.Gfp.Controllers
             case ScanState.Starting:
                 // Known WiFi fireplaces are probed at the start of a scan, in parallel with BLE
                 // discovery.
-                if (wifiAdapter.AdapterState != AdapterState.PoweredOff)
+                if (wifiAdapter.AdapterState != AdapterState.Disabled)
                 {
                     StartWiFiAliveCheck();
                 }

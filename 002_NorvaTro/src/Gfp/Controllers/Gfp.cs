@@ -75,7 +75,7 @@ namespace NorvaTro.Gfp.Controllers
 		{
 			// User-level writes always pass; any other level needs the stored access level to be
 			// Installer or higher, otherwise an AccessLevelMismatch error is raised.
-			if (writeAcces == AccessLevel.User || GfpStorage.Settings.AccessLevel >= AccessLevel.Installer)
+			if (writeAcces == AccessLevel.User || GfpStorage.Settings.AccessLevel >= AccessLevel.Dealer)
 			{
 				return true;
 			}
@@ -169,7 +169,7 @@ namespace NorvaTro.Gfp.Controllers
 			{
 				GfpConnect(ConnectType.User, Durations.OneSecondInMs * 32);
 
-				FenveDex.Middleware.Interfaces.Effect.LoadMyMood();
+				Middleware.Interfaces.Effect.LoadMyMood();
 			});
 
 			Logging.Log(this);

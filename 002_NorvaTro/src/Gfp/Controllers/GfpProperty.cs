@@ -96,10 +96,11 @@ namespace NorvaTro.Gfp.Controllers
         /// Min and Max clamp numeric values; for strings Max is the maximum length. Subscribes to
         /// controller start and stop, so Dispose must be called to release the static events.
         /// </summary>
-        internal GfpProperty(string name, EventHandler<string> writeRequest, EventHandler<string> updateRequest, double min = 0d, double max = 0d,
+        internal GfpProperty(string name, EventHandler<string> writeRequest = null, EventHandler<string> updateRequest = null, double min = 0d, double max = 0d,
             AccessLevel writeAccess = AccessLevel.User, bool disableFlags = false, bool volitile = true,
-            Func<T> onGetValue = null, Func<T, T> onSetReceivedValue = null) : this(name)
+            Func<T> onGetValue = null, Func<T, T> onSetReceivedValue = null, bool isEnabled = false) : this(name)
         {
+            enabled = isEnabled;
             WriteRequestProperty = writeRequest;
             UpdateRequestProperty = updateRequest;
             Min = min;
@@ -232,7 +233,7 @@ namespace NorvaTro.Gfp.Controllers
         #endregion
 
         #region Private Methods
-        void ControllerStarted(object sender, EventArgs arg)
+        void ControllerStarted(object sender, System.EventArgs arg)
         {
             if (Bussy)
             {
@@ -244,7 +245,7 @@ namespace NorvaTro.Gfp.Controllers
         /// A stop clears pending work; volatile properties also forget that they were read, so Get
         /// throws again until a new value arrives.
         /// </summary>
-        void ControllerStopped(object sender, EventArgs arg)
+        void ControllerStopped(object sender, System.EventArgs arg)
         {
             lock (threadLock)
             {

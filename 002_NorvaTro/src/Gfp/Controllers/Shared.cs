@@ -13,16 +13,18 @@ using Newtonsoft.Json;
 
 namespace NorvaTro.Gfp.Controllers
 {
-    public static class Shared
+    public static partial class Shared
     {
         #region Public Methods
         /// <summary>
         /// bit 3 tests mask 0x8; 7 is 0b111, so bit 3 is clear and bit 2 is set.
         /// </summary>
-        public static bool IsBitSet(uint value, byte bit)
+        public static bool IsBitSet(this uint value, byte bit)
         {
             return (value & (1 << bit)) != 0;
         }
+
+        public static bool IsBitSet(this byte value, byte bit) => IsBitSet((uint)value, bit);
         #endregion
 
         #region Internal Methods
@@ -223,7 +225,7 @@ namespace NorvaTro.Gfp.Controllers
             return (uint)values.ElementAtOrDefault(index) << 8 | values.ElementAtOrDefault(index + 1);
         }
 
-        internal static uint GetUint24(IEnumerable<byte> values, int index)
+        internal static uint GetUint24(this IEnumerable<byte> values, int index)
         {
             if (values == null)
                 return 0;

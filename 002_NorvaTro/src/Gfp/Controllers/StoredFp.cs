@@ -9,7 +9,6 @@ using NorvaTro.Gfp.Controllers.Gartavan;
 using NorvaTro.NetworkDrivers.BleAdapter;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
 using static NorvaTro.NetworkDrivers.BleAdapter.Contracts.BleErrorCode;
-using NorvaTro.Gfp.Controllers.Sit;
 
 namespace NorvaTro.Gfp.Controllers
 {
@@ -182,7 +181,7 @@ namespace NorvaTro.Gfp.Controllers
 
         public uint EncryptionType { get; set; }
 
-        public FireplaceType FireplaceType { get; set; }
+        public Services.FireplaceType FireplaceType { get; set; }
 
         public uint InterfaceId { get; set; }
 

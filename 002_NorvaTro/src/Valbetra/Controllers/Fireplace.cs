@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace NorvaTro.Valbetra.Controllers
+namespace NorvaTro.Gfp.Controllers
 {
     /// <summary>
     /// Flame states
@@ -85,7 +85,7 @@ namespace NorvaTro.Valbetra.Controllers
     /// multiple of 0x40, for example Climate at 0x0140 to 0x017F. The "NotConnected" codes sit at
     /// the top of their block, at base + 0x3F.
     /// </summary>
-    public enum ValbetraErrorCode : uint
+    public enum GfpErrorCode : uint
     {
         //System errors
         EWDC_System = 0x0000,
@@ -463,7 +463,7 @@ namespace NorvaTro.Valbetra.Controllers
     /// Describes one readable or writable fireplace setting. Because it extends
     /// INotifyPropertyChanged, bound views can follow changes to Value.
     /// </summary>
-    public interface IValbetraProperty<T> : INotifyPropertyChanged
+    public interface IGfpProperty<T> : INotifyPropertyChanged
     {
         /// <summary>
         /// Tells if the property can be read or changed

@@ -1,7 +1,7 @@
 using System.ComponentModel;
-using NorvaTro.Valbetra.Controllers;
+using NorvaTro.Gfp.Controllers;
 
-namespace NorvaTro.Valbetra.Interfaces
+namespace NorvaTro.Gfp.Interfaces
 {
     /// <summary>
     /// Light and audio part of a fireplace: connection states, per-channel intensities and the
@@ -16,24 +16,24 @@ namespace NorvaTro.Valbetra.Interfaces
         /// only when its flag is set.
         /// </summary>
         bool IsBedBasicConnected { get; }
-        ValbetraProperty<uint> BedBasicIntensity { get; }
+        GfpProperty<uint> BedBasicIntensity { get; }
         bool IsSpotBasicConnected { get; }
-        ValbetraProperty<uint> SpotBasicIntensity { get; }
+        GfpProperty<uint> SpotBasicIntensity { get; }
         bool IsStrip1Connected { get; }
-        ValbetraProperty<uint> Strip1Intensity { get; }
+        GfpProperty<uint> Strip1Intensity { get; }
         bool IsStrip2Connected { get; }
-        ValbetraProperty<uint> Strip2Intensity { get; }
+        GfpProperty<uint> Strip2Intensity { get; }
         bool IsStrip3Connected { get; }
-        ValbetraProperty<uint> Strip3Intensity { get; }
+        GfpProperty<uint> Strip3Intensity { get; }
         bool IsStrip4Connected { get; }
-        ValbetraProperty<uint> Strip4Intensity { get; }
+        GfpProperty<uint> Strip4Intensity { get; }
         bool IsAudioConnected { get; }
-        ValbetraProperty<uint> AudioVolume { get; }
+        GfpProperty<uint> AudioVolume { get; }
         /// <summary>
         /// Settable at run time to switch automatic refresh of the module settings on or off.
         /// </summary>
         bool IsBelevingsModuleSettingsAutoUpdate { get; set; }
-        ValbetraProperty<bool> IsBelevingEdit { get; }
+        GfpProperty<bool> IsBelevingEdit { get; }
 
         // Ignore mood id counter
         uint MoodIdIgnoreNullCounter { get; set; }
@@ -51,18 +51,18 @@ namespace NorvaTro.Valbetra.Interfaces
         /// defaultName is supplied next to the name, so a mood can always end up with a name.
         /// </summary>
         void SetMyMoodName(CustomMood myMood, string name, string defaultName);
-        ValbetraProperty<string> MyMoodName { get; }
+        GfpProperty<string> MyMoodName { get; }
         MoodEditTransition GetMyMoodTopTransition(CustomMood myMood);
         void SetMyMoodTopTransition(CustomMood myMood, MoodEditTransition topTransition);
-        ValbetraProperty<MoodEditTransition> MoodEditTopTransition { get; }
-        ValbetraProperty<uint> FireLedIntensity { get; }
+        GfpProperty<MoodEditTransition> MoodEditTopTransition { get; }
+        GfpProperty<uint> FireLedIntensity { get; }
         bool IsFireLedRgbConnected { get; }
         MoodEditTransition GetMyMoodBottomTransition(CustomMood myMood);
         void SetMyMoodBottomTransition(CustomMood myMood, MoodEditTransition bottomTransition);
-        ValbetraProperty<MoodEditTransition> MoodEditBottomTransition { get; }
+        GfpProperty<MoodEditTransition> MoodEditBottomTransition { get; }
         MoodEditTransition GetMyMoodGroundTransition(CustomMood myMood);
         void SetMyMoodGroundTransition(CustomMood myMood, MoodEditTransition groundTransition);
-        ValbetraProperty<MoodEditTransition> MoodEditGroundTransition { get; }
+        GfpProperty<MoodEditTransition> MoodEditGroundTransition { get; }
 
         /// <summary>
         /// Refreshes the mood-edit properties from the currently selected user mood.

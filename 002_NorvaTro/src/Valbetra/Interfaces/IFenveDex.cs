@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Threading.Tasks;
-using NorvaTro.Valbetra.Controllers;
+using NorvaTro.Gfp.Controllers;
 using NorvaTro.Valbetra.Controllers.Honeywell;
 
-namespace NorvaTro.Valbetra.Interfaces
+namespace NorvaTro.Gfp.Interfaces
 {
     /// <summary>
     /// Diagnosis, device information, error messages and statistics for the whole installation.
@@ -108,70 +108,70 @@ namespace NorvaTro.Valbetra.Interfaces
 
         //master
         EFireButtonsControlBox DiagnosticEFireSwitchIn { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireTransducer1EnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireTransducer2EnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireFuelbedEnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireSolenoid1EnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireSolenoid2EnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireFan1EnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireFlameLedEnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireAmpEnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireRel1EnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireRel2EnabledMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireRel3EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireTransducer1EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireTransducer2EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireFuelbedEnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireSolenoid1EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireSolenoid2EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireFan1EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireFlameLedEnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireAmpEnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel1EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel2EnabledMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel3EnabledMaster { get; }
         /// <summary>
         /// These methods toggle relays 2 and 3. The method names give the heating use of each
         /// relay.
         /// </summary>
         void ToggleDiagnosticEFireRelais2_Heating1kW_heatfan();
         void ToggleDiagnosticEFireRelais3_HeatingExtrakW();
-        ValbetraProperty<bool> IsDiagnosticEFireRel4EnabledMaster { get; }
-        ValbetraProperty<uint> DiagnosticEFireExtFanMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip1RMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip1GMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip1BMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip2RMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip2GMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip2BMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip3RMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip3GMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip3BMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip4RMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip4GMaster { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip4BMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel4EnabledMaster { get; }
+        GfpProperty<uint> DiagnosticEFireExtFanMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip1RMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip1GMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip1BMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip2RMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip2GMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip2BMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip3RMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip3GMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip3BMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip4RMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip4GMaster { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip4BMaster { get; }
         bool IsDiagnosticEFireLevelLowMaster { get; }
         bool IsDiagnosticEFireLevelHighMaster { get; }
         bool IsDiagnosticEFireLevelOverflowMaster { get; }
         bool IsDiagnosticEFireActualMaster { get; }
 
         //slave
-        ValbetraProperty<bool> IsDiagnosticEFireTransducer1EnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireTransducer2EnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireFuelbedEnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireTransducer1EnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireTransducer2EnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireFuelbedEnabledSlave { get; }
         /// <summary>
         /// The slave has no Solenoid1 flag, unlike the master.
         /// </summary>
-        ValbetraProperty<bool> IsDiagnosticEFireSolenoid2EnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireFan1EnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireFlameLedEnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireAmpEnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireRel1EnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireRel2EnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireRel3EnabledSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireRel4EnabledSlave { get; }
-        ValbetraProperty<uint> DiagnosticEFireExtFanSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip1RSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip1GSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip1BSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip2RSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip2GSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip2BSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip3RSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip3GSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip3BSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip4RSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip4GSlave { get; }
-        ValbetraProperty<bool> IsDiagnosticEFireStrip4BSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireSolenoid2EnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireFan1EnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireFlameLedEnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireAmpEnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel1EnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel2EnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel3EnabledSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireRel4EnabledSlave { get; }
+        GfpProperty<uint> DiagnosticEFireExtFanSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip1RSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip1GSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip1BSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip2RSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip2GSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip2BSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip3RSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip3GSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip3BSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip4RSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip4GSlave { get; }
+        GfpProperty<bool> IsDiagnosticEFireStrip4BSlave { get; }
         bool IsDiagnosticEFireLevelLowSlave { get; }
         bool IsDiagnosticEFireLevelHighSlave { get; }
         bool IsDiagnosticEFireLevelOverflowSlave { get; }
@@ -185,15 +185,15 @@ namespace NorvaTro.Valbetra.Interfaces
         /// Active and historic errors are kept in separate collections. Both are observable, so the
         /// UI follows additions and removals.
         /// </summary>
-        ObservableCollection<ValbetraError> ActiveMessages { get; }
-        ObservableCollection<ValbetraError> HistoricMessages { get; }
+        ObservableCollection<GfpError> ActiveMessages { get; }
+        ObservableCollection<GfpError> HistoricMessages { get; }
         bool IsUpdatingDiagnosticCounters { get; set; }
         /// <summary>
         /// productId and subId together pick the unit, for example EFire with Master.
         /// filterErrorMessages narrows the result, and the int return reports the request.
         /// </summary>
         int RequestEFireDiagnosticMessages(SysDiagnoseProductId productId, SysDiagnoseSubId subId, bool filterErrorMessages);
-        ObservableCollection<ValbetraError> DiagnosticCounters { get; }
+        ObservableCollection<GfpError> DiagnosticCounters { get; }
 
         bool IsEFireConnected { get; }
         bool HasEFireDiagnosticMessages { get; }

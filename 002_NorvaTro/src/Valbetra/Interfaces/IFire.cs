@@ -1,7 +1,7 @@
 using System.ComponentModel;
-using NorvaTro.Valbetra.Controllers;
+using NorvaTro.Gfp.Controllers;
 
-namespace NorvaTro.Valbetra.Interfaces
+namespace NorvaTro.Gfp.Interfaces
 {
     /// <summary>
     /// Flame, heating and flue-fan part of a fireplace: running settings, active flue diagnosis and
@@ -11,8 +11,8 @@ namespace NorvaTro.Valbetra.Interfaces
     {
         // processed messages
         // Electrisch Haard
-        ValbetraProperty<RunningMode> RunningMode { get; }
-        ValbetraProperty<uint> StepValue { get; }
+        GfpProperty<RunningMode> RunningMode { get; }
+        GfpProperty<uint> StepValue { get; }
         StepType StepType { get; }
 
         // Ignore pattern counter
@@ -22,41 +22,41 @@ namespace NorvaTro.Valbetra.Interfaces
         void EnablePattern(int patternId);
         MoodEditTransition GetFlameLedTransition(CustomMood myMood);
         void SetFlameLedTransition(CustomMood myMood, MoodEditTransition flameLedTransition);
-        ValbetraProperty<MoodEditTransition> FlameLedTransition { get; }
+        GfpProperty<MoodEditTransition> FlameLedTransition { get; }
         int GetMyMoodFirePattern(CustomMood myMood);
         void SetMyMoodFirePattern(CustomMood myMood, int firePattern);
-        ValbetraProperty<uint> FanSpeed { get; }
-        ValbetraProperty<bool> IsRcHeatMax { get; }
-        ValbetraProperty<bool> IsTransducersMax { get; }
-        ValbetraProperty<int> TransducerCalibration { get; }
-        ValbetraProperty<ActiveTransducer> TransducerUsedMaster { get; }
-        ValbetraProperty<ActiveTransducer> TransducerUsedSlave { get; }
-        ValbetraProperty<bool> IsStrip1Used { get; } 
-        ValbetraProperty<bool> IsStrip2Used { get; } 
-        ValbetraProperty<bool> IsStrip3Used { get; } 
-        ValbetraProperty<bool> IsStrip4Used { get; } 
-        ValbetraProperty<bool> IsAudioUsed { get; } 
-        ValbetraProperty<bool> IsHeatingFlameFollowingMax { get; }
+        GfpProperty<uint> FanSpeed { get; }
+        GfpProperty<bool> IsRcHeatMax { get; }
+        GfpProperty<bool> IsTransducersMax { get; }
+        GfpProperty<int> TransducerCalibration { get; }
+        GfpProperty<ActiveTransducer> TransducerUsedMaster { get; }
+        GfpProperty<ActiveTransducer> TransducerUsedSlave { get; }
+        GfpProperty<bool> IsStrip1Used { get; } 
+        GfpProperty<bool> IsStrip2Used { get; } 
+        GfpProperty<bool> IsStrip3Used { get; } 
+        GfpProperty<bool> IsStrip4Used { get; } 
+        GfpProperty<bool> IsAudioUsed { get; } 
+        GfpProperty<bool> IsHeatingFlameFollowingMax { get; }
         /// <summary>
         /// The three fireplace-type flags relate to the widths 800, 1050 and 1300. They are
         /// separate booleans, so nothing in the type makes them mutually exclusive.
         /// </summary>
-        ValbetraProperty<bool> IsFpType800 { get; }
-        ValbetraProperty<bool> IsFpType1050 { get; }
-        ValbetraProperty<bool> IsFpType1300 { get; }
+        GfpProperty<bool> IsFpType800 { get; }
+        GfpProperty<bool> IsFpType1050 { get; }
+        GfpProperty<bool> IsFpType1300 { get; }
 
         // Request Electrisch Haard settings
         void RequestElektrischeHaardSettings();
 
         // processed messages
         // Diagnose Actief Afvoeren
-        ValbetraProperty<bool> IsActiveFlueConnected { get; }
-        ValbetraProperty<uint> ActiveFlueRestrictor { get; } 
-        ValbetraProperty<double> ActiveFlueCO2 { get; } 
-        ValbetraProperty<uint> ActiveFluePressureRunning { get; } 
-        ValbetraProperty<uint> ActiveFlueMinPressureRunning { get; } 
-        ValbetraProperty<bool> IsActiveFlueFitnessProgramActive { get; } 
-        ValbetraProperty<int> ActiveFluePressureOffset { get; }
+        GfpProperty<bool> IsActiveFlueConnected { get; }
+        GfpProperty<uint> ActiveFlueRestrictor { get; } 
+        GfpProperty<double> ActiveFlueCO2 { get; } 
+        GfpProperty<uint> ActiveFluePressureRunning { get; } 
+        GfpProperty<uint> ActiveFlueMinPressureRunning { get; } 
+        GfpProperty<bool> IsActiveFlueFitnessProgramActive { get; } 
+        GfpProperty<int> ActiveFluePressureOffset { get; }
 
         // Request Diagnose Actieve Afvoeren
         void RequestActiveFlueSettings();
@@ -68,8 +68,8 @@ namespace NorvaTro.Valbetra.Interfaces
         ActiveFlueAppState ActiveFlueAppState { get; }
         ActiveFlueFanState ActiveFlueFanState { get; }
         uint ActiveFlueMeasurePressure { get; }
-        ValbetraProperty<bool> IsActiveFlueTestAcquired { get; }
-        ValbetraProperty<double> ActiveFlueTestFanControl { get; }
+        GfpProperty<bool> IsActiveFlueTestAcquired { get; }
+        GfpProperty<double> ActiveFlueTestFanControl { get; }
         uint ActiveFlueMeasureFanRpm { get; }
         double ActiveFlueMeasureVlin { get; }
         int ActiveFlueMeasureTemperature { get; }
@@ -79,7 +79,7 @@ namespace NorvaTro.Valbetra.Interfaces
         bool IsActiveFlueDifferentialPressureSwitchHigh { get; }
 
         // Sensor test
-        ValbetraProperty<bool> IsActiveFlueSensorTestRunning { get; }
+        GfpProperty<bool> IsActiveFlueSensorTestRunning { get; }
         /// <summary>
         /// Returns an int result of the request. The running state is reported through
         /// IsActiveFlueSensorTestRunning.

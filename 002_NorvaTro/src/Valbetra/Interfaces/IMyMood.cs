@@ -1,4 +1,4 @@
-namespace NorvaTro.Valbetra.Interfaces
+namespace NorvaTro.Gfp.Interfaces
 {
     /// <summary>
     /// A stored user mood: its id, its name, and a transition with pixel values for each zone (top,

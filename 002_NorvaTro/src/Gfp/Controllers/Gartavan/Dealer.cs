@@ -1,5 +1,5 @@
 using System;
-using NorvaTro.Gfp.Controllers.GfpApp;
+using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers.Gartavan
@@ -83,19 +83,19 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             switch (name)
             {
                 case nameof(Name):
-                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Name, IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_DEALERNAME), SchedulerPriority.Prio_Gartavan, 50000);
+                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Name, IOTCM_ITCCONFIGITEMID.ITCCFG_DEALERNAME), SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
                 case nameof(Mail):
-                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Mail, IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_DEALEREMAIL), SchedulerPriority.Prio_Gartavan, 50000);
+                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Mail, IOTCM_ITCCONFIGITEMID.ITCCFG_DEALEREMAIL), SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
                 case nameof(Phone):
-                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Phone, IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_DEALERPHONENBR), SchedulerPriority.Prio_Gartavan, 50000);
+                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Phone, IOTCM_ITCCONFIGITEMID.ITCCFG_DEALERPHONE), SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
                 case nameof(Url):
-                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Url, IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_DEALERURL), SchedulerPriority.Prio_Gartavan, 50000);
+                    NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, Url, IOTCM_ITCCONFIGITEMID.ITCCFG_DEALERURL), SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
                 default:
@@ -120,7 +120,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         /// Runs on every DataReceived, even if ReadRequest returned false, so the slices assume a
         /// full-length response.
         /// </summary>
-        private void DealerDataReceived(object sender, EventArgs args)
+        private void DealerDataReceived(object sender, System.EventArgs args)
         {
             Name.SetReceivedValue(getDealerDrv.GetName, true);
             Phone.SetReceivedValue(getDealerDrv.GetPhone, true);

@@ -27,7 +27,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             // Properties built with an update event and min 0, max 0 are read-only live values
             // that can be refreshed on request. Properties with a write event and an accessLevel
             // of Dealer can be written by a dealer, within min and max.
-            ControllerTemperature = new GfpProperty<double?>($"{nameof(ControllerTemperature)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            ControllerTemperature = new GfpProperty<double?>($"{nameof(ControllerTemperature)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
             DiagnosticExpectedPressure = new GfpProperty<double>($"{nameof(DiagnosticExpectedPressure)}");
             DiagnosticIcomm = new GfpProperty<double?>($"{nameof(DiagnosticIcomm)}");
             DiagnosticIGasValveWidth = new GfpProperty<double?>($"{nameof(DiagnosticIGasValveWidth)}");
@@ -37,37 +37,37 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             DiagnosticIonisationMin = new GfpProperty<double?>($"{nameof(DiagnosticIonisationMin)}");
             DiagnosticV24 = new GfpProperty<double?>($"{nameof(DiagnosticV24)}") { ReadOnly = true };
             DiagnosticV5 = new GfpProperty<double?>($"{nameof(DiagnosticV5)}") { ReadOnly = true };
-            DiagnosticV6 = new GfpProperty<double?>($"{nameof(DiagnosticV6)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            DiagnosticV6 = new GfpProperty<double?>($"{nameof(DiagnosticV6)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
             DiagnosticVcore = new GfpProperty<double?>($"{nameof(DiagnosticVcore)}") { ReadOnly = true };
             DiagnosticVlin = new GfpProperty<double?>($"{nameof(DiagnosticVlin)}") { ReadOnly = true };
             DiagnosticVpower = new GfpProperty<double?>($"{nameof(DiagnosticVpower)}") { ReadOnly = true };
             DiagnosticVstep = new GfpProperty<double?>($"{nameof(DiagnosticVstep)}") { ReadOnly = true };
-            HardwareId = new GfpProperty<uint>($"{nameof(HardwareId)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            HardwareId = new GfpProperty<uint>($"{nameof(HardwareId)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
             InstallationDate = new GfpProperty<DateTime?>($"{nameof(InstallationDate)}") { ReadOnly = true };
             InterfaceId = new GfpProperty<string>($"{nameof(InterfaceId)}") { ReadOnly = true };
-            Manufacturer = new GfpProperty<string>($"{nameof(Manufacturer)}", writeEvent: WriteRequest, updateEvent: UpdateRequest, min: 0, max: 32) { ReadOnly = true };
+            Manufacturer = new GfpProperty<string>($"{nameof(Manufacturer)}", writeRequest: WriteRequest, updateRequest: UpdateRequest, min: 0, max: 32) { ReadOnly = true };
             // Written with divider 1, so the whole-number value in degrees is sent unchanged.
             // Writes are accepted within 50 to 80.
-            MaxControllerTemperature = new GfpProperty<double?>($"{nameof(MaxControllerTemperature)}", writeEvent: WriteRequest, updateEvent: UpdateRequest, min: 50, max: 80, accessLevel: AccessLevel.Dealer) { Presizion = 0 };
-            OemFamilyCode = new GfpProperty<string>($"{nameof(OemFamilyCode)}", writeEvent: WriteRequest, updateEvent: UpdateRequest, min: 0, max: 3, accessLevel: AccessLevel.Dealer);
+            MaxControllerTemperature = new GfpProperty<double?>($"{nameof(MaxControllerTemperature)}", writeRequest: WriteRequest, updateRequest: UpdateRequest, min: 50, max: 80, writeAccess: AccessLevel.Dealer) { Presizion = 0 };
+            OemFamilyCode = new GfpProperty<string>($"{nameof(OemFamilyCode)}", writeRequest: WriteRequest, updateRequest: UpdateRequest, min: 0, max: 3, writeAccess: AccessLevel.Dealer);
             OemModel = new GfpProperty<string>($"{nameof(OemModel)}");
             // The max of 8 is also the exact length UpdateFireplaceGasType needs to decode the gas
             // type.
-            OemProductId = new GfpProperty<string>($"{nameof(OemProductId)}", writeEvent: WriteRequest, updateEvent: UpdateRequest, min: 0, max: 8, accessLevel: AccessLevel.Dealer);
+            OemProductId = new GfpProperty<string>($"{nameof(OemProductId)}", writeRequest: WriteRequest, updateRequest: UpdateRequest, min: 0, max: 8, writeAccess: AccessLevel.Dealer);
             OemProductIdNr = new GfpProperty<string>($"{nameof(OemProductIdNr)}");
             OemReserved = new GfpProperty<string>($"{nameof(OemReserved)}");
-            OemSerialNr = new GfpProperty<string>($"{nameof(OemSerialNr)}", writeEvent: WriteRequest, updateEvent: UpdateRequest, min: 0, max: 32, accessLevel: AccessLevel.Dealer);
+            OemSerialNr = new GfpProperty<string>($"{nameof(OemSerialNr)}", writeRequest: WriteRequest, updateRequest: UpdateRequest, min: 0, max: 32, writeAccess: AccessLevel.Dealer);
             ProductId = new GfpProperty<string>($"{nameof(ProductId)}") { ReadOnly = true };
             ProductionDate = new GfpProperty<DateTime?>($"{nameof(ProductionDate)}") { ReadOnly = true };
-            RcBatteryVoltage = new GfpProperty<double?>($"{nameof(RcBatteryVoltage)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            RcBatteryVoltage = new GfpProperty<double?>($"{nameof(RcBatteryVoltage)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
             SerialNr = new GfpProperty<string>($"{nameof(SerialNr)}");
-            SoftwareId = new GfpProperty<uint>($"{nameof(SoftwareId)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
-            ThermoCoupleVoltage = new GfpProperty<double?>($"{nameof(ThermoCoupleVoltage)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            SoftwareId = new GfpProperty<uint>($"{nameof(SoftwareId)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            ThermoCoupleVoltage = new GfpProperty<double?>($"{nameof(ThermoCoupleVoltage)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
             ThermostatDaysNoHeat = new GfpProperty<int?>($"{nameof(ThermostatDaysNoHeat)}");
             ThermostatHoursFullPower = new GfpProperty<int?>($"{nameof(ThermostatHoursFullPower)}");
-            Uuid = new GfpProperty<string>($"{nameof(Uuid)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
-            WifiIpAddress = new GfpProperty<string>($"{nameof(WifiIpAddress)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
-            WifiSignalStrength = new GfpProperty<int?>($"{nameof(WifiSignalStrength)}", updateEvent: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            Uuid = new GfpProperty<string>($"{nameof(Uuid)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            WifiIpAddress = new GfpProperty<string>($"{nameof(WifiIpAddress)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
+            WifiSignalStrength = new GfpProperty<int?>($"{nameof(WifiSignalStrength)}", writeRequest: null, updateRequest: UpdateRequest, min: 0, max: 0) { ReadOnly = true };
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledMaster = new GfpProperty<bool>($"{ nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledMaster) }");
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledMaster = new GfpProperty<bool>($"{ nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledMaster) }");
@@ -131,14 +131,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             }
             else
             {
-                Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Error_1, "fp IpAddress is null");
+                Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Error_1, "fp IpAddress is null");
             }
 
             // Recomputes the gas type whenever the article number changes, whether the change
             // comes from a device read or from local input.
             OemProductId.PropertyChanged += (s, e) =>
                 {
-                    if (e.PropertyName == nameof(IGfpProperty.Value))
+                    if (e.PropertyName == nameof(IGfpProperty<string>.Value))
                     {
                         var oemProductIdText = ((IGfpProperty<string>)s).Value;
                         UpdateFireplaceGasType(oemProductIdText);
@@ -160,7 +160,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             if (!configurationUpdating)
             {
                 configurationUpdating = true;
-                NetworkScheduler.RequestCallback(ReadConfiguration, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                NetworkScheduler.RequestCallback(ReadConfiguration, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
             }
         }
 
@@ -180,10 +180,10 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             GetStatus.Instance.DataReceived += ReadStatusCompleted;
 
             // Enforce reads to set up client at idle start
-            NetworkScheduler.RequestCallback(ReadConfiguration, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
-            NetworkScheduler.RequestCallback(ReadIdentification, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
-            NetworkScheduler.RequestCallback(ReadMaintenance, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
-            NetworkScheduler.RequestCallback(ReadDiagnostics, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+            NetworkScheduler.RequestCallback(ReadConfiguration, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
+            NetworkScheduler.RequestCallback(ReadIdentification, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
+            NetworkScheduler.RequestCallback(ReadMaintenance, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
+            NetworkScheduler.RequestCallback(ReadDiagnostics, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
         }
 
         protected override void StopController()
@@ -208,35 +208,35 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             base.UpdateRequest(name);
             if (State != NorvaTro.Gfp.Controllers.State.Running)
             {
-                Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Error_1, $"{nameof(State)} = {State}");
+                Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Error_1, $"{nameof(State)} = {State}");
                 return;
             }
 
             switch (name)
             {
                 case "ClearDiagnosticData":
-                    NetworkScheduler.RequestCallback(ResetDiagnosticData, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                    NetworkScheduler.RequestCallback(ResetDiagnosticData, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                     break;
                 // Clearing the history only triggers a fresh diagnostics read; no reset command is
                 // sent for it.
                 case "ClearGfpErrorHistory":
-                    NetworkScheduler.RequestCallback(ReadDiagnostics, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                    NetworkScheduler.RequestCallback(ReadDiagnostics, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                     break;
                 case "OemProductId":
                     NetworkScheduler.RequestCallback((s, e) =>
                     {
-                        Communicatie.Shared.WriteProperty(this, e,
-                        itemProperty: OemProductId,
-                        itdCmd: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.IOTCM_ITCOEMPRODUCTID1);
-                    }, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                        Shared.WriteProperty(this, e,
+                        property: OemProductId,
+                        configId: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.ITCCFG_FPARTICLENBR);
+                    }, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                     break;
                 case "OemFamilyCode":
                     NetworkScheduler.RequestCallback((s,e) =>
                     {
-                        Communicatie.Shared.WriteProperty(this, e,
-                        itemProperty: OemFamilyCode,
-                        itdCmd: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.IOTCM_ITCOEMPRODUCTID2);
-                    }, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                        Shared.WriteProperty(this, e,
+                        property: OemFamilyCode,
+                        configId: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.ITCCFG_FPFAMCODE);
+                    }, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                     break;
                 case "OemSerialNr":
                     // The serial number must parse as an unsigned 32-bit integer. It is sent to
@@ -249,11 +249,11 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                         {
                             NetworkScheduler.RequestCallback((s, e) =>
                                 {
-                                    Communicatie.Shared.WriteProperty(this, e,
-                                    itemValue: serial,
-                                    itemProperty: OemSerialNr,
-                                    itdCmd: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.IOTCM_ITCOEMSERIALNUMBER);
-                                }, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                                    Shared.WriteProperty(this, e,
+                                    value: serial,
+                                    property: OemSerialNr,
+                                    configId: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.ITCCFG_FPSRNR);
+                                }, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                         }
                         else
                         {
@@ -262,7 +262,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                             // is then read again, so the property returns to the value stored on
                             // the device.
                             OemSerialNr.UpdateRequestComplete();
-                            NetworkScheduler.RequestCallback(ReadIdentification, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                            NetworkScheduler.RequestCallback(ReadIdentification, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                         }
                     }
                     catch (NotSupportedException ex)
@@ -273,14 +273,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 case "MaxControllerTemperature":
                     NetworkScheduler.RequestCallback((s, e) =>
                     {
-                        Communicatie.Shared.WriteProperty(this, e,
-                        itemProperty: MaxControllerTemperature,
-                        itdCmd: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.IOTCM_ITCMAXCONTROLLERTEMP,
-                        divider: 1);
-                    }, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                        Shared.WriteProperty(this, e,
+                        property: MaxControllerTemperature,
+                        configId: NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCCONFIGITEMID.ITCCFG_MAXCNTRTMP,
+                        factor: 1);
+                    }, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                     break;
                 case "SyncRealtimeClock":
-                    NetworkScheduler.RequestCallback(RtcSyncTime, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                    NetworkScheduler.RequestCallback(RtcSyncTime, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                     break;
                 case "ResetData":
                     // Exactly one reset is sent per request. The flags are compared for equality,
@@ -289,27 +289,27 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                     switch (requestedResetFlags)
                     {
                         case ResetFlags.DealerSettings:
-                            NetworkScheduler.RequestCallback(ResetDealerData, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                            NetworkScheduler.RequestCallback(ResetDealerData, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                             break;
                         case ResetFlags.ExternalDevices:
-                            NetworkScheduler.RequestCallback(ResetExternalDevices, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                            NetworkScheduler.RequestCallback(ResetExternalDevices, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                             break;
                         case ResetFlags.OemSettings:
-                            NetworkScheduler.RequestCallback(ResetOemData, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                            NetworkScheduler.RequestCallback(ResetOemData, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                             break;
                         case ResetFlags.Statistics:
-                            NetworkScheduler.RequestCallback(ResetStatisticsData, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                            NetworkScheduler.RequestCallback(ResetStatisticsData, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                             break;
                         case ResetFlags.UserSettings:
-                            NetworkScheduler.RequestCallback(ResetUserData, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                            NetworkScheduler.RequestCallback(ResetUserData, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                             break;
                         default:
-                            Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Warn_1, "Not supported");
+                            Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Warn_1, "Not supported");
                             break;
                     }
                     break;
                 case "ResetGfp":
-                    NetworkScheduler.RequestCallback(ResetFenveDex, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                    NetworkScheduler.RequestCallback(ResetFenveDex, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                     break;
 
                 // This request name is accepted, but nothing is scheduled for it. This keeps it
@@ -322,7 +322,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                                 1,
                                 0,
                                 $"{Design.Component.Onbekend}",
-                                Gartavan.LogLevel.Error_1,
+                                LogLevel.Error_1,
                                 "name = " + name);
                     break;
             }
@@ -348,7 +348,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 if (item != 0)
                 {
                     const string msg = "ActiveError added: {0}";
-                    Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Info_1, string.Format(msg, item));
+                    Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Info_1, string.Format(msg, item));
                     var err = new GfpError() 
                     { 
                         ErrorCode = (GfpErrorCode)item, 
@@ -364,7 +364,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 if (item != 0)
                 {
                     const string msg = "ActiveError added: {0}";
-                    Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Info_1, string.Format(msg, item));
+                    Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Info_1, string.Format(msg, item));
                     var err = new GfpError() 
                     { 
                         ErrorCode = (GfpErrorCode)item, 
@@ -392,7 +392,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 if (item.code != 0)
                 {
                     const string msg = "Diagnostics added: {0}";
-                    Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Info_1, string.Format(msg, item));
+                    Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Info_1, string.Format(msg, item));
                     var err = new GfpError() 
                     { 
                         ErrorCode = (GfpErrorCode)item.code, 
@@ -482,7 +482,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             {
                 if (State == NorvaTro.Gfp.Controllers.State.Running)
                 {
-                    NetworkScheduler.RequestCallback(ReadDiagnostics, priority: SchedulerPriority.Prio_Gartavan, delay_ms: 50000);
+                    NetworkScheduler.RequestCallback(ReadDiagnostics, prio: SchedulerPriority.Prio_Gartavan, timeout: 50000);
                 }
             }
         }
@@ -508,7 +508,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 default:
                     {
                         const string msg = "{0} {1:X2}";
-                        Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Error_1, string.Format(msg, nameof(GetIdentification.Instance.SystemMainControllerType), controllerType));
+                        Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Error_1, string.Format(msg, nameof(GetIdentification.Instance.SystemMainControllerType), controllerType));
                     }
                     break;
             }
@@ -536,7 +536,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             if (State == NorvaTro.Gfp.Controllers.State.Running)
             {
-                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.IOTCM_ITCRESETDEALERSETTING);
+                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.ITC_RESET_SETTINGS_DEALER);
             }
             InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.ResetDataComplete));
             NetworkScheduler.Complete(id);
@@ -546,7 +546,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             if (State == NorvaTro.Gfp.Controllers.State.Running)
             {
-                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.IOTCM_ITCRESETITCDIAGNOSTIC);
+                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.ITC_RESET_DIAGNOSTICS);
             }
             InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.ResetDataComplete));
             NetworkScheduler.Complete(id);
@@ -556,7 +556,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             if (State == NorvaTro.Gfp.Controllers.State.Running)
             {
-                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.IOTCM_ITCRESETEXTERNALCOMPONENT);
+                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.ITC_RESET_EXTDEVICES);
             }
             InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.ResetDataComplete));
             NetworkScheduler.Complete(id);
@@ -566,7 +566,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             if (State == NorvaTro.Gfp.Controllers.State.Running)
             {
-                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.IOTCM_ITCRESETOEMSETTING);
+                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.ITC_RESET_SETTINGS_OEM);
             }
             InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.ResetDataComplete));
             NetworkScheduler.Complete(id);
@@ -576,7 +576,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             if (State == NorvaTro.Gfp.Controllers.State.Running)
             {
-                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.IOTCM_ITCRESETSTATISTIC);
+                await resetCommand.WriteResetCommand(ItcExtraIds.ResetStatistics);
             }
             InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.ResetDataComplete));
             NetworkScheduler.Complete(id);
@@ -586,7 +586,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             if (State == NorvaTro.Gfp.Controllers.State.Running)
             {
-                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.IOTCM_ITCRESETUSERSETTING);
+                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.ITC_RESET_SETTINGS_USER);
             }
             InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.ResetDataComplete));
             NetworkScheduler.Complete(id);
@@ -599,7 +599,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             if (State == NorvaTro.Gfp.Controllers.State.Running)
             {
-                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.IOTCM_ITCRESETFENVEDEX);
+                await resetCommand.WriteResetCommand(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCRESETID.ITC_RESET_SYSTEM);
             }
             SetError(new ControllersErrorCodeEventArgs(ErrorCode.ResetGfpComplete));
             NetworkScheduler.Complete(id);
@@ -669,7 +669,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             {
                 Gfp.Instance.Fireplace.GasType.SetReceivedValue(null, false);
                 const string msg = "Kan gas soort niet bepalen, omdat het artikelnummer ongeldig is: {0}.";
-                Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", Gartavan.LogLevel.Warn_1, string.Format(msg, oemProductIdText ?? string.Empty));
+                Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Warn_1, string.Format(msg, oemProductIdText ?? string.Empty));
             }
             // This notification is raised on both the success and failure paths, so anything bound
             // to EnergyUnit re-reads it after every gas type change.

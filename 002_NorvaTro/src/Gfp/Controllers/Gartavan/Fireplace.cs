@@ -163,7 +163,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 			if (!statusUpdating)
 			{
 				statusUpdating = true;
-				Shared.ScheduledAction(() => StartStatusUpdateTimer(100));
+				Controllers.Shared.ScheduledAction(() => StartStatusUpdateTimer(100));
 			}
 		}
 
@@ -241,11 +241,11 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 					break;
 				case nameof(FireplaceName):
 					NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, FireplaceName,
-						IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_SYS_FIREPLACE_NAME), SchedulerPriority.Prio_Gartavan);
+						ItcExtraIds.SystemName), SchedulerPriority.Prio_Gartavan);
 					break;
 				case nameof(InteractionTimeout):
 					NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, InteractionTimeout,
-						IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_SYS_AUTOSTOP_FIREPLACE), SchedulerPriority.Prio_Gartavan);
+						IOTCM_ITCCONFIGITEMID.ITCCFG_AUTOSWOFF), SchedulerPriority.Prio_Gartavan);
 					break;
 				case nameof(Logburner):
 				case nameof(StepsConnected):
@@ -257,7 +257,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 					break;
 				case nameof(NominalPower):
 					NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e, NominalPower,
-						IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_SYS_MAX_SYSTEM_POWER, 10), SchedulerPriority.Prio_Gartavan);
+						ItcExtraIds.MaxSystemPower, 10), SchedulerPriority.Prio_Gartavan);
 					break;
 				case nameof(ThermostatSetpoint):
 					NetworkScheduler.RequestCallback(SetThermostatSetpoint, SchedulerPriority.Prio_Gartavan);
@@ -354,7 +354,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 							mainControllerType &= 0xF7;
 						}
 
-						await SetConfigurationItem.Instance.WriteConfigItem(IOTCM_ITCCONFIGITEMID.IOTCM_ITCCONFIGITEMID_SYS_MAIN_CONTROLLER_TYPE, mainControllerType);
+						await SetConfigurationItem.Instance.WriteConfigItem(IOTCM_ITCCONFIGITEMID.ITCCFG_FPCNTTYPE, mainControllerType);
 					}
 					else
 					{
@@ -393,7 +393,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 								// The flame is shown as Stopping or Starting at once, before the
 								// fireplace confirms. The next status reply replaces this.
 								FlameState.SetReceivedValue(NorvaTro.Gfp.Controllers.FlameState.Stopping);
-			    				await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_TURN_OFF, 0);
+			    				await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_SystemOff, 0);
 								break;
 							case NorvaTro.Gfp.Controllers.FireplaceMode.Manual:
 								// Turning on is sent only from OFF. In the other modes the
@@ -403,7 +403,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 			    				{
 									case ITC_MODES.ITCMODE_OFF:
 										FlameState.SetReceivedValue(NorvaTro.Gfp.Controllers.FlameState.Starting);
-										await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_TURN_ON, 0);
+										await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_SystemOn, 0);
 										break;
 									case ITC_MODES.ITCMODE_MANUAL:
 										Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Info_1,
@@ -486,16 +486,16 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 							case NorvaTro.Gfp.Controllers.FireplaceMode.Manual:
 								if (isEcoMode)
 								{
-									await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_TURN_ECO, 0);
+									await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_ActivateEcoMode, 0);
 								}
 								else
 								{
-									await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_TURN_NOECO, 0);
+									await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_ActivateManualMode, 0);
 								}
 
 								break;
 							case NorvaTro.Gfp.Controllers.FireplaceMode.Thermostat:
-								await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_TURN_THERMOSTAT, 0);
+								await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_ActivateThermostatMode, 0);
 								break;
 							default:
 								Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Warn_1, $"{nameof(FireplaceMode)} '{mode}' wordt niet ondersteund.");
@@ -590,7 +590,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 						// The setpoint is sent in half-degree units. For example, 21.5 degrees
 						// gives 43. The cast truncates, so 21.3 gives 42.
 						var thermostatSetpoint = (uint) (value.Value * 2);
-						await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_TURN_THERMOSTAT, thermostatSetpoint);
+						await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_ActivateThermostatMode, thermostatSetpoint);
 					}
 					else
 					{
@@ -626,12 +626,12 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 							// percentage. The level is volume / 25 + 1 with integer division: 0
 							// gives 1, 50 gives 3, 100 gives 5, and 60 gives 3.
 							var level = volume.Value / 25 + 1;
-							await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_TURN_ECO,
+							await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_ActivateEcoMode,
 								(uint)level);
 						}
 						else
 						{
-							await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.IOTCM_FPCMD_SET_VOLUME, (uint)volume.Value);
+							await SendUserRequest.Instance.WriteUserRequest(IOTCM_FPCMD.ITC_FPCMD_FireSetVolume, (uint)volume.Value);
 						}
 					}
 					else
@@ -693,8 +693,8 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 					// The step burner is on only when the value is at its maximum. Any lower value
 					// turns it off.
 					var command = value >= Middleware.Interfaces.Fire.StepValue.Max
-						? IOTCM_FPCMD.IOTCM_FPCMD_SET_SINGLESTEP_SINGLESTEP_ON
-						: IOTCM_FPCMD.IOTCM_FPCMD_SET_SINGLESTEP_SINGLESTEP_OFF;
+						? IOTCM_FPCMD.ITC_FPCMD_FireWide
+						: IOTCM_FPCMD.ITC_FPCMD_FireNarrow;
 					Logging.Log(this, 1, 0, $"{Design.Component.Onbekend}", LogLevel.Info_1,
 						$"Set {Middleware.Interfaces.Fire.StepValue.Name} to {command}");
 					// Volume is set to its maximum locally before the step command is sent.

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Controllers.GfpApp;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
@@ -30,14 +29,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             var IOMessage = new ITCMessage()
             {
-                CommandId = (ushort)IOTCM_COMMANDS.IOTCM_CMD_GET_ITCCONFIGURATION,
+                CommandId = (ushort)IOTCM_COMMANDID.IOTCMITC_GETCONFIGURATION,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
 
             var ret = await SendMessage(IOMessage);
 
-            return ret == IOTCM_ERRORCODES.IOTCM_ERRORCODE_NONE;
+            return ret == IOTCM_ERRORCODES.IOTCMERR_OK;
 
         }
 

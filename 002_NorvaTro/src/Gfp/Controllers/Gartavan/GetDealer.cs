@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Controllers.GfpApp;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
@@ -17,7 +16,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             var IOMessage = new ITCMessage()
             {
-                CommandId = (ushort)IOTCM_COMMANDS.IOTCM_CMD_GET_ITCDEALER,
+                CommandId = (ushort)IOTCM_COMMANDID.IOTCM_GETDEALERINFO,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
@@ -26,9 +25,9 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
             // A response of any other length is reported as a failed read even if the device
             // returned no error code.
-            var validresponse = Response?.DataArray.Length == 224;
+            var validresponse = Response?.DataLength == 224;
 
-            return ret == IOTCM_ERRORCODES.IOTCM_ERRORCODE_NONE && validresponse;
+            return ret == IOTCM_ERRORCODES.IOTCMERR_OK && validresponse;
         }
 
         /// <summary>

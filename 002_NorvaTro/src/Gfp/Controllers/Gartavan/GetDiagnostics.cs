@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Controllers.GfpApp;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
@@ -32,12 +31,12 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             var IOMessage = new ITCMessage()
             {
-                CommandId = (ushort)IOTCM_COMMANDS.IOTCM_CMD_GET_ITCDIAGNOSTICS,
+                CommandId = (ushort)IOTCM_COMMANDID.IOTCMITC_GETDIAGNOSTICS,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
             var ret = await SendMessage(IOMessage);
-            return ret == IOTCM_ERRORCODES.IOTCM_ERRORCODE_NONE;
+            return ret == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
 
         /// <summary>
@@ -47,7 +46,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
         internal int ActualWarningCount => (int)(Response?.DataArray).GetUint8(1);
 
-        internal uint ErrorFlags => (Response?.DataArray).GetUint16(2);
+        internal uint ErrorFlags => (Response?.DataArray).GetUint16(3);
 
         /// <summary>
         /// Error flags are read as a 16-bit value starting at byte 3, so they overlap the

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Controllers.GfpApp;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
@@ -32,14 +31,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             var IOMessage = new ITCMessage()
             {
-                CommandId = (ushort)IOTCM_COMMANDS.IOTCM_CMD_GET_ITCIDENTIFICATION,
+                CommandId = (ushort)IOTCM_COMMANDID.IOTCMITC_GETIDENTIFICATION,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
 
             var ret = await SendMessage(IOMessage);
 
-            return ret == IOTCM_ERRORCODES.IOTCM_ERRORCODE_NONE;
+            return ret == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Controllers.GfpApp;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
@@ -31,13 +30,13 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             var IOMessage = new ITCMessage()
             {
-                CommandId = (ushort)IOTCM_COMMANDS.IOTCM_CMD_GET_ITCMAINTENANCE,
+                CommandId = (ushort)IOTCM_COMMANDID.IOTCMITC_GETMAINTENANCE,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
             var ret = await SendMessage(IOMessage);
 
-            return ret == IOTCM_ERRORCODES.IOTCM_ERRORCODE_NONE;
+            return ret == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
 
         /// <summary>
@@ -48,7 +47,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             var IOMessage = new ITCMessage()
             {
-                CommandId = (ushort)IOTCM_COMMANDS.IOTCM_CMD_SET_ITCMAINTENANCE,
+                CommandId = (ushort)IOTCM_COMMANDID.IOTCMITC_SETMAINTENANCE,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT,
 
@@ -63,12 +62,12 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             data[0] = (byte)(date.Year % 100);
             data[1] = (byte)date.Month;
             data[2] = (byte)date.Day;
-            Shared.SetInt16(ref data, hours, 3);
+            Controllers.Shared.SetInt16(ref data, hours, 3);
 
             IOMessage.DataLength = (uint)data.Length;
             IOMessage.DataArray = data;
          
-            return await SendMessage(IOMessage) == IOTCM_ERRORCODES.IOTCM_ERRORCODE_NONE;
+            return await SendMessage(IOMessage) == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
 
         #region Maintenace data elements

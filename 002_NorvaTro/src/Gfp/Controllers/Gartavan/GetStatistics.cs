@@ -18,7 +18,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             RequestedId = id;
             ITCMessage message = new ITCMessage
             {
-                CommandId = (uint)IOTCM_ITCCOMMANDID_GETNUMERICSTATISTICS,
+                CommandId = (uint)IOTCMITC_GETSTATISTICS,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
@@ -26,7 +26,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
             var result = await SendMessage(message);
 
-            var succes = (result == IOTCM_ERRORCODES.SUCCESS);
+            var succes = (result == IOTCM_ERRORCODES.IOTCMERR_OK);
             return succes;
         }
 

@@ -3,12 +3,8 @@ using System;
 using Xamarin.Forms;
 
 using NorvaTro.Gfp.Services;
-using NorvaTro.Gfp.SQLite.Service;
 using NorvaTro.Gfp.Controllers.Gartavan;
 
-using NorvaTro.Gfp.Data.DataAdministration;
-using NorvaTro.Gfp.Data.DataCommunication;
-using NorvaTro.Gfp.Data.Model;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
@@ -131,7 +127,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             IWiFiDriver wifi = DependencyService.Get<IWiFiDriver>();
 
-            if (wifi.Adapter.AdapterState == AdapterState.WiFiOff)
+            if (wifi.Adapter.AdapterState == AdapterState.Disabled)
             {
                 SetGfpState(GfpState.Disconnected);
                 Disconnected();
@@ -144,7 +140,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
             // Checked again after the enable request, which may have changed the state; any state
             // other than connected or off is only logged.
-            if (wifi.Adapter.AdapterState == AdapterState.WiFiConnected)
+            if (wifi.Adapter.AdapterState == AdapterState.WiFiAvailable)
             {
                 // connect
                 ConnectionState = GfpState.Connecting;
@@ -166,14 +162,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                     ConnectionError();
                     // Only an immediate connect shows the error; other connect types fail without
                     // telling the user.
-                    if (connectType == ConnectType.Immediate)
+                    if (connectType == ConnectType.User)
                     {
                         // report error to the user
                         InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.InvalidIpAddress));
                     }
                 }
             }
-            else if (wifi.Adapter.AdapterState != AdapterState.WiFiOff)
+            else if (wifi.Adapter.AdapterState != AdapterState.Disabled)
             {
                 Logging.Log<Gfp>(this, (uint)MessageIdentifier.FenveDex, (uint)LogEventId.FenveDex.Undefined, $"{Design.Component.Onbekend}", LogLevel.Error_1, $"{nameof(AdapterState)} {wifi.Adapter.AdapterState} wordt niet ondersteund.");
             }
@@ -188,7 +184,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 // Try reconnect for all events
                 ConnectionError();
 
-                if (e.ErrorCode == IOTCM_ERRORCODES.IOTCM_ERRORCODE_INVALIDSERIALNBR)
+                if (e.ErrorCode == IOTCM_ERRORCODES.IOTCMERR_UUIDINVALLID)
                 {
                     Logging.Log<Gfp>(this, (uint)MessageIdentifier.FenveDex, (uint)LogEventId.FenveDex.Undefined, $"{Design.Component.Onbekend}", LogLevel.Warn_1, "Invalid serial number");
                 }
@@ -265,16 +261,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                         Disconnected();
                         break;
                     // Besides the connection error, the fireplace is marked as not nearby.
-                    case WiFiConnectionState.TransportSocketTooManyTimeouts:     //  The host is (temporarily) not availble, it could be in the proces of booting
+                    case WiFiConnectionState.Unreachable:     //  The host is (temporarily) not availble, it could be in the proces of booting
                         ConnectionError();
                         StoredFp.IsNearby = false; 
                         GfpState = GfpState.Disconnected;
                         Disconnected();
                         break;
                     // These states are left to the connection itself and change nothing here.
-                    case WiFiConnectionState.TransportSocketFailed:
                     case WiFiConnectionState.Reconnecting:
-                    case WiFiConnectionState.TransportSocketTemporaryError:
                         break;
                     default:
                         break;
@@ -293,7 +287,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             {
                 IOTCM_ERRORCODES result = await Shared.SendHello(ITCConnection, StoredFp.SerialNr, OnValidateConnectedGfp);
                 // Any reply code other than no-error ends the connection.
-                if (result != IOTCM_ERRORCODES.IOTCM_ERRORCODE_NOERROR)
+                if (result != IOTCM_ERRORCODES.IOTCMERR_OK)
                 {
                     GfpState = GfpState.Disconnected;
                     GfpDisconnect();
@@ -307,7 +301,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             NorvaTro.Gfp.Controllers.Shared.ScheduledAction(() =>
             {
-                if (wifiAdapter.AdapterState == AdapterState.WiFiOff)
+                if (wifiAdapter.AdapterState == AdapterState.Disabled)
                 {
                     ConnectionError();
                 }

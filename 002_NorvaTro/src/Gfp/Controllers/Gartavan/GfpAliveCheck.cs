@@ -81,16 +81,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                     {
                         // The hello exchange is run through Shared.ScheduledAction, not directly
                         // on the event thread.
-                        Shared.ScheduledAction(Connected);
+                        Controllers.Shared.ScheduledAction(Connected);
                         break;
                     }
                 // These states end nothing here; only a completed hello or a socket exception
                 // disconnects.
-                case ConnectionState.NoConnection:
                 case ConnectionState.Disconnected:
-                case ConnectionState.IpAddressError:
                     break;
-                case ConnectionState.SocketException:
+                case ConnectionState.Unreachable:
                     Disconnect();
                     break;
                 default:

@@ -39,7 +39,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             // The controller reports its result code in CommandData1, so any value other than
             // SUCCESS is logged as a warning.
             var errorCode = (IOTCM_ERRORCODES)Response.CommandData1;
-            if (errorCode != SUCCESS)
+            if (errorCode != IOTCMERR_OK)
             {
                 // Responses carry the request's command id with bit 0x10000000 set; XOR removes it
                 // so the log shows which request failed.
@@ -54,9 +54,9 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
             // Subscribers are notified through the scheduler rather than on the thread delivering
             // the response, and even when the result was an error.
-            Shared.ScheduledAction(() =>
+            Controllers.Shared.ScheduledAction(() =>
             {
-                DataReceived?.Invoke(this, EventArgs.Empty);
+                DataReceived?.Invoke(this, System.EventArgs.Empty);
             });
         }
     }

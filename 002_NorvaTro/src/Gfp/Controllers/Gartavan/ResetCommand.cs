@@ -34,13 +34,13 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             ITCMessage message = new ITCMessage
             {
-                CommandId = (uint)GartavanIotCmIDs.RESET,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCM_RESET,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
             // For IPAddressRoute the message is flagged NoResponse, so the result then depends on
             // what SendMessage returns without a reply; every other id expects one.
-            if ( id == IOTCM_ITCRESETID.IPAddressRoute )
+            if ( id == IOTCM_ITCRESETID.ITC_RESET_SS_WIFI )
             {
                 message.NoResponse = true;
             }
@@ -49,9 +49,9 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             message.CommandData1 = (uint)id;
             message.CommandData2 = value;
 
-            // Any code other than ERROR_CODE_OKAY_0 is reported as false, so callers cannot tell
+            // Any code other than IOTCMERR_OK is reported as false, so callers cannot tell
             // which error occurred.
-            return ( await SendMessage( message ) == IOTCM_ERRORCODES.ERROR_CODE_OKAY_0 );
+            return ( await SendMessage( message ) == IOTCM_ERRORCODES.IOTCMERR_OK );
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.Extensions;
-using NorvaTro.Gfp.Middleware.Interfaces;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 using static NorvaTro.Gfp.Controllers.Shared;
@@ -49,16 +47,16 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
             TemperatureOffset = new GfpProperty<double?>(nameof(TemperatureOffset));
 
-            RoomSensor.AbsTemperature = new GfpProperty<double>(nameof(RoomSensor.AbsTemperature));
-            RoomSensor.RelHumidity = new GfpProperty<double>(nameof(RoomSensor.RelHumidity));
-            RoomSensor.AbsPressure = new GfpProperty<double>(nameof(RoomSensor.AbsPressure));
-            RoomSensor.AbsAirQualityIndex = new GfpProperty<uint>(nameof(RoomSensor.AbsAirQualityIndex));
-            RoomSensor.RelAirQualityIndex = new GfpProperty<uint>(nameof(RoomSensor.RelAirQualityIndex));
-            RoomSensor.Accuracy = new GfpProperty<uint>(nameof(RoomSensor.Accuracy));
-            RoomSensor.CO2 = new GfpProperty<double>(nameof(RoomSensor.CO2));
-            RoomSensor.VOC = new GfpProperty<double>(nameof(RoomSensor.VOC));
-            RoomSensor.LightIntensity = new GfpProperty<double>(nameof(RoomSensor.LightIntensity));
-            RoomSensor.DetectionCounter = new GfpProperty<uint>(nameof(RoomSensor.DetectionCounter));
+            Middleware.Interfaces.RoomSensor.AbsTemperature = new GfpProperty<double>(nameof(Middleware.Interfaces.RoomSensor.AbsTemperature));
+            Middleware.Interfaces.RoomSensor.RelHumidity = new GfpProperty<double>(nameof(Middleware.Interfaces.RoomSensor.RelHumidity));
+            Middleware.Interfaces.RoomSensor.AbsPressure = new GfpProperty<double>(nameof(Middleware.Interfaces.RoomSensor.AbsPressure));
+            Middleware.Interfaces.RoomSensor.AbsAirQualityIndex = new GfpProperty<uint>(nameof(Middleware.Interfaces.RoomSensor.AbsAirQualityIndex));
+            Middleware.Interfaces.RoomSensor.RelAirQualityIndex = new GfpProperty<uint>(nameof(Middleware.Interfaces.RoomSensor.RelAirQualityIndex));
+            Middleware.Interfaces.RoomSensor.Accuracy = new GfpProperty<uint>(nameof(Middleware.Interfaces.RoomSensor.Accuracy));
+            Middleware.Interfaces.RoomSensor.CO2 = new GfpProperty<double>(nameof(Middleware.Interfaces.RoomSensor.CO2));
+            Middleware.Interfaces.RoomSensor.VOC = new GfpProperty<double>(nameof(Middleware.Interfaces.RoomSensor.VOC));
+            Middleware.Interfaces.RoomSensor.LightIntensity = new GfpProperty<double>(nameof(Middleware.Interfaces.RoomSensor.LightIntensity));
+            Middleware.Interfaces.RoomSensor.DetectionCounter = new GfpProperty<uint>(nameof(Middleware.Interfaces.RoomSensor.DetectionCounter));
             // Called after every property is created so that all of them are included.
             AddDisposableProperties();
         }
@@ -96,8 +94,8 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 // traffic to the controller.
                 NetworkScheduler.RequestCallback((s, e) =>
                 {
-                    Shared.WriteProperty(this, e, MaxRoomTemperature, IOTCM_ITCCONFIGITEMID.ITCCONFIGITEM_MAXROOMTEMPERATURE);
-                });
+                    Shared.WriteProperty(this, e, MaxRoomTemperature, IOTCM_ITCCONFIGITEMID.ITCCFG_MAXROOMTMP);
+                }, IotCmDriver.DEFAULT_SCHEDULER_PRIO);
             }
             else
             {
@@ -105,12 +103,12 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             }
         }
 
-        private void ConfigurationReceived(object sender, EventArgs args)
+        private void ConfigurationReceived(object sender, System.EventArgs args)
         {
             MaxRoomTemperature.SetReceivedValue(GetConfiguration.Instance.MaxRoomTemperature);
         }
 
-        internal void StatusUpdateReceived(object sender, EventArgs args)
+        internal void StatusUpdateReceived(object sender, System.EventArgs args)
         {
             // Readings of -20 °C or below are taken as invalid, so Temperature is marked invalid
             // and IsTemperatureUpToDate is false.

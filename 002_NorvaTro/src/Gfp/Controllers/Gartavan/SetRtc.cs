@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
+using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
 namespace NorvaTro.Gfp.Controllers.Gartavan
 {
@@ -35,7 +36,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             DateTime time = DateTime.Now;
             ITCMessage message = new ITCMessage()
             {
-                CommandId = (uint)GartavanIotCmIDs.SET_TIME_OF_YEAR,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCM_SETRTC,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT
             };
@@ -59,7 +60,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             message.DataLength = (uint)payload.Length;
             message.DataArray = payload;
 
-            return ( await SendMessage( message ) == IOTCM_ERRORCODES.ERROR_CODE_OKAY_0 );
+            return ( await SendMessage( message ) == IOTCM_ERRORCODES.IOTCMERR_OK );
         }
     }
 }

@@ -20,7 +20,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         {
             ITCMessage message = new ITCMessage
             {
-                CommandId = (uint)IOTCM_COMMANDID.IOTCM_CMDID_HELLO,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCM_NOPIN_HELLO,
                 SerialNr = serialNr,
             };
             return await connection.SendMessageGetResponse(message, onResponse);

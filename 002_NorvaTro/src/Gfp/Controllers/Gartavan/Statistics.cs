@@ -68,14 +68,14 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
             void AddDisposableProperties()
             {
-                DisposableProperties.Add(MaintenanceTotalBurningTime);
-                DisposableProperties.Add(MaintenanceTotalControllerOnTime);
-                DisposableProperties.Add(MaintenanceTotalPower);
-                DisposableProperties.Add(MaintenanceTotalStandbyTime);
-                DisposableProperties.Add(TotalBurningTime);
-                DisposableProperties.Add(TotalControllerOnTime);
-                DisposableProperties.Add(TotalPower);
-                DisposableProperties.Add(TotalStandbyTime);
+                AddDisposables(MaintenanceTotalBurningTime);
+                AddDisposables(MaintenanceTotalControllerOnTime);
+                AddDisposables(MaintenanceTotalPower);
+                AddDisposables(MaintenanceTotalStandbyTime);
+                AddDisposables(TotalBurningTime);
+                AddDisposables(TotalControllerOnTime);
+                AddDisposables(TotalPower);
+                AddDisposables(TotalStandbyTime);
             }
         }
 
@@ -120,7 +120,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
             // Requests arriving while not running are logged and dropped, so nothing is queued for
             // a later start.
-            if(State != Gfp.Controllers.State.Running)
+            if(State != Controllers.State.Running)
             {
                 Logging.Log<Statistics>(this, 1, 0, $"{Component.Onbekend}", LogLevel.Error_1, $"{nameof(State)} = {State}");
                 return;
@@ -147,7 +147,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         /// </summary>
         private async void ReadStatistics(object sender, long id)
         {
-            if(State == Gfp.Controllers.State.Running)
+            if(State == Controllers.State.Running)
             {
                 switch (Middleware.Interfaces.FenveDex.StatisticsDetailLevel)
                 {
@@ -155,10 +155,10 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                         switch (Middleware.Interfaces.FenveDex.StatisticsDataElement)
                         {
                             case StatisticsDataElement.EnergyConsumption:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_DAYENERGY);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_CONSUMPTIONPERHOUROFDAY);
                                 break;
                             case StatisticsDataElement.RunningHours:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_DAYCOUNTER);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_RUNNINGHOURSPERHOUROFDAY);
                                 break;
                             default:
                                 Logging.Log<Statistics>(this, 1, 0, $"{Component.Onbekend}", LogLevel.Warn_1, $"{nameof(StatisticsDataElement)} '{Middleware.Interfaces.FenveDex.StatisticsDataElement}' wordt niet ondersteund.");
@@ -169,10 +169,10 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                         switch (Middleware.Interfaces.FenveDex.StatisticsDataElement)
                         {
                             case StatisticsDataElement.EnergyConsumption:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_WEEKENERGY);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_CONSUPTIONPERDAYOFWEEK);
                                 break;
                             case StatisticsDataElement.RunningHours:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_WEEKCOUNTER);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_RUNNINGHOURSPERDAYOFWEEK);
                                 break;
                             default:
                                 Logging.Log<Statistics>(this, 1, 0, $"{Component.Onbekend}", LogLevel.Warn_1, $"{nameof(StatisticsDataElement)} '{Middleware.Interfaces.FenveDex.StatisticsDataElement}' wordt niet ondersteund.");
@@ -183,10 +183,10 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                         switch (Middleware.Interfaces.FenveDex.StatisticsDataElement)
                         {
                             case StatisticsDataElement.EnergyConsumption:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_YEARENERGY);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_CONSUMPTIONPERMONTHOFYEAR);
                                 break;
                             case StatisticsDataElement.RunningHours:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_YEARCOUNTER);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_RUNNINGHOURSPERMONTHOFYEAR);
                                 break;
                             default:
                                 Logging.Log<Statistics>(this, 1, 0, $"{Component.Onbekend}", LogLevel.Warn_1, $"{nameof(StatisticsDataElement)} '{Middleware.Interfaces.FenveDex.StatisticsDataElement}' wordt niet ondersteund.");
@@ -197,10 +197,10 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                         switch (Middleware.Interfaces.FenveDex.StatisticsDataElement)
                         {
                             case StatisticsDataElement.EnergyConsumption:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_MULTIANNENERGY);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_CONSUPTIONPERYEAR);
                                 break;
                             case StatisticsDataElement.RunningHours:
-                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.IOTCM_ITCSTATISTICSID_MULTIANNCNTR);
+                                await getStatistics.ReadRequest(NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_ITCSTATISTICSID.ITC_STATID_RUNNINGHOURSPERYEAR);
                                 break;
                             default:
                                 Logging.Log<Statistics>(this, 1, 0, $"{Component.Onbekend}", LogLevel.Warn_1, $"{nameof(StatisticsDataElement)} '{Middleware.Interfaces.FenveDex.StatisticsDataElement}' wordt niet ondersteund.");
@@ -221,7 +221,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         /// Turns the received samples into chart rows for the current detail level. A size mismatch
         /// is only logged and parsing continues, so a short buffer still reaches GetUint24.
         /// </summary>
-        private void ReadStatisticsCompleted(object sender, EventArgs args)
+        private void ReadStatisticsCompleted(object sender, System.EventArgs args)
         {
             int valueStream = getStatistics.NumberOfSamples, valueStreamItemSize = getStatistics.SampleSize;
 
@@ -364,7 +364,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         /// Copies lifetime totals and since-maintenance totals from the shared GetMaintenance
         /// instance. The second argument is passed as true for every counter.
         /// </summary>
-        private void ReadMaintenanceCompleted(object sender, EventArgs args)
+        private void ReadMaintenanceCompleted(object sender, System.EventArgs args)
         {
             TotalBurningTime.SetReceivedValue(GetMaintenance.Instance.RunningHoursOverall, true);
             TotalStandbyTime.SetReceivedValue(GetMaintenance.Instance.StandbyHoursOverall, true);

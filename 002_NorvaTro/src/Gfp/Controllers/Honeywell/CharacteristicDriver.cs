@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
-using Gfp.Controllers;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Services;
 
@@ -19,7 +19,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         internal EventHandler<CharacteristicDriver>? OnUpdatedNotification;
 
         protected bool CrcOk;
-        protected IEnumerable<byte> WriteBuffer;
+        protected byte[] WriteBuffer;
         protected Guid serviceId;
         protected Guid characteristicId;
         private bool allreadyNotified;
@@ -30,7 +30,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             this.characteristicId = characteristicId;
             // The callback is wrapped so a null dataUpdated is allowed; Dispose clears the event,
             // so it stops firing after disposal.
-            OnDataUpdated += (object? s, EventArgs e) => dataUpdated?.Invoke();
+            OnDataUpdated += (object? s, System.EventArgs e) => dataUpdated?.Invoke();
             UpdateType = type;
             ReadPrio = prio;
             // Writes are scheduled one priority step after reads of the same characteristic, e.g.
@@ -214,7 +214,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             ReadBuffer = cryptData.Item1.ToArray();
             Logging.Log(this, Design.Component.Onbekend, LogLevel.Info, "ReadResult data" + BitConverter.ToString(ReadBuffer));
 
-            OnDataUpdated?.Invoke(this, EventArgs.Empty);
+            OnDataUpdated?.Invoke(this, System.EventArgs.Empty);
         }
 
         private void WriteResult(bool result)

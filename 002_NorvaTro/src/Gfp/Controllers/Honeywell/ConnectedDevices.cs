@@ -18,7 +18,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         /// Only the byte at offset 0 of ReadBuffer is read, and it is cast straight to
         /// EffectDevices, so each bit of that byte maps to the flag with the same bit position.
         /// </summary>
-        internal EffectDevices GetConnectedDevices() => (EffectDevices)GetInt8(ReadBuffer, 0);
+        internal EffectDevices GetConnectedDevices() => (EffectDevices)Shared.GetInt8(ReadBuffer, 0);
 
         /// <summary>
         /// Writing is not supported, so this always completes with false and sends nothing.

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
-using Gfp.Controllers;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Services;
 
@@ -83,7 +83,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 {
                     // The mood name goes at offset 20, the same value as its 20-byte maximum,
                     // filling bytes 20-39 of the 40-byte buffer.
-                    var myMoodName = NorvaTro.Gfp.Controllers.Effect.MyMoodName.Get(true).StringToBytes();
+                    var myMoodName = Shared.StringToBytes(Middleware.Interfaces.Effect.MyMoodName.Get(true));
                     // A name that is too long is left out entirely rather than cut, and the rest
                     // of the record is still written.
                     if (myMoodName.Length <= MAX_MOOD_NAME_LENGTH)
@@ -98,7 +98,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
                 WriteBuffer = effectData;
 
-                Logging.Log(this, Design.Component.Onbekend, LogLevel.Info, $"Uid/Id = {effect.IsMoodUid}, Mood Name = {NorvaTro.Gfp.Controllers.Effect.MyMoodName.Value}, Mood Id = {effect.MoodId}, Auto Start = {effect.AutoStart.Value}, Mood Intensity = {effect.MoodIntensity.Value}, Mood IO = {effect.Enable.Value}");
+                Logging.Log(this, Design.Component.Onbekend, LogLevel.Info, $"Uid/Id = {effect.IsMoodUid}, Mood Name = {Middleware.Interfaces.Effect.MyMoodName.Value}, Mood Id = {effect.MoodId}, Auto Start = {effect.AutoStart.Value}, Mood Intensity = {effect.MoodIntensity.Value}, Mood IO = {effect.Enable.Value}");
 
                 var result = await Write();
                 // Pending requests are completed whatever the write result.
@@ -106,7 +106,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 effect.Enable.UpdateRequestComplete();
                 effect.MoodId.UpdateRequestComplete();
                 effect.MoodIntensity.UpdateRequestComplete();
-                NorvaTro.Gfp.Controllers.Effect.MyMoodName.UpdateRequestComplete();
+                Middleware.Interfaces.Effect.MyMoodName.UpdateRequestComplete();
 
                 return result;
             }

@@ -1,7 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using NorvaTro.Gfp.Controllers.Bluetooth;
-using NorvaTro.Gfp.Drivers;
 using NorvaTro.Gfp.EventArgs;
 using NorvaTro.Gfp.Services;
 

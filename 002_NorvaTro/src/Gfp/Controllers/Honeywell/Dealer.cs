@@ -1,12 +1,6 @@
-using Middleware.Enumarations;
-using Middleware.Exceptions;
-using Middleware.Interfaces;
-using Gfp.Controllers;
-using Gfp.Controllers.Interfaces;
-using Gfp.EventArgs;
-using NorvaTro.EventArgs;
 using NorvaTro.Gfp.EventArgs;
 using NorvaTro.NetworkDrivers.BleAdapter;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell
 {
@@ -22,10 +16,10 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         {
             // The maxLength values match the field sizes DealerContact packs into its 192-byte
             // buffer.
-            Mail = new GfpProperty<string>(nameof(Mail), update: WriteRequest, access: AccessLevel.Dealer, maxLength: 64);
-            Name = new GfpProperty<string>(nameof(Name), update: WriteRequest, access: AccessLevel.Dealer, maxLength: 32);
-            Phone = new GfpProperty<string>(nameof(Phone), update: WriteRequest, access: AccessLevel.Dealer, maxLength: 32);
-            Url = new GfpProperty<string>(nameof(Url), update: WriteRequest, access: AccessLevel.Dealer, maxLength: 64);
+            Mail = new GfpProperty<string>(nameof(Mail), writeRequest: WriteRequest, writeAccess: AccessLevel.Dealer, max: 64);
+            Name = new GfpProperty<string>(nameof(Name), writeRequest: WriteRequest, writeAccess: AccessLevel.Dealer, max: 32);
+            Phone = new GfpProperty<string>(nameof(Phone), writeRequest: WriteRequest, writeAccess: AccessLevel.Dealer, max: 32);
+            Url = new GfpProperty<string>(nameof(Url), writeRequest: WriteRequest, writeAccess: AccessLevel.Dealer, max: 64);
             AddDisposableProperties();
             // The update callback is routed through Shared.ScheduledAction rather than run
             // directly on the BLE read.

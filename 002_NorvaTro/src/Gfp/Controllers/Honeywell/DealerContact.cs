@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Gfp.Controllers;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Services;
 
@@ -25,21 +24,21 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 var d = new byte[192];
 
                 // Name
-                var name = dealer.Name.Get(true).StringToBytes();
+                var name = Shared.StringToBytes(dealer.Name.Get(true));
                 // A value longer than its slot would spill into the next field or past the buffer,
                 // so it relies on the property maxLength.
                 System.Array.Copy(name, 0, d, 0, name.Length);
 
                 // Phone
-                var phone = dealer.Phone.Get(true).StringToBytes();
+                var phone = Shared.StringToBytes(dealer.Phone.Get(true));
                 System.Array.Copy(phone, 0, d, 32, phone.Length);
 
                 // Mail
-                var mail = dealer.Mail.Get(true).StringToBytes();
+                var mail = Shared.StringToBytes(dealer.Mail.Get(true));
                 System.Array.Copy(mail, 0, d, 64, mail.Length);
 
                 // Url
-                var url = dealer.Url.Get(true).StringToBytes();
+                var url = Shared.StringToBytes(dealer.Url.Get(true));
                 System.Array.Copy(url, 0, d, 128, url.Length);
 
                 WriteBuffer = d;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Fireplace.Models;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell
@@ -45,7 +44,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
         // Electric controllers from V0027 on carry the heating switch-off time in bits 2..7 of
         // byte 2, next to the open-window bits.
-        if (Gfp.Instance.FireplaceType == FireplaceType.Electric && Gfp.Instance.FenveDex.SoftwareId.Value >= ItcControllerSoftwareVersion.V0027)
+        if (Gfp.Instance.FireplaceType == Services.FireplaceType.Electric && Gfp.Instance.FenveDex.SoftwareId.Value >= ItcControllerSoftwareVersion.V0027)
         {
           // Set heating auto switch off
           bool isAutoSwitchOff = fp.HeatingAutoSwitchOff.Get();

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NorvaTro.Gfp.Controllers.Properties;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;

@@ -3,12 +3,8 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
     using NetworkDrivers.BleAdapter.Exceptions;
     using System;
     using NorvaTro.Gfp.Controllers;
-    using NorvaTro.Gfp.Controllers.Exceptions;
+    using NorvaTro.Valbetra.Controllers.Honeywell;
     using NetworkDrivers.BleAdapter;
-    using NetworkDrivers.Common;
-    using NetworkDrivers.Common.Structs;
-    using NorvaTro.Gfp.Omnichannel.Drivers;
-    using NetworkDrivers.Common.Graph;
     using NorvaTro.Gfp.Services;
 
     partial class FenveDex : Controllers.FenveDex
@@ -30,9 +26,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(ControllerTemperature), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -45,9 +41,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticExpectedPressure), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true
             )
             {
                 Presizion = 1,
@@ -58,9 +54,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticIcomm), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -71,9 +67,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticIGasValveWidth), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -84,9 +80,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticIonisation), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -97,9 +93,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticIonisationAvg), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -110,9 +106,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticIonisationMax), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -123,9 +119,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticIonisationMin), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -136,9 +132,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticV24), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -149,9 +145,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticV5), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -162,9 +158,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticV6), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -175,9 +171,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticVcore), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -188,9 +184,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticVlin), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -201,9 +197,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticVpower), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -214,9 +210,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticVstep), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -233,9 +229,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(HardwareId), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -248,9 +244,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(InstallationDate),
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -263,9 +259,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(InterfaceId), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -278,9 +274,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(Manufacturer), 
                 min: 0, 
                 max: 32, 
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User,
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest
             )
@@ -294,9 +290,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(MaxControllerTemperature),
                 min: 50,
                 max: 85,
-                accessLevel: AccessLevel.Dealer, 
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.Dealer, 
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest)
             {
@@ -310,9 +306,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(OemFamilyCode),
                  min: 0,
                  max: 32,
-                 accessLevel: AccessLevel.Dealer, 
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true, 
+                 writeAccess: AccessLevel.Dealer, 
+                 disableFlags: false,
+                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -322,9 +318,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(OemModel),
                  min: 0,
                  max: 32,
-                 accessLevel: AccessLevel.Dealer, 
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true, 
+                 writeAccess: AccessLevel.Dealer, 
+                 disableFlags: false,
+                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -334,9 +330,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(OemProductId),
                  min: 0,
                  max: 32,
-                 accessLevel: AccessLevel.Dealer, 
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true, 
+                 writeAccess: AccessLevel.Dealer, 
+                 disableFlags: false,
+                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -346,9 +342,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(OemProductIdNr),
                  min: 0,
                  max: 32,
-                 accessLevel: AccessLevel.Dealer, 
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true, 
+                 writeAccess: AccessLevel.Dealer, 
+                 disableFlags: false,
+                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -358,9 +354,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(OemReserved),
                  min: 0,
                  max: 32,
-                 accessLevel: AccessLevel.Dealer, 
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true, 
+                 writeAccess: AccessLevel.Dealer, 
+                 disableFlags: false,
+                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -370,9 +366,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(OemSerialNr),
                 min: 0,
                 max: 32,
-                accessLevel: AccessLevel.Dealer, 
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.Dealer, 
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest
             );
@@ -382,9 +378,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(ProductId), 
                 min: 0, 
                 max: 5, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -395,9 +391,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(ProductionDate), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -415,9 +411,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(SerialNr), 
                 min: 0,
                 max: 10, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -429,9 +425,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(SoftwareId), 
                 min: 0, 
                 max: 0, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -447,9 +443,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(ThermostatDaysNoHeat),
                 min: 1,
                 max: 31,
-                accessLevel: AccessLevel.Dealer, 
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.Dealer, 
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest)
             {
@@ -462,9 +458,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(ThermostatHoursFullPower),
                 min: 1,
                 max: 24,
-                accessLevel: AccessLevel.Dealer, 
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.Dealer, 
+                disableFlags: false,
+                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest)
             {
@@ -476,9 +472,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(Uuid), 
                 min: 0, 
                 max: 24, 
-                accessLevel: AccessLevel.User, 
-                visibilityOnBackOffice: false, 
-                visibilityOnMONO: true, 
+                writeAccess: AccessLevel.User, 
+                disableFlags: false, 
+                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -509,97 +505,97 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledMaster = new GfpProperty<bool>(
                 nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledMaster),
                 min: 0, max: 0,
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true,
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true,
                 updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid1EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid1EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The external fan is a uint from 0 to 100, not an on/off bool like the other outputs.
@@ -607,9 +603,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.FenveDex.DiagnosticEFireExtFanMaster = new GfpProperty<uint>(
                  nameof(Middleware.Interfaces.FenveDex.DiagnosticEFireExtFanMaster),
                  min: 0, max: 100,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The Strip entries are set per strip, 1 to 4, and per channel R, G and B. Each
@@ -617,97 +613,97 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BMaster),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // Slave parameters
@@ -715,9 +711,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledSlave = new GfpProperty<bool>(
                 nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledSlave),
                 min: 0, max: 0,
-                accessLevel: AccessLevel.User,
-                visibilityOnBackOffice: false,
-                visibilityOnMONO: true,
+                writeAccess: AccessLevel.User,
+                disableFlags: false,
+                volitile: true,
                 updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // From here on, the Slave entries mirror the Master ones with identical settings. Keep
@@ -725,81 +721,81 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The slave external fan uses the same 0 to 100 uint range as
@@ -807,9 +803,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.FenveDex.DiagnosticEFireExtFanSlave = new GfpProperty<uint>(
                  nameof(Middleware.Interfaces.FenveDex.DiagnosticEFireExtFanSlave),
                  min: 0, max: 100,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The slave Strip R, G and B switches are one bool per channel, matching the master
@@ -817,97 +813,97 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BSlave),
                  min: 0, max: 0,
-                 accessLevel: AccessLevel.User,
-                 visibilityOnBackOffice: false,
-                 visibilityOnMONO: true,
+                 writeAccess: AccessLevel.User,
+                 disableFlags: false,
+                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
             #endregion
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Fireplace.Models;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell

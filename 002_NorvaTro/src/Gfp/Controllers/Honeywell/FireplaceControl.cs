@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Fireplace.Models;
 using NorvaTro.Gfp.Interfaces;
-using NorvaTro.Gfp.Middleware.Interfaces;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell
@@ -34,7 +32,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         int volume = (volumeChanged ? fp.Volume.Get(false) : null) ?? default;
         // for DHPE NG (GFP-V) the display is 0..100 (0%..100%), to switch off the GFP-C BLE module has to be send a 255, therefore setting '0' will not make a flame
         byte stepValue = (byte)(volumeChanged ? Middleware.Interfaces.Fire.StepValue.Get(false) : default);
-        if (Gfp.Instance.FireplaceType == FireplaceType.Electric)
+        if (Gfp.Instance.FireplaceType == Services.FireplaceType.Electric)
         {
           // On electric units the top step is sent as 255, since 0 would not give a flame.
           if (stepValue == (byte)Middleware.Interfaces.Fire.StepValue.Max)
@@ -54,7 +52,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 case 1: stepValue = 2; break;
                 case 2: stepValue = 253; break;
                 default:
-                  Logging.Log<FireplaceControl>(this, (uint)Services.Tag.Unknown, (uint)Services.User.Unknown, $"{Design.Component.Onbekend}", Services.LogLevel.Warn, $"{nameof(stepValue)} '{stepValue}' wordt niet ondersteund.");
+                  Logging.Log<FireplaceControl>(this, 1u, 0u, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(stepValue)} '{stepValue}' wordt niet ondersteund.");
                   break;
               }
             }
@@ -62,7 +60,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         }
         else
         {
-          Logging.Log<FireplaceControl>(this, (uint)Services.Tag.Unknown, (uint)Services.User.Unknown, $"{Design.Component.Onbekend}", Services.LogLevel.Info, $"{nameof(FireplaceType)} '{Gfp.Instance.FireplaceType}' behoeft geen implementatie.");
+          Logging.Log<FireplaceControl>(this, 1u, 0u, $"{Design.Component.Onbekend}", LogLevel.Info, $"{nameof(FireplaceType)} '{Gfp.Instance.FireplaceType}' behoeft geen implementatie.");
         }
 
         double? setpoint = fp.ThermostatSetpoint.Get(false);
@@ -114,18 +112,18 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         data[6] = (byte)(fp.FlameShape.Get() ?? default);
         switch (Gfp.Instance.FireplaceType)
         {
-          case FireplaceType.Gas:
+          case Services.FireplaceType.Gas:
             data[7] = (byte)(fp.PatternId.Get() ?? default);
             break;
           // Electric controllers before V0020 need the pattern id in this same request; newer ones
           // get byte 7 as 0.
-          case FireplaceType.Electric:
+          case Services.FireplaceType.Electric:
             // ElWidth ControllerSoftwareIds 0019 and lower needed the PatternId at the same request... (newer ControllerSoftwareIds doesn't)
             if (Gfp.Instance.FenveDex.SoftwareId.Value < ItcControllerSoftwareVersion.V0020)
               data[7] = (byte)(fp.PatternId.Get() ?? default);
             break;
           default:
-            Logging.Log<FireplaceControl>(this, (uint)Services.Tag.Unknown, (uint)Services.User.Unknown, $"{Design.Component.Onbekend}", Services.LogLevel.Warn, $"{nameof(FireplaceType)} '{Gfp.Instance.FireplaceType}' wordt niet ondersteund.");
+            Logging.Log<FireplaceControl>(this, 1u, 0u, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(FireplaceType)} '{Gfp.Instance.FireplaceType}' wordt niet ondersteund.");
             break;
         }
         // Reserved byte 8..14
@@ -136,7 +134,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         // Only logs a setpoint below its minimum; the record is still sent.
         if (fp.FireplaceMode.Value == FireplaceMode.Thermostat && fp.ThermostatSetpoint.Value < fp.ThermostatSetpoint.Min)
         {
-          Services.Logging.Log<FireplaceControl>(this, (uint)Services.Tag.Unknown, (uint)Services.User.Unknown, $"{Design.Component.Onbekend}", Services.LogLevel.Error, $"{nameof(fp.ThermostatSetpoint)} = {fp.ThermostatSetpoint.Value}, {nameof(data)} = {BitConverter.ToString(data)}");
+          Logging.Log<FireplaceControl>(this, 1u, 0u, $"{Design.Component.Onbekend}", LogLevel.Error, $"{nameof(fp.ThermostatSetpoint)} = {fp.ThermostatSetpoint.Value}, {nameof(data)} = {BitConverter.ToString(data)}");
         }
         bool wc = await base.Write(false);
 
@@ -149,15 +147,15 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         // the next write.
         switch (Gfp.Instance.FireplaceType)
         {
-          case FireplaceType.Gas:
+          case Services.FireplaceType.Gas:
             fp.PatternId.UpdateRequestComplete();
             break;
-          case FireplaceType.Electric:
+          case Services.FireplaceType.Electric:
             if (Gfp.Instance.FenveDex.SoftwareId.Value < ItcControllerSoftwareVersion.V0020)
               fp.PatternId.UpdateRequestComplete();
             break;
           default:
-            Logging.Log<FireplaceControl>(this, (uint)Services.Tag.Unknown, (uint)Services.User.Unknown, $"{Design.Component.Onbekend}", Services.LogLevel.Warn, $"{nameof(FireplaceType)} '{Gfp.Instance.FireplaceType}' wordt niet ondersteund.");
+            Logging.Log<FireplaceControl>(this, 1u, 0u, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(FireplaceType)} '{Gfp.Instance.FireplaceType}' wordt niet ondersteund.");
             break;
         }
         fp.RemoteConfiguration.UpdateRequestComplete();

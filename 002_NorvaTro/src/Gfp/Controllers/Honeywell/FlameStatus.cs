@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using NorvaTro.Gfp.Fireplace.Models;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell

@@ -1,6 +1,6 @@
 using System;
-using NorvaTro.Gfp.Controllers.Shared;
 using NorvaTro.Gfp.Services;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell
 {
@@ -31,7 +31,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 			// caller.
 			this.callback = callback;
 
-			Shared.RequestNetworkTransmission(this, id, NetworkDrivers.BleAdapter.Contracts.TransmissionType.Read);
+			Shared.RequestNetworkTransmission(this, id, TransmissionType.Read);
 		}
 
 		private void OnDataUpdated()

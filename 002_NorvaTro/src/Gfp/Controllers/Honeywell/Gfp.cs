@@ -594,7 +594,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 					Logging.Log(this, $"{Component.Onbekend}", LogLevel.Error_1, $"{nameof(BleDevice.RefreshDeviceCache)} = {refreshCash}, {nameof(StoredFp.Uuid)} = {StoredFp.Uuid}, {nameof(BleDevice)} bestaat = {BleDevice != null}");
 				}
 				StoredFp.InterfaceId = interfaceId;
-				GfpStorage.SaveFireplace(FpScan.Instance.KnownFireplaces.Cast<Services.StoredFp>());
+				GfpStorage.SaveFireplace(FpScan.Instance.KnownFireplaces.Cast<Controllers.StoredFp>());
 				var args = new ControllersErrorCodeEventArgs(ErrorCode.InterfaceIdMissmatch, "Het interface ID van de characteristic is anders dan de opgeslagen interface ID. De interface ID van de characteristic wordt opgeslagen en de gebruiker keert terug naar het scherm van de gekoppelde haarden, omdat de adapter cache van het apparaat is gereset.");
 				InvokeOnError(args);
 			}

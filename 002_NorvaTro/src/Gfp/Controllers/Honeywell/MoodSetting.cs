@@ -6,14 +6,14 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
     internal class MoodSetting : CharacteristicDriver
     {
         internal MoodSetting(Guid serviceId, Guid characteristicId, Action dataUpdated,
-            Gfp.Services.SchedulerPriority prio = Gfp.Services.SchedulerPriority.Prio_50
+            Services.SchedulerPriority prio = Services.SchedulerPriority.Prio_50
             ) : base(serviceId, characteristicId, dataUpdated, prio, NetworkDrivers.BleAdapter.Contracts.UpdateType.Disable)
         {
         }
 
         internal override async Task<bool> Write<T>(T model)
         {
-            if (model is Gfp.Controllers.Effect)
+            if (model is Controllers.Effect)
             {
                 // Only a single zero byte is sent for any Effect; the model's own values are not
                 // encoded.

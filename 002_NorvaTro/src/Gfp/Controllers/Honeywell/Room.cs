@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Linq;
-using NorvaTro.Gfp.Controllers.Network;
-using NorvaTro.Gfp.Middleware.Interfaces;
 using NorvaTro.Gfp.Services;
 using NorvaTro.Gfp.Design;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell
 {
@@ -17,6 +16,8 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         readonly RoomMinMax                 roomMinMaxDrv;
         readonly TempHumPressAirQ           tempHumPressAirQDrv;
         readonly TempHumPressAirQCalib      tempHumPressAirQCalibDrv;
+
+        static Interfaces.RoomSensorInterface RoomSensor => Middleware.Interfaces.RoomSensor;
 
         /// <summary>
         /// This holds one slot per hour going back, where index 0 is the current hour and 719 is
@@ -378,7 +379,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 if (IsRoomsensorAutoUpdate)
                 {
                     // Actual-data requests carry no payload.
-                    var model = new ValueTuple<CommandId, IEnumerable<byte>>(CommandId.ROOMSENSOR_ACTUALDATA_REQ, new byte[] { });
+                    var model = new ValueTuple<CommandId, IEnumerable<byte>>(CommandId.ROOMSENSOR_ACTUALDATA, new byte[] { });
 
                     NetworkScheduler.RequestCallback(async (s, id) =>
                     {
@@ -532,7 +533,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                     {
                         var bytes = new byte[MSG_ROOMSENSOR_STATISTICS_LENGTH];
                         Shared.SetUInt16(ref bytes, hours, MSG_ROOMSENSOR_STATISTICS_INDEX_QUERY_HOURS_BACK);
-                        var model = new ValueTuple<CommandId, IEnumerable<byte>>(CommandId.ROOMSENSOR_STATISTICS_REQ, bytes);
+                        var model = new ValueTuple<CommandId, IEnumerable<byte>>(CommandId.ROOMSENSOR_STATISTICS, bytes);
 
                         Action<long> sensorHistoryUpdate;
                         // Only the last of the four requests gets the final handler, which raises
@@ -653,7 +654,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             if (State == State.Running)
             {
                 var bytes = new byte[MSG_ROOMSENSOR_DIAGNOSE_LENGTH];
-                var model = new ValueTuple<CommandId, IEnumerable<byte>>(CommandId.ROOMSENSOR_DIAGNOSE_REQ, bytes);
+                var model = new ValueTuple<CommandId, IEnumerable<byte>>(CommandId.ROOMSENSOR_DIAGNOSE, bytes);
 
                 NetworkScheduler.RequestCallback(async (s, id) =>
                 {

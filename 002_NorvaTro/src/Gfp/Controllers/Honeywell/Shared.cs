@@ -1,11 +1,11 @@
-using NorvaTro.Gfp.Controllers.Bluetooth;
-using NorvaTro.Gfp.Drivers;
+using NorvaTro.Gfp.Controllers.Honeywell;
 using NorvaTro.Gfp.EventArgs;
 using NorvaTro.Gfp.Services;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 
-namespace NorvaTro.Gfp.Controllers.Honeywell
+namespace NorvaTro.Gfp.Controllers
 {
-    static class Shared
+    static partial class Shared
     {
         /// <summary>
         /// Each transmission type is queued with the driver's own priority and a 50000 timeout;
@@ -35,7 +35,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         /// </summary>
         internal static async void CharacteristicDriverSubscribe(long id, CharacteristicDriver driver, Data controller, SchedulerPriority prio = SchedulerPriority.Prio_40)
         {
-            if (controller.State == State.Running && Gfp.CheckConnection())
+            if (controller.State == State.Running && Honeywell.Gfp.CheckConnection())
             {
                 // A handler is added on every call and never removed here; repeated subscriptions
                 // stack handlers until CharacteristicDriverUnsubscribe clears them all.
@@ -52,7 +52,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         }
         internal static void CharacteristicUpdateNotification(CharacteristicDriver driver, Data controller, SchedulerPriority prio)
         {
-            if (controller.State == State.Running && Gfp.CheckConnection())
+            if (controller.State == State.Running && Honeywell.Gfp.CheckConnection())
             {
                 // A notification does not carry data into the controller directly; it queues a
                 // fresh read at the subscription priority.
@@ -64,7 +64,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         {
             // Skipped reads still complete the scheduler entry so the queue keeps moving when
             // stopped or disconnected.
-            if (controller.State == State.Running && Gfp.CheckConnection())
+            if (controller.State == State.Running && Honeywell.Gfp.CheckConnection())
             {
                 await driver.Read(false);
             }
@@ -75,7 +75,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         {
             try
             {
-                if (controller.State == State.Running && Gfp.CheckConnection())
+                if (controller.State == State.Running && Honeywell.Gfp.CheckConnection())
                 {
                     await driver.Write(controller);
                 }

@@ -4,7 +4,8 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
-    using Commchannel;
+    using Commchannel = NorvaTro.Gfp.Controllers.Honeywell;
+    using NorvaTro.Valbetra.Controllers.Honeywell;
     using Design;
     using Interfaces;
     using Services;
@@ -59,7 +60,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
         internal override void RequestActiveFlue()
         {
-            (CommandId commandId, IEnumerable<byte> args) activeFlueMaintenance = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLACTIVEFLUEMAINTENANCERSP, Array.Empty<byte>());
+            (CommandId commandId, IEnumerable<byte> args) activeFlueMaintenance = (CommandId.CMD_CTRL_ACTIVEFLUE_MAINTENANCE, Array.Empty<byte>());
             // The request has no arguments and runs on the read priority queue, unlike the
             // statistics chain, which uses write priority.
             Services.NetworkScheduler.RequestCallback((object _, long callbackKey) => VirtualCommChannelRequest(callbackKey, activeFlueMaintenance), Commchannel.VirtualCommChannel.Instance.ReadPrio, timeout: 10000 * 5);
@@ -184,11 +185,11 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         /// </summary>
         internal void StartUpdateStatisticData()
         {
-            if (Services.GfpStorage.Settings.AccessLevel >= AccessLevel.Installer)
+            if (Services.GfpStorage.Settings.AccessLevel >= AccessLevel.Dealer)
             {
                 statisticsDataUpdate = StatisticsData.OverallMaintenance | StatisticsData.OverallOdm;
             }
-            else if (Services.GfpStorage.Settings.AccessLevel >= AccessLevel.TemporaryAccess)
+            else if (Services.GfpStorage.Settings.AccessLevel >= AccessLevel.Dealer)
             {
                 statisticsDataUpdate = StatisticsData.OverallMaintenance | StatisticsData.OverallFireplace;
             }
@@ -196,7 +197,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             {
                 statisticsDataUpdate = StatisticsData.OverallMaintenance | StatisticsData.OverallFireplace;
             }
-            else if (Services.GfpStorage.Settings.AccessLevel >= AccessLevel.Vrij)
+            else if (Services.GfpStorage.Settings.AccessLevel >= AccessLevel.User)
             {
                 statisticsDataUpdate = StatisticsData.OverallMaintenance | StatisticsData.OverallFireplace;
             }
@@ -228,37 +229,37 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 // next call.
                 if (statisticsDataUpdate.HasFlag(StatisticsData.OverallUser))
                 {
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSVERVRUCHRSP, new byte[] { 0x00, 0x00 });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_SUMMARY, new byte[] { 0x00, 0x00 });
                     VirtualCommChannelRequest(id, frame);
                 }
                 else if (statisticsDataUpdate.HasFlag(StatisticsData.OverallMaintenance))
                 {
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSVERVRUCHRSP, new byte[] { 0x01, 0x00 });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_SUMMARY, new byte[] { 0x01, 0x00 });
                     VirtualCommChannelRequest(id, frame);
                 }
                 else if (statisticsDataUpdate.HasFlag(StatisticsData.OverallFireplace))
                 {
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSVERVRUCHRSP, new byte[] { 0x02, 0x00 });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_SUMMARY, new byte[] { 0x02, 0x00 });
                     VirtualCommChannelRequest(id, frame);
                 }
                 else if (statisticsDataUpdate.HasFlag(StatisticsData.OverallOdm))
                 {
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSVERVRUCHRSP, new byte[] { 0x03, 0x00 });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_SUMMARY, new byte[] { 0x03, 0x00 });
                     VirtualCommChannelRequest(id, frame);
                 }
                 else if (statisticsDataUpdate.HasFlag(StatisticsData.DayUsage))
                 {
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSDAYRSP, new byte[] { (byte)(requestedDate.Year % 100), (byte)requestedDate.Month });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_DAY, new byte[] { (byte)(requestedDate.Year % 100), (byte)requestedDate.Month });
                     VirtualCommChannelRequest(id, frame);
                 }
                 else if (statisticsDataUpdate.HasFlag(StatisticsData.MonthUsage))
                 {
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSMONTHRSP, new byte[] { (byte)(requestedDate.Year % 100), (byte)requestedDate.Month });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_MONTH, new byte[] { (byte)(requestedDate.Year % 100), (byte)requestedDate.Month });
                     VirtualCommChannelRequest(id, frame);
                 }
                 else if (statisticsDataUpdate.HasFlag(StatisticsData.YearUsage))
                 {
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSYEARRSP, new byte[] { (byte)(requestedDate.Year % 100), (byte)(requestedDate.Month) });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_YEAR, new byte[] { (byte)(requestedDate.Year % 100), (byte)(requestedDate.Month) });
                     VirtualCommChannelRequest(id, frame);
                 }
                 else if (statisticsDataUpdate.HasFlag(StatisticsData.DecadeUsage))
@@ -268,7 +269,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                     // earlier. The same index is passed on with the request, so the reply handler
                     // can match it.
                     requestedDate = Middleware.Interfaces.FenveDex.StatisticsRequestedDate.AddYears(-(int)statisticsDataIndex);
-                    (CommandId commandId, byte[] args) frame = ((CommandId)(int)ControllerClient.CommandId.CMDCTRLSTATISTICSDECADERSP, new byte[] { (byte)(requestedDate.Year % 100), (byte)(requestedDate.Month) });
+                    (CommandId commandId, byte[] args) frame = (CommandId.CMD_CTRL_STATISTICS_10YEAR, new byte[] { (byte)(requestedDate.Year % 100), (byte)(requestedDate.Month) });
                     VirtualCommChannelRequest(id, frame, statisticsData, statisticsDataIndex);
                 }
             }

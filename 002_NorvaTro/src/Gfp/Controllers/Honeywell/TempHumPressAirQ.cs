@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using NorvaTro.Gfp.Design;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
 

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.Interfaces.Controllers;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
 
@@ -175,7 +175,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 // counter restarts at zero. Every time-out still raises an error.
                 if (++currentRetry > RetryCount)
                 {
-                    OnMaxTimeoutAttempts?.Invoke(this, EventArgs.Empty);
+                    OnMaxTimeoutAttempts?.Invoke(this, System.EventArgs.Empty);
                     currentRetry = 0;
                 }
                 ((FenveDex)Controllers.Gfp.Instance.FenveDex).UpdateAppMessage(GfpErrorCode.EWDC_App_VirtualCommChannel_TimeOut, ErrorLevelIndicator.Counter, false);
@@ -219,7 +219,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                                         var errLevel = (Error_Level) (Shared.GetByte(decrypt, 4) << 13);
                                         var deviceChange = (DeviceChange) Shared.GetByte(decrypt, 6);
                                         Logging.Log(this, 1u, 0u, $"{Component.Onbekend}", LogLevel.Info_4, $"{nameof(productId)} = {productId}, {nameof(errLevel)} = {errLevel}, {nameof(deviceChange)} = {deviceChange}");
-                                        ((Controllers.Gfp)Controllers.Gfp.Instance).IrqHandler.PostRequest();
+                                        ((Gfp)Controllers.Gfp.Instance).IrqHandler.PostRequest();
                                     }
                                     else Logging.Log(this, 1u, 0u, $"{Component.Onbekend}", LogLevel.Warn_1, $"{nameof(data)} = {BitConverter.ToString(data)}, {nameof(Encryption.Decrypt)} = {BitConverter.ToString(Encryption.Decrypt(data).Item1.ToArray())}, de lengte van {nameof(CommandId.GATEWAY_CHANGE_IRQ)} = {decrypt.Count()} wordt niet ondersteund");
                                     return;

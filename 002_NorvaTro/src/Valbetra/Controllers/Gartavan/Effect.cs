@@ -1,12 +1,12 @@
 using System;
 using System.Xml.Schema;
 using NorvaTro.Valbetra.Controllers;
-using NorvaTro.Valbetra.EventArgs;
-using NorvaTro.Valbetra.Interfaces;
-using NorvaTro.Valbetra.Services;
+using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.Interfaces;
+using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Glow-LED effect controller. Only Enable and MoodIntensity reach the device; the other
@@ -16,19 +16,19 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
     {
         internal Effect() : base()
         {
-            AutoStart = new ValbetraProperty<bool?>
+            AutoStart = new GfpProperty<bool?>
                 (
                     name: nameof(AutoStart)
                 );
 
-            Enable = new ValbetraProperty<bool?>
+            Enable = new GfpProperty<bool?>
                 (
                     name: nameof(Enable),
                     writeRequest: WriteRequest,
                     updateRequest: UpdateRequest
                 );
 
-            MoodId = new ValbetraProperty<int>
+            MoodId = new GfpProperty<int>
                 (
                     name: nameof(MoodId)
                 );
@@ -36,7 +36,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
             // The light pattern cannot be adjusted on this controller.
             LightPatternAdjustable = false;
 
-            MoodIntensity = new ValbetraProperty<int?>
+            MoodIntensity = new GfpProperty<int?>
                 (
                     nameof(MoodIntensity),
                     WriteRequest,
@@ -45,43 +45,43 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
                     max: 100
                 );
 
-            Middleware.Interfaces.Effect.BedBasicIntensity = new ValbetraProperty<uint>
+            Middleware.Interfaces.Effect.BedBasicIntensity = new GfpProperty<uint>
                 (
                     nameof(Middleware.Interfaces.Effect.BedBasicIntensity),
                     min: 0,
                     max: 100
                 );
 
-            Middleware.Interfaces.Effect.SpotBasicIntensity = new ValbetraProperty<uint>
+            Middleware.Interfaces.Effect.SpotBasicIntensity = new GfpProperty<uint>
                 (
                     nameof(Middleware.Interfaces.Effect.SpotBasicIntensity),
                     min: 0,
                     max: 100
                 );
 
-            Middleware.Interfaces.Effect.Strip1Intensity = new ValbetraProperty<uint>
+            Middleware.Interfaces.Effect.Strip1Intensity = new GfpProperty<uint>
                 (
                     nameof(Middleware.Interfaces.Effect.Strip1Intensity),
                     min: 0,
                     max: 100
                 );
 
-            Middleware.Interfaces.Effect.Strip2Intensity = new ValbetraProperty<uint>(nameof(Middleware.Interfaces.Effect.Strip2Intensity), min: 0, max: 100);
-            Middleware.Interfaces.Effect.Strip3Intensity = new ValbetraProperty<uint>(nameof(Middleware.Interfaces.Effect.Strip3Intensity), min: 0, max: 100);
-            Middleware.Interfaces.Effect.Strip4Intensity = new ValbetraProperty<uint>(nameof(Middleware.Interfaces.Effect.Strip4Intensity), min: 0, max: 100);
+            Middleware.Interfaces.Effect.Strip2Intensity = new GfpProperty<uint>(nameof(Middleware.Interfaces.Effect.Strip2Intensity), min: 0, max: 100);
+            Middleware.Interfaces.Effect.Strip3Intensity = new GfpProperty<uint>(nameof(Middleware.Interfaces.Effect.Strip3Intensity), min: 0, max: 100);
+            Middleware.Interfaces.Effect.Strip4Intensity = new GfpProperty<uint>(nameof(Middleware.Interfaces.Effect.Strip4Intensity), min: 0, max: 100);
 
-            Middleware.Interfaces.Effect.AudioVolume = new ValbetraProperty<uint>(nameof(Middleware.Interfaces.Effect.AudioVolume), min: 0, max: 100);
+            Middleware.Interfaces.Effect.AudioVolume = new GfpProperty<uint>(nameof(Middleware.Interfaces.Effect.AudioVolume), min: 0, max: 100);
 
-            Middleware.Interfaces.Effect.IsBelevingEdit = new ValbetraProperty<bool>(nameof(Middleware.Interfaces.Effect.IsBelevingEdit));
-            Middleware.Interfaces.Effect.MyMoodName = new ValbetraProperty<string>(nameof(Middleware.Interfaces.Effect.MyMoodName));
-            Middleware.Interfaces.Effect.MoodEditTopTransition = new ValbetraProperty<MoodEditTransition>(nameof(Middleware.Interfaces.Effect.MoodEditTopTransition));
-            Middleware.Interfaces.Effect.MoodEditTopPixel = new ValbetraProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditTopPixel));
-            Middleware.Interfaces.Effect.FireLedIntensity = new ValbetraProperty<uint>(nameof(Middleware.Interfaces.Effect.FireLedIntensity));
-            Middleware.Interfaces.Effect.MoodEditFireLed = new ValbetraProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditFireLed));
-            Middleware.Interfaces.Effect.MoodEditBottomTransition = new ValbetraProperty<MoodEditTransition>(nameof(Middleware.Interfaces.Effect.MoodEditBottomTransition));
-            Middleware.Interfaces.Effect.MoodEditBottomPixel = new ValbetraProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditBottomPixel));
-            Middleware.Interfaces.Effect.MoodEditGroundTransition = new ValbetraProperty<MoodEditTransition>(nameof(Middleware.Interfaces.Effect.MoodEditGroundTransition));
-            Middleware.Interfaces.Effect.MoodEditGroundPixel = new ValbetraProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditGroundPixel));
+            Middleware.Interfaces.Effect.IsBelevingEdit = new GfpProperty<bool>(nameof(Middleware.Interfaces.Effect.IsBelevingEdit));
+            Middleware.Interfaces.Effect.MyMoodName = new GfpProperty<string>(nameof(Middleware.Interfaces.Effect.MyMoodName));
+            Middleware.Interfaces.Effect.MoodEditTopTransition = new GfpProperty<MoodEditTransition>(nameof(Middleware.Interfaces.Effect.MoodEditTopTransition));
+            Middleware.Interfaces.Effect.MoodEditTopPixel = new GfpProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditTopPixel));
+            Middleware.Interfaces.Effect.FireLedIntensity = new GfpProperty<uint>(nameof(Middleware.Interfaces.Effect.FireLedIntensity));
+            Middleware.Interfaces.Effect.MoodEditFireLed = new GfpProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditFireLed));
+            Middleware.Interfaces.Effect.MoodEditBottomTransition = new GfpProperty<MoodEditTransition>(nameof(Middleware.Interfaces.Effect.MoodEditBottomTransition));
+            Middleware.Interfaces.Effect.MoodEditBottomPixel = new GfpProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditBottomPixel));
+            Middleware.Interfaces.Effect.MoodEditGroundTransition = new GfpProperty<MoodEditTransition>(nameof(Middleware.Interfaces.Effect.MoodEditGroundTransition));
+            Middleware.Interfaces.Effect.MoodEditGroundPixel = new GfpProperty<Xamarin.Forms.Color[]>(nameof(Middleware.Interfaces.Effect.MoodEditGroundPixel));
 
             // Must run after every property above is created, so that all of them get registered.
             AddDisposableProperties();
@@ -125,10 +125,9 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
                     break;
 
                 case nameof(MoodIntensity):
-                    // Brightness is written through the config item named THERMOSTAT_SETPOINT;
-                    // that is the id this code sends for MoodIntensity.
+                    // Brightness is written through the LED brightness config item.
                     Services.NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e,
-                        MoodIntensity, IOTCM_ITCCONFIGITEMID.THERMOSTAT_SETPOINT),
+                        MoodIntensity, IOTCM_ITCCONFIGITEMID.ITCCFG_LEDBRIGHTNESS),
                         Services.SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
@@ -154,7 +153,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
                     {
                         // Enabling sends the E toggle and disabling sends the D toggle, so the
                         // result does not depend on the current device state.
-                        IOTCM_FPCMD command = e ? IOTCM_FPCMD.USERREQUEST_EMODTOGGLE : IOTCM_FPCMD.USERREQUEST_DMODTOGGLE;
+                        IOTCM_FPCMD command = e ? IOTCM_FPCMD.ITC_FPCMD_GlowEffectOn : IOTCM_FPCMD.ITC_FPCMD_GlowEffectOff;
                         await SendUserRequest.Instance.WriteUserRequest(command);
                     }
                     else

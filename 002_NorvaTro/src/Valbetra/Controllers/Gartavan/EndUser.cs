@@ -1,9 +1,9 @@
 using System;
-using NorvaTro.Valbetra.EventArgs;
-using NorvaTro.Valbetra.Services;
+using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Owner contact details. The max limits match the field widths of the GET_ENDUSER record: 32,
@@ -17,7 +17,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
             // this controller.
             getEndUserDrv = new GetEndUser();
 
-            FirstName = new ValbetraProperty<string>
+            FirstName = new GfpProperty<string>
                 (
                 name: nameof(FirstName),
                 writeRequest: WriteRequest,
@@ -26,7 +26,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
                 max: 32
                 );
 
-            FamilyName = new ValbetraProperty<string>
+            FamilyName = new GfpProperty<string>
                 (
                 name: nameof(FamilyName),
                 writeRequest: WriteRequest,
@@ -35,7 +35,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
                 max: 32
                 );
 
-            Phone = new ValbetraProperty<string>
+            Phone = new GfpProperty<string>
                 (
                 name: nameof(Phone),
                 writeRequest: WriteRequest,
@@ -44,7 +44,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
                 max: 32
                 );
 
-            Mail = new ValbetraProperty<string>
+            Mail = new GfpProperty<string>
                 (
                 name: nameof(Mail),
                 writeRequest: WriteRequest,
@@ -86,25 +86,25 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
             {
                 case nameof(FirstName):
                     Services.NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e,
-                        FirstName, IOTCM_ITCCONFIGITEMID.USER_GIVEN_NAME),
+                        FirstName, IOTCM_ITCCONFIGITEMID.ITCCFG_USERGIVENNAME),
                         Services.SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
                 case nameof(FamilyName):
                     Services.NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e,
-                        FamilyName, IOTCM_ITCCONFIGITEMID.USER_FAMILY_NAME),
+                        FamilyName, IOTCM_ITCCONFIGITEMID.ITCCFG_USERFAMILYNAME),
                         Services.SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
                 case nameof(Phone):
                     Services.NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e,
-                        Phone, IOTCM_ITCCONFIGITEMID.USER_PHONE),
+                        Phone, IOTCM_ITCCONFIGITEMID.ITCCFG_USERPHONE),
                         Services.SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 
                 case nameof(Mail):
                     Services.NetworkScheduler.RequestCallback((s, e) => Shared.WriteProperty(this, e,
-                        Mail, IOTCM_ITCCONFIGITEMID.USER_EMAIL),
+                        Mail, IOTCM_ITCCONFIGITEMID.ITCCFG_USEREMAIL),
                         Services.SchedulerPriority.Prio_Gartavan, 50000);
                     break;
 

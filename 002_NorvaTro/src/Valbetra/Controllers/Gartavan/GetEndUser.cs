@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Reads the owner contact record. Only a 224-byte reply counts as valid.
@@ -15,16 +15,16 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
         {
             ITCMessage pdu = new ITCMessage()
             {
-                CommandId = (uint)IOTCM_COMMANDDESCRIPTOR.GET_ENDUSER,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCM_GETUSERINFO,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT,
             };
             IOTCM_ERRORCODES errorID = await SendMessage(pdu);
             // If Response is null the comparison is false and the read fails. A reply of any other
             // length fails too, although it remains in Response.
-            var ValidLength = Response?.DataArray.Length == 224;
+            var ValidLength = Response?.DataLength == 224;
             // The non-short-circuit & still evaluates the length check when an error occurred.
-            return errorID == IOTCM_ERRORCODES.NO_ERROR_DETECTED & ValidLength;
+            return errorID == IOTCM_ERRORCODES.IOTCMERR_OK & ValidLength;
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Read-only driver for the fireplace status frame; every accessor decodes a fixed byte offset
@@ -32,7 +32,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
         {
             ITCMessage pdu = new ITCMessage()
             {
-                CommandId = (uint)IOTCM_COMMANDDESCRIPTOR.GET_FPSTATUS,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCMITC_GETSTATUS,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT,
             };
@@ -40,7 +40,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
             // The status frame is kept in Response by SendMessage; the return value only reports
             // whether the controller answered without error.
             IOTCM_ERRORCODES errorID = await SendMessage(pdu);
-            return errorID == IOTCM_ERRORCODES.NO_ERROR_DETECTED;
+            return errorID == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
 
         internal uint ErrorCount => Controllers.Shared.GetUint8(Response.DataArray, 0);
@@ -152,15 +152,13 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
             string value = "";
             switch (itcMode)
             {
-                case (int)ITC_MODES.ITCM_OFF: value = "Off"; break;
-                case (int)ITC_MODES.ITCM_MANUAL: value = "Manual Mode"; break;
-                case (int)ITC_MODES.ITCM_ECO: value = "Eco mode"; break;
-                case (int)ITC_MODES.ITCM_THERMOSTAT: value = "Thermostat Mode"; break;
-                case (int)ITC_MODES.ITCM_STARTING: value = "Starting"; break;
-                case (int)ITC_MODES.ITCM_STOPPING: value = "Stopping"; break;
-                case (int)ITC_MODES.ITCM_ERROR: value = "Error"; break;
-                case (int)ITC_MODES.ITCM_PROGMETEO: value = "Thermostat Weekprogram"; break;
-                case (int)ITC_MODES.ITCM_INIT: value = "???"; break;
+                case (int)ITC_MODES.ITCMODE_OFF: value = "Off"; break;
+                case (int)ITC_MODES.ITCMODE_MANUAL: value = "Manual Mode"; break;
+                case (int)ITC_MODES.ITCMODE_ECO: value = "Eco mode"; break;
+                case (int)ITC_MODES.ITCMODE_THERMOSTAT: value = "Thermostat Mode"; break;
+                case (int)ITC_MODES.ITCMODE_STARTINGFIRE: value = "Starting"; break;
+                case (int)ITC_MODES.ITCMODE_STOPPINGFIRE: value = "Stopping"; break;
+                case (int)ITC_MODES.ITCMODE_ERROR: value = "Error"; break;
                 default: value = "Unknown Status"; break;
             }
             return value;

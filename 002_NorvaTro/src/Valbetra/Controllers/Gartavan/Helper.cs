@@ -1,4 +1,4 @@
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Mode numbers run from 0 to 6 without gaps. ITCMODE_MAXMODES takes the next value (7) and

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Starts burner calibration, which answers much more slowly than a normal command.
@@ -35,17 +35,17 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
         {
             ITCMessage pdu = new ITCMessage()
             {
-                CommandId = (uint)IOTCM_COMMANDDESCRIPTOR.RUN_CALIBRATION,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCMITC_STARTCALIBRATIONRUN,
                 SecurityCode = SECURITYIDDEFAULT,
                 SerialNr = SerialNumber,
             };
-            int timeout = Valbetra.ITCConnection.TimeOutReceive;
+            int timeout = Gfp.ITCConnection.TimeOutReceive;
             // The shared receive timeout is raised for this call only and then restored. It is not
             // restored if SendMessage throws, and other traffic sent meanwhile also sees 45 s.
-            Valbetra.ITCConnection.TimeOutReceive = timeOut;
+            Gfp.ITCConnection.TimeOutReceive = timeOut;
             IOTCM_ERRORCODES errorId = await SendMessage(pdu);
-            Valbetra.ITCConnection.TimeOutReceive = timeout;
-            return errorId == IOTCM_ERRORCODES.NO_ERROR_DETECTED;
+            Gfp.ITCConnection.TimeOutReceive = timeout;
+            return errorId == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Write-only driver that sends user commands such as the effect toggles; reading is not
@@ -33,16 +33,15 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
         {
             ITCMessage pdu = new ITCMessage()
             {
-                CommandId = (uint)IOTCM_COMMANDDESCRIPTOR.SEND_USERREQUEST,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCMITC_SENDUSERREQUEST,
                 SerialNr = SerialNumber,
-                SecurityCode = (uint)IOTCM_SECURITYIDCODE.FIREPLACE_CONTROLLER_PROTOCOL,
+                SecurityCode = SECURITYIDDEFAULT,
             };
-            // The command id is ORed into the user-request marker so both travel in CommandData1;
-            // the optional argument goes in CommandData2.
-            pdu.CommandData1 = (uint)(int)IOTCM_COMMANDDATA1.USERREQUEST_MSB | (uint)(int)id;
+            // The command id travels in CommandData1; the optional argument goes in CommandData2.
+            pdu.CommandData1 = (uint)(int)id;
             pdu.CommandData2 = value;
             IOTCM_ERRORCODES errorID = await SendMessage(pdu);
-            return errorID == IOTCM_ERRORCODES.NO_ERROR_DETECTED;
+            return errorID == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
    }
 }

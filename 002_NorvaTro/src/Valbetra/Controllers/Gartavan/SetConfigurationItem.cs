@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Write-only driver that sets one configuration item; ReadRequest always returns false.
@@ -38,7 +38,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
         {
             ITCMessage pdu = new ITCMessage()
             {
-                CommandId = (uint)IOTCM_COMMANDDESCRIPTOR.SET_ITCCONFIGITEM,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCMITC_SETCONFIGURATIONITEM,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT,
             };
@@ -53,7 +53,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
                 pdu.DataLength = (uint)data.Length;
             }
             IOTCM_ERRORCODES errorID = await SendMessage(pdu);
-            return errorID == IOTCM_ERRORCODES.NO_ERROR_DETECTED;
+            return errorID == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
     }
 }

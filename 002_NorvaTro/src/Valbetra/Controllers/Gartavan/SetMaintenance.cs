@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
-namespace NorvaTro.Valbetra.Controllers.Gartavan
+namespace NorvaTro.Gfp.Controllers.Gartavan
 {
     /// <summary>
     /// Records a maintenance visit; this driver only writes.
@@ -19,7 +19,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
         {
             ITCMessage pdu = new ITCMessage()
             {
-                CommandId = (uint)IOTCM_COMMANDDESCRIPTOR.MAINTENANCE,
+                CommandId = (uint)IOTCM_COMMANDID.IOTCMITC_SETMAINTENANCE,
                 SerialNr = SerialNumber,
                 SecurityCode = SECURITYIDDEFAULT,
             };
@@ -37,7 +37,7 @@ namespace NorvaTro.Valbetra.Controllers.Gartavan
             pdu.DataArray = s;
 
             IOTCM_ERRORCODES errorID = await SendMessage(pdu);
-            return errorID == IOTCM_ERRORCODES.NO_ERROR_DETECTED;
+            return errorID == IOTCM_ERRORCODES.IOTCMERR_OK;
         }
    }
 }

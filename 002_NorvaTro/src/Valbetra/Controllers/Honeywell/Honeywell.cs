@@ -358,6 +358,7 @@ namespace NorvaTro.Valbetra.Controllers.Honeywell
     [Flags]
     enum EffectWriteFlags
     {
+        None = 0,
         M_Mood_IO = 1 << 0,
         M_Mood_Id = 1 << 1,
         M_Intensity = 1 << 2,

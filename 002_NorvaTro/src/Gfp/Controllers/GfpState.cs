@@ -1,0 +1,13 @@
+namespace NorvaTro.Gfp.Controllers
+{
+    /// <summary>
+    /// Connection state of the fireplace link (Gfp.ConnectionState and Gfp.GfpState).
+    /// </summary>
+    public enum GfpState
+    {
+        Disconnected,
+        Connecting,
+        Connected,
+        Disconnecting,
+    }
+}

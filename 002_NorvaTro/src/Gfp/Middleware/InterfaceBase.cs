@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace NorvaTro.Gfp.Interfaces
+{
+    /// <summary>
+    /// Bindable base of the middleware interface classes: every assignment of a property raises
+    /// PropertyChanged with its name, and so does every change inside an assigned value that
+    /// notifies itself (a GfpProperty the controllers hand in), so a bound screen follows both.
+    /// </summary>
+    public abstract class InterfaceBase : INotifyPropertyChanged
+    {
+        readonly Dictionary<INotifyPropertyChanged, string> forwarded = new Dictionary<INotifyPropertyChanged, string>();
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raises PropertyChanged for the named property, e.g. after a controller changed a value
+        /// this class reads through.
+        /// </summary>
+        public virtual void NotifyProperty(string propertyName) =>
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+        protected void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (field is INotifyPropertyChanged previous)
+            {
+                previous.PropertyChanged -= OnValueChanged;
+                forwarded.Remove(previous);
+            }
+
+            field = value;
+
+            if (value is INotifyPropertyChanged current)
+            {
+                forwarded[current] = propertyName;
+                current.PropertyChanged += OnValueChanged;
+            }
+
+            NotifyProperty(propertyName);
+        }
+
+        void OnValueChanged(object sender, PropertyChangedEventArgs e) => NotifyProperty(forwarded[(INotifyPropertyChanged)sender]);
+    }
+}
