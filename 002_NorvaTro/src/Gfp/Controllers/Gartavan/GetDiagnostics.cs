@@ -49,8 +49,8 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
         internal uint ErrorFlags => (Response?.DataArray).GetUint16(3);
 
         /// <summary>
-        /// Error flags are read as a 16-bit value starting at byte 3, so they overlap the
-        /// ErrorFlags value at byte 2. Only bits 15..11 are mapped, and codes are added from the
+        /// Error flags are read as a 16-bit value starting at byte 3, the ErrorFlags value. Only
+        /// bits 15..11 are mapped, and codes are added from the
         /// highest bit down.
         /// </summary>
         internal IEnumerable<ushort> GetErrorList()
