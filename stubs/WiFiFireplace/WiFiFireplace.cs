@@ -324,6 +324,12 @@ namespace NorvaTro.Stubs
         IOTCM_ERRORCODES SetItem(ITCMessage q)
         {
             var id = (IOTCM_ITCCONFIGITEMID)q.CommandData1;
+            if (q.CommandData1 == 0x23 && q.DataLength <= 24)       // system name (admin, 0-24 chars)
+                Name = Encoding.ASCII.GetString(q.DataArray, 0, (int)q.DataLength);
+            else if (q.CommandData1 == 0x24 && q.CommandData2 <= 255)   // nominal power, tenths of kW
+                NominalPower = (byte)q.CommandData2;
+            if (q.CommandData1 is 0x23 or 0x24)
+                return q.DataLength <= 24 && q.CommandData2 <= 255 ? IOTCMERR_OK : IOTCMERR_PARAMETERINVALID;
             if (!Enum.IsDefined(id) || q.DataLength > 64 || !IsText(id) && id != ITCCFG_FPSRNR && q.CommandData2 > 255)
                 return IOTCMERR_PARAMETERINVALID;
             if (IsText(id))
