@@ -118,6 +118,48 @@ namespace UnitTest_Hmi
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task MaintenanceIsWrittenAndTheClockSynchronised()
+        {
+            var fire = Connected().Fireplace;
+            fire.MaintenanceDate.Enabled = fire.MaintenanceBurningHours.Enabled = true;
+            fire.MaintenanceDate.Value = new DateTime(2031, 5, 6);
+            fire.MaintenanceBurningHours.Value = 1500;
+            Until(() => Fp.MaintenanceDate == new DateTime(2031, 5, 6) && Fp.MaintenanceHours == 1500 && fire.MaintenanceRemainingBurningHours.Value == 1500);
+            // Set the stand-in's clock back to 2020, then let the app set it right.
+            var skew = new NorvaTro.NetworkDrivers.WiFiIpAdapter.ITCMessage { CommandId = (uint)NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts.IOTCM_COMMANDID.IOTCM_SETRTC, DataLength = 7, DataArray = new byte[] { 20, 1, 2, 0, 3, 4, 5 } };
+            await Fp.Answer(skew);
+            Assert.Equal(2020, Fp.Clock.Year);
+            Gfp.Instance.FenveDex.SyncRealtimeClock();
+            Until(() => Math.Abs((Fp.Clock - DateTime.Now).TotalSeconds) < 5);
+        }
+
+        [Fact]
+        public void DealerEndUserAndCountersAreRead()
+        {
+            Fp.Texts[ITCCFG_DEALERNAME] = "Hearth & Co";
+            Fp.Texts[ITCCFG_DEALERPHONE] = "0123";
+            Fp.Texts[ITCCFG_USERGIVENNAME] = "Ada";
+            (Fp.FlameHeight, Fp.Mode) = (100, FireMode.Manual);
+            Fp.Advance(TimeSpan.FromHours(10));
+            Fp.Mode = FireMode.Off;
+            var gfp = Connected();
+            Until(() => gfp.Dealer.Name.Value == "Hearth & Co" && gfp.Dealer.Phone.Value == "0123" && gfp.EndUser.FirstName.Value == "Ada");
+            Until(() => gfp.Statistics.TotalBurningTime.Value >= 10 && gfp.Statistics.TotalPower.Value >= 60 && gfp.Statistics.TotalControllerOnTime.Value >= 10);
+        }
+
+        [Fact]
+        public void ResetsReachTheFireplace()
+        {
+            var dex = Connected().FenveDex;
+            dex.ResetData(ResetFlags.ExternalDevices);
+            Until(() => Fp.RemoteSerial == 0);
+            Fp.RemoteSerial = 4711;
+            Fp.Mode = FireMode.Manual;
+            dex.ResetGfp();
+            Until(() => Fp.Mode == FireMode.Off);
+        }
+
+        [Fact]
         public void UnreachableFireplaceEndsDisconnected()
         {
             var gfp = Connect(2, 300);
