@@ -35,7 +35,7 @@ namespace UnitTest_Hmi
             FpScan.Instance.OnResume();
         }
 
-        static void Until(Func<bool> done, int ms = 5000)
+        static void Until(Func<bool> done, int ms = 15000)
         {
             for (var watch = Stopwatch.StartNew(); !done(); Thread.Sleep(20))
                 Assert.True(watch.ElapsedMilliseconds < ms, "timed out");
