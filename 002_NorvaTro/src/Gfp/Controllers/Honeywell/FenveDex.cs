@@ -27,8 +27,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -41,9 +39,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(DiagnosticExpectedPressure), 
                 min: 0, 
                 max: 0, 
-                writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true
+                writeAccess: AccessLevel.User
             )
             {
                 Presizion = 1,
@@ -55,8 +51,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -68,8 +62,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -81,8 +73,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -94,8 +84,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -107,8 +95,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -120,8 +106,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -133,8 +117,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -146,8 +128,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -159,8 +139,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -172,8 +150,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -185,8 +161,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -198,8 +172,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -211,8 +183,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -230,8 +200,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -245,8 +213,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -260,8 +226,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -275,8 +239,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 32, 
                 writeAccess: AccessLevel.User,
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest
             )
@@ -291,8 +253,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 50,
                 max: 85,
                 writeAccess: AccessLevel.Dealer, 
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest)
             {
@@ -307,8 +267,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  min: 0,
                  max: 32,
                  writeAccess: AccessLevel.Dealer, 
-                 disableFlags: false,
-                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -319,8 +277,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  min: 0,
                  max: 32,
                  writeAccess: AccessLevel.Dealer, 
-                 disableFlags: false,
-                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -331,8 +287,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  min: 0,
                  max: 32,
                  writeAccess: AccessLevel.Dealer, 
-                 disableFlags: false,
-                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -343,8 +297,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  min: 0,
                  max: 32,
                  writeAccess: AccessLevel.Dealer, 
-                 disableFlags: false,
-                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -355,8 +307,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  min: 0,
                  max: 32,
                  writeAccess: AccessLevel.Dealer, 
-                 disableFlags: false,
-                 volitile: true, 
                  updateRequest: UpdateRequest,
                  writeRequest: WriteRequest
             );
@@ -367,8 +317,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0,
                 max: 32,
                 writeAccess: AccessLevel.Dealer, 
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest
             );
@@ -379,8 +327,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 5, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -392,8 +338,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -412,8 +356,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0,
                 max: 10, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -426,8 +368,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 0, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -444,8 +384,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 1,
                 max: 31,
                 writeAccess: AccessLevel.Dealer, 
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest)
             {
@@ -459,8 +397,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 1,
                 max: 24,
                 writeAccess: AccessLevel.Dealer, 
-                disableFlags: false,
-                volitile: true, 
                 updateRequest: UpdateRequest,
                 writeRequest: WriteRequest)
             {
@@ -473,8 +409,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 min: 0, 
                 max: 24, 
                 writeAccess: AccessLevel.User, 
-                disableFlags: false, 
-                volitile: true, 
                 updateRequest: UpdateRequest
             )
             {
@@ -506,96 +440,72 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledMaster),
                 min: 0, max: 0,
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true,
                 updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid1EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid1EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The external fan is a uint from 0 to 100, not an on/off bool like the other outputs.
@@ -604,8 +514,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(Middleware.Interfaces.FenveDex.DiagnosticEFireExtFanMaster),
                  min: 0, max: 100,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The Strip entries are set per strip, 1 to 4, and per channel R, G and B. Each
@@ -614,96 +522,72 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BMaster = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BMaster),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // Slave parameters
@@ -712,8 +596,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledSlave),
                 min: 0, max: 0,
                 writeAccess: AccessLevel.User,
-                disableFlags: false,
-                volitile: true,
                 updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // From here on, the Slave entries mirror the Master ones with identical settings. Keep
@@ -722,80 +604,60 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The slave external fan uses the same 0 to 100 uint range as
@@ -804,8 +666,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(Middleware.Interfaces.FenveDex.DiagnosticEFireExtFanSlave),
                  min: 0, max: 100,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             // The slave Strip R, G and B switches are one bool per channel, matching the master
@@ -814,96 +674,72 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
 
             Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BSlave = new GfpProperty<bool>(
                  nameof(Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BSlave),
                  min: 0, max: 0,
                  writeAccess: AccessLevel.User,
-                 disableFlags: false,
-                 volitile: true,
                  updateRequest: UpdateRequest, writeRequest: WriteRequest);
             #endregion
 
