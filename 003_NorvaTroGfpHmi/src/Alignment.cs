@@ -1,4 +1,4 @@
-namespace NorvaTro.Gfp.Hmi
+namespace NorvaTro.Gfp.Hmi.Controls
 {
     /// <summary>
     /// Common control layout to align or retrieve the layout.
@@ -59,6 +59,11 @@ namespace NorvaTro.Gfp.Hmi
         /// Small box to display an image on.
         /// </summary>
         Image,
+
+        /// <summary>
+        /// A medium circle, in the middle of the big one.
+        /// </summary>
+        Medium,
 
         /// <summary>
         /// Small board to display a name on.

@@ -1,4 +1,4 @@
-namespace NorvaTro.Gfp.Hmi
+namespace NorvaTro.Gfp.Hmi.Controls
 {
     /// <summary>
     /// The state of a control.

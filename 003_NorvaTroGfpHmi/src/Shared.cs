@@ -15,6 +15,8 @@ namespace NorvaTro.Gfp.Hmi
     using NorvaTro.Gfp.Languages;
     using NorvaTro.Gfp.Services;
     using Color = Xamarin.Forms.Color;
+    using Component = NorvaTro.Gfp.Design.Component;
+    using Diagnostics = NorvaTro.Valbetra.Languages.Diagnostics;
 
     /// <summary>
     /// Represent a shared helper class for Hmi.
@@ -94,7 +96,7 @@ namespace NorvaTro.Gfp.Hmi
         /// <summary>
         /// Represent a value either or not representing a value in weight.
         /// </summary>
-        internal static bool IsWeight => Application.Gfp?.Fireplace.GasType.Value == GasType.LPG;
+        internal static bool IsWeight => Application.Gfp?.Fireplace.GasType.Value == GasType.Propane;
 
 
         /// <summary>
@@ -155,7 +157,7 @@ namespace NorvaTro.Gfp.Hmi
                     default:
                         // An id in the built-in range without its own icon is logged as a warning
                         // and falls back to the splash image.
-                        Logging.Log(moodId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Warning, $"{nameof(MoodId)} '{moodId}' wordt niet ondersteund.");
+                        Logging.Log(moodId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Warn, $"{nameof(MoodId)} '{moodId}' wordt niet ondersteund.");
                         return "OEM_vlammen_Splash.svg";
                 }
             }
@@ -165,11 +167,11 @@ namespace NorvaTro.Gfp.Hmi
                 // before matching One, Two and Three.
                 switch ((CustomMood)moodId - Gfp.Instance.MyMoodIdBase)
                 {
-                    case CustomMood.One:
+                    case CustomMood.MyMood1:
                         return "IconPencilOutline1.png";
-                    case CustomMood.Two:
+                    case CustomMood.MyMood2:
                         return "IconPencilOutline2.png";
-                    case CustomMood.Three:
+                    case CustomMood.MyMood3:
                         return "IconPencilOutline3.png";
                     default:
                         // Any other offset still gets the generic pencil icon instead of the
@@ -183,11 +185,11 @@ namespace NorvaTro.Gfp.Hmi
                 // moment of logging.
                 if (Gfp.Instance.Effect.IsMoodUid)
                 {
-                    Logging.Log(moodId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Event, $"{nameof(MoodId)} '{moodId}' is een my mood van een ander smart device.");
+                    Logging.Log(moodId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_3, $"{nameof(MoodId)} '{moodId}' is een my mood van een ander smart device.");
                 }
                 else
                 {
-                    Logging.Log(moodId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Event, $"{nameof(MoodId)} '{moodId}' wordt niet ondersteund.");
+                    Logging.Log(moodId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_3, $"{nameof(MoodId)} '{moodId}' wordt niet ondersteund.");
                 }
             }
 
@@ -221,7 +223,7 @@ namespace NorvaTro.Gfp.Hmi
                     // one is.
                     if (++Middleware.Interfaces.Fire.PatternIdIgnoreNullCounter > 1)
                     {
-                        Logging.Log(patternId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Event, $"PatternId '{patternId}' wordt niet ondersteund.");
+                        Logging.Log(patternId, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_3, $"PatternId '{patternId}' wordt niet ondersteund.");
                     }
 
                     return "OEM_vlammen_Splash.svg";
@@ -2881,7 +2883,7 @@ namespace NorvaTro.Gfp.Hmi
                     {
                         // Any value not listed is logged as an exception and gives an empty prefix
                         // in the diagnostic titles.
-                        Logging.Log(type, 2u, 0u, $"{Component.Onbekend}", LogLevel.Exception, "Onbekend type");
+                        Logging.Log(type, 2u, 0u, $"{Component.Onbekend}", LogLevel.Error_2, "Onbekend type");
                         return string.Empty;
                     }
             }

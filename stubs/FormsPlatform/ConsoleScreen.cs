@@ -14,12 +14,12 @@ namespace NorvaTro.Stubs.Forms
 {
 	/// <summary>
 	/// A console screen for Application.Current. Commands: tap N, touch N X Y [pressed|moved|released], type N TEXT,
-	/// slide N VALUE, back, menu, snap N FILE.png, show, quit. A pending alert or action sheet takes the next line as its answer.
+	/// slide N VALUE, back, menu, snap N FILE.png, sleep, resume, show, quit. A pending alert or action sheet takes the next line as its answer.
 	/// A canvas view (SKCanvasView) is touched through its public bool SendTouch(SKTouchAction, SKPoint) and drawn to a file through its public Snap(string file).
 	/// </summary>
 	public sealed class ConsoleScreen : IDisposable
 	{
-		const string Help = "commands: tap N | touch N X Y [pressed|moved|released] | type N TEXT | slide N VALUE | back | menu | snap N FILE.png | show | quit";
+		const string Help = "commands: tap N | touch N X Y [pressed|moved|released] | type N TEXT | slide N VALUE | back | menu | snap N FILE.png | sleep | resume | show | quit";
 
 		readonly TextWriter output;
 		readonly List<(object target, int index)> numbered = new List<(object, int)>();
@@ -28,6 +28,7 @@ namespace NorvaTro.Stubs.Forms
 		AlertArguments alert;
 		ActionSheetArguments sheet;
 		int urisShown;
+		static readonly MethodInfo PageDisappearing = typeof(Application).GetMethod("OnPageDisappearing", BindingFlags.NonPublic | BindingFlags.Instance);
 
 		/// <summary>True once `quit` was typed or the app asked to quit.</summary>
 		public bool Quitting { get; private set; }
@@ -91,6 +92,10 @@ namespace NorvaTro.Stubs.Forms
 				Back();
 			else if (verb == "menu")
 				Menu();
+			else if (verb == "sleep")
+				Application.Current.SendSleep();    // the phone puts the app in the background
+			else if (verb == "resume")
+				Application.Current.SendResume();
 			else if (words.Length < 2 || !int.TryParse(words[1], out int n) || n < 1 || n > numbered.Count)
 				output.WriteLine(words.Length < 2 ? Help : $"no element {words[1]}");
 			else if (numbered[n - 1].target is VisualElement disabled && !disabled.IsEnabled)
@@ -279,7 +284,13 @@ namespace NorvaTro.Stubs.Forms
 		{
 			var now = Chain(out Page shown);
 			foreach (var gone in Enumerable.Reverse(pages).Except(now).ToList())
+			{
 				gone.SendDisappearing();
+				// A renderer hides a page when another is pushed over it, while it is still on the stack; one the app
+				// has taken off the stack since, no longer reaching the app, tells the app here as it would have then.
+				if (gone.Parent == null)
+					PageDisappearing.Invoke(Application.Current, new object[] { gone });
+			}
 			foreach (var come in now.Except(pages).ToList())
 				come.SendAppearing();
 			pages = now;
@@ -339,7 +350,7 @@ namespace NorvaTro.Stubs.Forms
 						Add(label, -1, "Label" + tap, LabelText(label));
 					return;
 				case Button button:
-					Add(button, -1, "Button", button.Text);
+					Add(button, -1, "Button", string.IsNullOrEmpty(button.Text) ? Source(button.ImageSource) : button.Text);
 					return;
 				case ImageButton image:
 					Add(image, -1, "ImageButton", Source(image.Source));

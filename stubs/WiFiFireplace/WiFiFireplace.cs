@@ -131,6 +131,7 @@ namespace NorvaTro.Stubs
             Advance(now - last);
             last = now;
             var message = DiscoveryServiceMessage.Encode(SerialNumber, Address.GetAddressBytes(), SignalStrength, UpdateNotification, Name);
+            if (DiscoveryAddress == null) return;   // a fireplace that answers but does not announce
             try { udp.Send(message, message.Length, new IPEndPoint(DiscoveryAddress, DiscoveryPort)); }
             catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException) { }
         }

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using NorvaTro.Gfp;
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 using Xunit;
 using Gfp = NorvaTro.Gfp.Controllers.Gfp;
@@ -65,6 +65,10 @@ namespace UnitTest_Hmi
 
             Assert.Equal(0, Middleware.CleanUp());
             Assert.Null(Gfp.Instance);
+
+            Gfp.Produce(new StoredFp { FpType = FpType.Bluetooth, Uuid = System.Guid.NewGuid() });
+            Assert.IsType<NorvaTro.Gfp.Controllers.Honeywell.Gfp>(Gfp.Instance);
+            Assert.Equal(0, Middleware.CleanUp());
         }
 
         [Fact]

@@ -3,10 +3,11 @@ using System.IO;
 using NorvaTro.Gfp.Services;
 using System.Threading.Tasks;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
-using NorvaTro.NetworkDrivers.BleAdapter.EventArgs;
+using NorvaTro.NetworkDrivers.BleAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 using IAdapter = NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts.IAdapter;
+using NorvaTro.Stubs;
 using NorvaTro.Stubs.Forms;
 using Xamarin.Forms;
 using Xunit;
@@ -23,6 +24,9 @@ namespace UnitTest_Hmi
     {
         static bool started;
 
+        /// <summary>This machine's Bluetooth LE stack: the stand-in radio, with no fireplace in reach until a test puts one there.</summary>
+        internal static readonly BleRadio Radio = new BleRadio();
+
         internal static void Start()
         {
             if (started) return;
@@ -30,7 +34,8 @@ namespace UnitTest_Hmi
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory("gfp").FullName);
             ConsolePlatform.Init();
             DependencyService.RegisterSingleton<IWiFiDriver>(new LocalWiFiDriver());
-            DependencyService.RegisterSingleton<IBleDriver>(new NoBleDriver());
+            CrossBluetoothLE.Current = Radio;
+            DependencyService.RegisterSingleton<IBleDriver>(new RadioDriver());
         }
 
         class LocalAdapter : AdapterBase
@@ -45,28 +50,14 @@ namespace UnitTest_Hmi
             public bool RequestEnableAdapter() => Adapter.Start() == 0;
         }
 
-        /// <summary>This machine has no Bluetooth radio: the stack reports it unsupported and finds nothing.</summary>
-        class NoBleDriver : IBleDriver, IBluetoothLE, NorvaTro.NetworkDrivers.BleAdapter.Contracts.IAdapter
+        /// <summary>The platform's IBleDriver: the stack that CrossBluetoothLE hands out, here the stand-in radio.</summary>
+        class RadioDriver : IBleDriver
         {
-            public IBluetoothLE BluetoothLE => this;
-            public BluetoothState State => BluetoothState.Unsupported;
-            public bool IsAuthorized => false;
-            public NorvaTro.NetworkDrivers.BleAdapter.Contracts.IAdapter Adapter => this;
-            public bool IsOn => false;
-            public string DeviceName => Environment.MachineName;
-            public event EventHandler<BluetoothStateChanged> StateChanged;
-            public event EventHandler<NorvaTro.NetworkDrivers.BleAdapter.Exceptions.BleErrorCode> OnException;
-            public event EventHandler<DeviceChanged> DeviceAdvertised, DeviceConnected, DeviceDisconnected, DeviceConnectionLost;
-            public event Action<IDevice> OnDeviceCreated;
+            public IBluetoothLE BluetoothLE { get; } = CrossBluetoothLE.Current;
+
             public void OpenSettings() { }
-            public Task<bool> RequestEnableAdapter() => Task.FromResult(false);
-            public Task<bool> RequestBluetoothOnAsync() => Task.FromResult(false);
-            public Task<bool> SetBtAdapterState(bool on) => Task.FromResult(false);
-            public bool StartDeviceDiscovery(byte[] manufacturerDataFilter) => false;
-            public Task StopScanningForDevicesAsync() => Task.CompletedTask;
-            public Task<bool> ConnectToDevice(Guid id) => Task.FromResult(false);
-            public void CancelConnection(IDevice device) { }
-            public Task<bool> DisconnectDevice(IDevice device) => Task.FromResult(false);
+
+            public Task<bool> RequestEnableAdapter() => BluetoothLE.Adapter.SetBtAdapterState(true);
         }
     }
 }

@@ -63,6 +63,7 @@ namespace UnitTest_Hmi
         {
             Middleware.CleanUp();
             Fp.Stop();
+            (Fp.DiscoveryAddress, Fp.ErrorFlags, Fp.WarningFlags, Fp.Mode) = (IPAddress.Loopback, 0, 0, FireMode.Off);
             FpScan.Instance.OnSleep();
         }
 
@@ -83,6 +84,27 @@ namespace UnitTest_Hmi
             Until(() => gfp.Room.Temperature.Value == 18.5);
             Assert.Equal(FireplaceMode.Off, gfp.Fireplace.FireplaceMode.Value);
             Assert.Equal(1203u, gfp.FenveDex.SoftwareId.Value);
+        }
+
+        [Fact]
+        public void MiddlewareFollowsTheFireplaceBothWays()
+        {
+            var gfp = Connected();
+            var step = Middleware.Interfaces.Fire.StepValue;
+            Fp.Mode = FireMode.Manual;
+            step.Value = 1;
+            Until(() => Fp.FlameWidth == 100);
+
+            var changed = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            Middleware.Interfaces.Fire.PropertyChanged += (s, e) => changed.Enqueue(e.PropertyName);
+            Fp.FlameWidth = 0;
+            gfp.Fireplace.Refresh();
+            Until(() => step.Value == 0 && changed.Contains(nameof(Middleware.Interfaces.Fire.StepValue)));
+
+            Middleware.CleanUp();
+            Assert.Null(Gfp.Instance);
+            Connected();
+            Assert.NotSame(step, Middleware.Interfaces.Fire.StepValue);
         }
 
         [Fact]
@@ -162,8 +184,46 @@ namespace UnitTest_Hmi
         [Fact]
         public void UnreachableFireplaceEndsDisconnected()
         {
+            // A host that takes the HELLO and never answers.
+            using var silent = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), NorvaTro.NetworkDrivers.WiFiIpAdapter.ITCConnection.PortNumber));
             var gfp = Connect(2, 300);
-            Until(() => gfp.GfpState == GfpState.Disconnected && !gfp.IsConnected, 3000);
+            var unreachable = false;
+            gfp.OnError += (_, e) => unreachable |= e.ErrorCode == NorvaTro.Gfp.Controllers.ErrorCode.UnreachableHost;
+            Until(() => gfp.GfpState == GfpState.Disconnected && !gfp.IsConnected && unreachable, 3000);
+        }
+
+        [Fact]
+        public void KnownFireplaceThatDoesNotAnnounceIsFoundAlive()
+        {
+            Fp.DiscoveryAddress = null;     // it answers but does not announce
+            Thread.Sleep(100);
+            FpScan.Instance.StoreFavorite(new StoredFp { FpType = FpType.WiFi, SerialNr = Fp.SerialNumber, FireplaceName = Fp.Name, IpAddress = new byte[] { 127, 0, 0, 3 } });
+            FpScan.Instance.StopScan();
+            FpScan.Instance.StartScan(1);
+            Until(() => FpScan.Instance.KnownFireplaces.Any(f => f.SerialNr == Fp.SerialNumber && f.IsNearby && f.IsPairing), 5000);
+        }
+
+        [Fact]
+        public void CalibrationRunsOnlyWithTheFireOff()
+        {
+            var fire = Connected().Fireplace;
+            fire.CalibrateVolume();
+            Until(() => fire.VolumeCalibrationResult.Value == CalibrationResult.SuccessWithTime && fire.VolumeCalibrationRunning.Value == false);
+            Assert.InRange(fire.VolumeCalibrationTime.Value.Value, 0.9, 2);
+            Fp.Mode = FireMode.Manual;
+            fire.CalibrateVolume();
+            Until(() => fire.VolumeCalibrationResult.Value == CalibrationResult.ErrorFireplaceFlameActive && fire.VolumeCalibrationRunning.Value == false);
+        }
+
+        [Fact]
+        public void DiagnosticsShowFlagsAndCounters()
+        {
+            (Fp.ErrorFlags, Fp.WarningFlags, Fp.DiagnosticCounters[4]) = (1 << 14, 1 << 13, 7);
+            var gfp = Connected();
+            var dex = Middleware.Interfaces.FenveDex;
+            Until(() => gfp.Fireplace.Error.Value == true && gfp.Fireplace.Warning.Value == true
+                && dex.ActiveMessages.ToArray().Count(m => m.ErrorCode == (GfpErrorCode)30 && m.ErrorLevel == ErrorLevelIndicator.Error || m.ErrorCode == (GfpErrorCode)13 && m.ErrorLevel == ErrorLevelIndicator.Warning) == 2
+                && dex.DiagnosticCounters.ToArray().Any(c => c.ErrorCode == (GfpErrorCode)13 && c.Counts == 7));
         }
     }
 }

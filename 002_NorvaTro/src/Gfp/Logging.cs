@@ -38,6 +38,21 @@ namespace NorvaTro.Gfp
             [CallerLineNumber] int callerLineNumber = 0, [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMemberName = "") =>
             Log(sender, (uint)MessageIdentifier.FenveDex, 0u, $"{Component.Onbekend}", level, message, callerFilePath, callerMemberName, callerLineNumber);
 
+        public static void LogInformation(string message = "",
+            [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMemberName = "", [CallerLineNumber] int callerLineNumber = 0) =>
+            Log(string.Empty, (uint)MessageIdentifier.FenveDex, 0u, $"{Component.Onbekend}", LogLevel.Info_1, message, callerFilePath, callerMemberName, callerLineNumber);
+
+        public static void LogWarning(string message = "",
+            [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMemberName = "", [CallerLineNumber] int callerLineNumber = 0) =>
+            Log(string.Empty, (uint)MessageIdentifier.FenveDex, 0u, $"{Component.Onbekend}", LogLevel.Warn_1, message, callerFilePath, callerMemberName, callerLineNumber);
+
+        /// <summary>
+        /// A value or call the caller does not handle; without a message just the caller is logged.
+        /// </summary>
+        public static void LogNotSupported(string message = "",
+            [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMemberName = "", [CallerLineNumber] int callerLineNumber = 0) =>
+            Log(string.Empty, (uint)MessageIdentifier.FenveDex, 0u, $"{Component.Onbekend}", LogLevel.Warn_2, message, callerFilePath, callerMemberName, callerLineNumber);
+
         public static void Error(string message,
             [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMemberName = "", [CallerLineNumber] int callerLineNumber = 0) =>
             Log(string.Empty, (uint)MessageIdentifier.FenveDex, 0u, $"{Component.Onbekend}", LogLevel.Error_1, message, callerFilePath, callerMemberName, callerLineNumber);

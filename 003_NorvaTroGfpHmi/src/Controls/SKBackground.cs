@@ -37,9 +37,9 @@ namespace NorvaTro.Gfp.Hmi.Controls
 
             var colors = new SKColor[]
             {
-                ((Xamarin.Forms.Color)Application.Current.Resources["ColorBaseLight"]).ToSKColor(),
-                ((Xamarin.Forms.Color)Application.Current.Resources["ColorBaseWarm"]).ToSKColor(),
-                ((Xamarin.Forms.Color)Application.Current.Resources["ColorBaseDark"]).ToSKColor()
+                ((Xamarin.Forms.Color)Application.Resources["ColorBaseLight"]).ToSKColor(),
+                ((Xamarin.Forms.Color)Application.Resources["ColorBaseWarm"]).ToSKColor(),
+                ((Xamarin.Forms.Color)Application.Resources["ColorBaseDark"]).ToSKColor()
             };
 
             // The gradient is centred on the big dial, with a radius equal to the dial's diameter.

@@ -1,12 +1,9 @@
 namespace NorvaTro.Gfp.Hmi.Controls
 {
-    using NorvaTro.Gfp.Controller;
-
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using SkiaSharp;
 
-    using SKFontManager = NorvaTro.Gfp.Hmi.Controls.Shared.SKFontManager;
     using SkiaSharp.Views.Forms;
 
     internal class SKLabelButton : SKButton

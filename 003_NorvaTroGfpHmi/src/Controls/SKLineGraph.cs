@@ -260,7 +260,7 @@ namespace NorvaTro.Gfp.Hmi.Controls
                 Grids.Add(grid);
             }
         }
-        internal void AddProgramLines(IEnumerable<IEnumerable<(int hour, int minute, double temperature)>> program, int count)
+        internal void AddProgramLines(IEnumerable<IEnumerable<(int hour, int minute, double temperature)>> program, int count = ViewModels.ThermostatProgram.MinutesInDay)
         {
             var pY1 = 0d;
             var pY2 = 0d;

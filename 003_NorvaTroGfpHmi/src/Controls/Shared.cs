@@ -210,6 +210,17 @@ namespace NorvaTro.Gfp.Hmi.Controls
                         0.1f * width,
                         (float)(0.4 * footerFactor));
 
+                case Alignment.Medium:
+
+                    radius *= 0.5;
+
+                    return SKRect.Create(
+                        (float)(0.5 * width - radius),
+                        (float)(pointOneY - radius),
+                        (float)(2 * radius),
+                        (float)(2 * radius)
+                    );
+
                 case Alignment.Name:
 
                     return SKRect.Create(0.5f * width, (float)pointFiveY, 0, 0);
@@ -545,7 +556,7 @@ namespace NorvaTro.Gfp.Hmi.Controls
                 else
                 {
                     // Any other extension is only logged, and nothing is drawn.
-                    Logging.Log(resourceName, Project.ID, (uint)Design.Component.Onbekend, $"{Design.Component.Onbekend}", LogLevel.ERROR, $"resourceName '{resourceName}' wordt niet ondersteund.");
+                    Logging.Log(resourceName, Project.ID, (uint)Design.Component.Onbekend, $"{Design.Component.Onbekend}", LogLevel.Error, $"resourceName '{resourceName}' wordt niet ondersteund.");
                 }
             }                
         }
@@ -591,7 +602,7 @@ namespace NorvaTro.Gfp.Hmi.Controls
             }
             catch (Exception ex)
             {
-                Logging.Log(string.Empty, Project.ID, (uint)Design.Component.Onbekend, $"{Design.Component.Onbekend}", LogLevel.FATAL, $"Het instellen van het lettertype voor de teksten in SkiaSharp is mislukt. Exceptie: {ex}.");
+                Logging.Log(string.Empty, Project.ID, (uint)Design.Component.Onbekend, $"{Design.Component.Onbekend}", LogLevel.Critical, $"Het instellen van het lettertype voor de teksten in SkiaSharp is mislukt. Exceptie: {ex}.");
 
                 skPaintTypeFace = null;
 
@@ -741,11 +752,11 @@ namespace NorvaTro.Gfp.Hmi.Controls
                 case ControlState.Disabled:
                     // Each resource key must exist in the application resources, or the indexer
                     // throws.
-                    return ((Xamarin.Forms.Color)Application.Current.Resources["ColorBase"]).ToSKColor();
+                    return ((Xamarin.Forms.Color)Application.Resources["ColorBase"]).ToSKColor();
                 case ControlState.Focused:
-                    return ((Xamarin.Forms.Color)Application.Current.Resources["ColorDisabled"]).ToSKColor();
+                    return ((Xamarin.Forms.Color)Application.Resources["ColorDisabled"]).ToSKColor();
                 case ControlState.Normal:
-                    return ((Xamarin.Forms.Color)Application.Current.Resources["ColorEnabled"]).ToSKColor();
+                    return ((Xamarin.Forms.Color)Application.Resources["ColorEnabled"]).ToSKColor();
             }
 
             // Unknown has no colour and yields SKColor.Empty.

@@ -14,7 +14,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if (!(value is Boolean))
             {
-                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warning, "De value dient Boolean te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warn, "De value dient Boolean te zijn.");
                 // Non-Boolean input, including null, shows light grey instead of failing the
                 // binding.
                 return Color.LightGray;
@@ -22,7 +22,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
             // Both resources must exist and be Color; otherwise light grey is returned so a
             // missing theme entry is visible without a crash.
-            if (!Application.Current.Resources.TryGetValue("ColorEnabled", out object enabled) || !Application.Current.Resources.TryGetValue("ColorDisabled", out object disabled) || !(enabled is Color) || !(disabled is Color))
+            if (!Application.Resources.TryGetValue("ColorEnabled", out object enabled) || !Application.Resources.TryGetValue("ColorDisabled", out object disabled) || !(enabled is Color) || !(disabled is Color))
             {
                 Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error, "Fout in opvragen kleuren project-resources.");
                 return Color.LightGray;

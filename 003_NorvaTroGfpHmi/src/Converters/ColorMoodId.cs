@@ -22,7 +22,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         public object Convert(object[] value, Type targetType, object parameter, CultureInfo culture)
         {
             // Indexing throws if ColorBaseDark is missing from the resources.
-            Color defaultColor = (Color)Application.Current.Resources["ColorBaseDark"];
+            Color defaultColor = (Color)Application.Resources["ColorBaseDark"];
 
             if (value == null)
             {
@@ -39,7 +39,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 if (val == null)
                 {
-                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Debug, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Info_4, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                     // A null binding is expected before the connection delivers data, so it logs
                     // at debug level and shows the default.
                     return defaultColor;
@@ -64,7 +64,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error, "De parameter dient MoodId te zijn.");
                 return defaultColor;
             }
-            Color enabled = (Color)Application.Current.Resources["ColorEnabled"];
+            Color enabled = (Color)Application.Resources["ColorEnabled"];
             // Matching mood gives full enabled colour when on, a quarter alpha when off; any other
             // mood gives the default.
             return (moodId == (MoodId)parameter) ? isEnabled ? enabled :

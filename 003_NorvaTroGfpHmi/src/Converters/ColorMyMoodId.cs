@@ -13,7 +13,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
     {
         public object Convert(object[] value, Type targetType, object parameter, CultureInfo culture)
         {
-            Color defaultColor = (Color)Application.Current.Resources["ColorBaseDark"];
+            Color defaultColor = (Color)Application.Resources["ColorBaseDark"];
 
             if (value == null)
             {
@@ -31,7 +31,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 {
                     // Null values occur until the connection delivers data; shown as default,
                     // logged at debug level.
-                    Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Debug, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                    Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Info_4, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                     return defaultColor;
                 }
                 else if (val is Boolean)
@@ -59,7 +59,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             // For example, base 100 and parameter 2 select mood id 102.
             Int32 ownMood = Controllers.Gfp.Instance.MyMoodIdBase + (Int32)parameter;
 
-            Color enabled = (Color)Application.Current.Resources["ColorEnabled"];
+            Color enabled = (Color)Application.Resources["ColorEnabled"];
             // Same rule as ColorMoodId: full colour when on, quarter alpha when off, default when
             // not selected.
             return (moodId == ownMood) ? isEnabled ? enabled :

@@ -21,7 +21,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         public object Convert(object[] value, Type targetType, object parameter, CultureInfo culture)
         {
             // Throws when ColorBaseDark is missing from the resources.
-            Color defaultColor = (Color)Application.Current.Resources["ColorBaseDark"];
+            Color defaultColor = (Color)Application.Resources["ColorBaseDark"];
 
             if (value == null)
             {
@@ -37,7 +37,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 if (val == null)
                 {
-                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Debug, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Info_4, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                     // Null values are normal before the connection is made, so they log at debug
                     // level only.
                     return defaultColor;
@@ -64,7 +64,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 return defaultColor;
             }
 
-            Color enabled = (Color)Application.Current.Resources["ColorEnabled"];
+            Color enabled = (Color)Application.Resources["ColorEnabled"];
             // Matching pattern gives full colour when enabled, quarter alpha when disabled,
             // otherwise the default.
             return (moodId == (PatternId)parameter) ? isEnabled ? enabled :

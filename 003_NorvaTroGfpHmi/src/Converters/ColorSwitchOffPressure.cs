@@ -19,7 +19,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             // On any input problem the plain enabled colour is returned, so errors never show the
             // warning colour.
-            Color enabledColor = (Color)Application.Current.Resources["ColorEnabled"];
+            Color enabledColor = (Color)Application.Resources["ColorEnabled"];
 
             if (value == null)
             {
@@ -36,7 +36,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 if (value[i] == null)
                 {
-                    Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Debug, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                    Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Info_4, "De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                     return enabledColor;
                 }
 
@@ -67,8 +67,8 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 }
             }
 
-            Color warningColor = (Color)Application.Current.Resources["ColorWarning"];
-            Color disabledColor = (Color)Application.Current.Resources["ColorDisabled"];
+            Color warningColor = (Color)Application.Resources["ColorWarning"];
+            Color disabledColor = (Color)Application.Resources["ColorDisabled"];
             // Pressure above the switch-off level gives the warning colour at 75% alpha; equal
             // pressure does not. Below it, enabled at 75% when connected, otherwise disabled.
             return (actualPressure > switchOffPressure) ? warningColor.MultiplyAlpha(PRESSURE_ENABLE_ALPHA_MULTIPLIER) :

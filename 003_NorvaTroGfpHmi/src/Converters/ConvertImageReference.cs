@@ -100,15 +100,15 @@ namespace NorvaTro.Gfp.Hmi.Converters
             AccessLevel accessLevel = (AccessLevel)value;
             switch (accessLevel)
             {
-                case AccessLevel.EndUser:
+                case AccessLevel.User:
                     return string.Empty;
                 case AccessLevel.Dealer:
                     return "iconAccessLevelDealer.png";
-                case AccessLevel.Expert:
+                case AccessLevel.DealerPlus:
                     return "iconAccessLevelExpert.png";
-                case AccessLevel.OEM:
+                case AccessLevel.Oem:
                     return "iconAccessLevelOEM.png";
-                case AccessLevel.ODM:
+                case AccessLevel.Odm:
                     return "iconAccessLevelODM.png";
                 // Any AccessLevel value added later falls here and shows no icon until it gets its
                 // own case.

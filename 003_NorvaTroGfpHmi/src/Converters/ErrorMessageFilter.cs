@@ -34,7 +34,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             for (int i = 0; i < ((IEnumerable<GfpError>)value).Count(); i++)
             {
                 GfpError gfpError = ((IEnumerable<GfpError>)value).ElementAt(i);
-                if (!gfpError.Active || gfpError.ErrorLevel == ErrorLevelIndicator.None)
+                if (!gfpError.Active || gfpError.ErrorLevel == ErrorLevelIndicator.Healthy)
                 {
                     if (gfpError.LastOccurred < Controllers.Gfp.Instance.Gateway.ResetErrorHistoryDate)
                     {

@@ -21,19 +21,19 @@ namespace NorvaTro.Gfp.Hmi.Converters
             // Wrong types return false, so the bound element stays hidden or disabled.
             if (!(value is AccessLevel))
             {
-                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warning, "De value dient AccessLevel te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warn, "De value dient AccessLevel te zijn.");
                 return false;
             }
 
             if (!(parameter is AccessLevel))
             {
-                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warning, "De parameter dient AccessLevel te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warn, "De parameter dient AccessLevel te zijn.");
                 return false;
             }
             AccessLevel parameterAccessLevel = (AccessLevel)parameter;
             // On Colorflame fireplaces, levels strictly between User and Expert are lowered to
             // User; Expert and higher stay as they are.
-            if ((Controllers.Gfp.Instance?.FpType == FpType.Colorflame) && ((AccessLevel)parameter > AccessLevel.User) && ((AccessLevel)parameter < AccessLevel.Expert))
+            if ((Controllers.Gfp.Instance?.FireplaceType == Services.FireplaceType.Electric) && ((AccessLevel)parameter > AccessLevel.User) && ((AccessLevel)parameter < AccessLevel.DealerPlus))
             {
                 parameterAccessLevel = AccessLevel.User;
             }

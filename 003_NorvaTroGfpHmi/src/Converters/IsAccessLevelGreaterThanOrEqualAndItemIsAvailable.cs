@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.Controllers.Honeywell.Led;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Hmi.Views;
 using NorvaTro.Gfp.Services;
@@ -23,18 +22,18 @@ namespace NorvaTro.Gfp.Hmi.Converters
             // A non-Boolean value gives false, hiding the item.
             if (!(value is Boolean))
             {
-                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warning, "De value dient Boolean te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warn, "De value dient Boolean te zijn.");
                 return false;
             }
 
             if (!(parameter is AccessLevel))
             {
-                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warning, "De parameter dient AccessLevel te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Warn, "De parameter dient AccessLevel te zijn.");
                 return false;
             }
             AccessLevel parameterAccessLevel = (AccessLevel)parameter;
             // Same Colorflame rule: levels between User and Expert only need User.
-            if ((Controllers.Gfp.Instance?.FpType == FpType.Colorflame) && ((AccessLevel)parameter > AccessLevel.User) && ((AccessLevel)parameter < AccessLevel.Expert))
+            if ((Controllers.Gfp.Instance?.FireplaceType == Services.FireplaceType.Electric) && ((AccessLevel)parameter > AccessLevel.User) && ((AccessLevel)parameter < AccessLevel.DealerPlus))
             {
                 parameterAccessLevel = AccessLevel.User;
             }

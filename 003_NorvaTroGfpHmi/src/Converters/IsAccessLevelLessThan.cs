@@ -34,7 +34,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             // One-way converter; going back always yields EndUser.
             Logging.LogNotSupported();
-            return AccessLevel.EndUser;
+            return AccessLevel.User;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             // Only ITC controllers with software older than V0020 also need the clock privilege;
             // all others are allowed.
             if (Controllers.Gfp.Instance.Fireplace.ThermostatClockPrivilege.Value == false &&
-                Controllers.Gfp.Instance.FireplaceType == FireplaceType.ITC &&
+                Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.ItcRemote &&
                 Controllers.Gfp.Instance.FenveDex.SoftwareId.Value < ItcControllerSoftwareVersion.V0020)
                 return false;
 

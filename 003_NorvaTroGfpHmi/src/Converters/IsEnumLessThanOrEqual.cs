@@ -26,7 +26,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 // A non-enum value, including null before the binding is filled, is reported as
                 // false.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient Enum te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient Enum te zijn.");
 
                 return false;
             }
@@ -35,7 +35,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             if ((parameter is Enum) == false)
             {
                 // Check parameter separately so the log says which argument was wrong.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De parameter dient Enum te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De parameter dient Enum te zijn.");
 
                 return false;
             }

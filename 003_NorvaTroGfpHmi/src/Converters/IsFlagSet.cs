@@ -27,7 +27,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 // Null or non-enum input gives false rather than an exception, so bound controls
                 // stay hidden or disabled.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient Enum te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient Enum te zijn.");
 
                 return false;
             }
@@ -37,7 +37,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 // HasFlag throws when the two enums are of different types, so the parameter type
                 // should match the bound value's type.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De parameter dient Enum te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De parameter dient Enum te zijn.");
 
                 return false;
             }

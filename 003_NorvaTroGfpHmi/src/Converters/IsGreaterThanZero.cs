@@ -16,7 +16,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             // result is false.
             if (value == null)
             {
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                 return false;
             }
 
@@ -31,7 +31,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De functie ConvertBack wordt niet ondersteund.");
+            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De functie ConvertBack wordt niet ondersteund.");
             return 0;
         }
     }

@@ -20,7 +20,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             if ((value is bool) == false)
             {
                 // Logged as a warning because null is expected before the binding is filled.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient Boolean te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient Boolean te zijn.");
 
                 return true;
             }

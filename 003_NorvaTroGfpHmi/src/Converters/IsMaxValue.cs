@@ -25,7 +25,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             }
 
             // value?.GetType() keeps the log call from throwing when value is null.
-            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, $"Het type is {value?.GetType()}.");
+            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"Het type is {value?.GetType()}.");
 
             return false;
         }

@@ -39,9 +39,9 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 // Any non-double entry, including null or an unset binding value, makes the result
                 // false instead of throwing.
-                Logging.Log(this, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+                Logging.Log(this, Project.ID, (uint)Component.Onbekend,
                     $"{Component.Onbekend}",
-                    detailedMessage:"De waarden van de value-array dienen Double te zijn");
+                    LogLevel.Warn, "De waarden van de value-array dienen Double te zijn");
 
                 return false;
             }
@@ -73,7 +73,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                                     /* IN */     CultureInfo culture)
         {
             // Binding is one-way only; returns null, so a two-way binding gets nothing back.
-            Logging.Log(this, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+            Logging.Log(this, Project.ID, (uint)Component.Onbekend,
                 $"{Component.Onbekend}",
                 LogLevel.Error, "De functie ConvertBack wordt niet ondersteund");
 

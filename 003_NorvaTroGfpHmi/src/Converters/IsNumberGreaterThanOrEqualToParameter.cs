@@ -22,7 +22,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             if ((value is int) == false && (value is double) == false && (value is uint) == false)
             {
                 // Null, the startup value, fails this check too and gives false.
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient Int32, Double of UInt32 te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient Int32, Double of UInt32 te zijn.");
 
                 return false;
             }
@@ -32,7 +32,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 // XAML passes ConverterParameter=25 as the string "25"; a uint only arrives
                 // through x:Static or code.
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De parameter dient String of UInt32 te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De parameter dient String of UInt32 te zijn.");
 
                 return false;
             }
@@ -45,7 +45,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 {
                     // Empty text would also fail the parse below; this check gives it its own log
                     // line.
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De parameter is leeg.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De parameter is leeg.");
 
                     return false;
                 }
@@ -57,7 +57,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 if (int.TryParse((string)parameter, out parameterAsInt) == false)
                 {
                     // An unparseable or out-of-range parameter gives false, never an exception.
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De parameter " + (string)parameter + " kan niet geparsed worden naar parameterNumber.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De parameter " + (string)parameter + " kan niet geparsed worden naar parameterNumber.");
                     return false;
                 }
 
@@ -72,7 +72,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 if ((string)parameter == string.Empty)
                 {
                     // Same empty-string guard as the int branch.
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De parameter is leeg.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De parameter is leeg.");
 
                     return false;
                 }
@@ -84,7 +84,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 if (double.TryParse((string)parameter, out parameterAsDouble) == false)
                 {
                     // Parse failures give false, matching the int branch.
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De parameter " + (string)parameter + " kan niet geparsed worden naar parameterNumber.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De parameter " + (string)parameter + " kan niet geparsed worden naar parameterNumber.");
                     return false;
                 }
 

@@ -17,10 +17,10 @@ namespace NorvaTro.Gfp.Hmi.Converters
         public object Convert(object[] value, Type targetType, object parameter, CultureInfo culture)
         {
             // Zijn kleuren correct geladen?
-            Application.Current.Resources.TryGetValue("ColorEnabled", out object objectColorEnabled);
+            Application.Resources.TryGetValue("ColorEnabled", out object objectColorEnabled);
             // Both colours come from the application resources; if either is missing or not a
             // Color, no comparison is made.
-            Application.Current.Resources.TryGetValue("ColorWarning", out object objectColorWarning);
+            Application.Resources.TryGetValue("ColorWarning", out object objectColorWarning);
 
             // Was er iets fout?
             if (objectColorEnabled is Color == false ||

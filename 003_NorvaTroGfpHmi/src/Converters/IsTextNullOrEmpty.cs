@@ -26,7 +26,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             }
 
             // Non-string values give false, so they count as text present.
-            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient null of String te zijn.");
+            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient null of String te zijn.");
 
             return false;
         }

@@ -37,7 +37,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             else if (value is string == false)
             {
                 // Non-string values are rejected instead of being converted with ToString.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient String te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient String te zijn.");
 
                 return false;
             }
@@ -80,7 +80,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             else if (value is string == false)
             {
                 // Only strings are checked; numbers bound directly give false.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient String te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient String te zijn.");
 
                 return false;
             }
@@ -126,7 +126,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             else if (value is string == false)
             {
                 // Non-string values give false.
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient String te zijn.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient String te zijn.");
 
                 return false;
             }

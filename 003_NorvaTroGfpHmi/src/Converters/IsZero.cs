@@ -36,7 +36,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             }
 
             // Null and unsupported types give false, so they are treated as non-zero.
-            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, "De value dient nummer te zijn.");
+            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, "De value dient nummer te zijn.");
 
             return false;
         }

@@ -17,13 +17,13 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if (value == null)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                 return 0;
             }
 
             if ((value is MoodEditTransition) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"value dient 'MoodEditTransition' te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"value dient 'MoodEditTransition' te zijn.");
                 return 0;
             }
 
@@ -32,7 +32,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             var moodEditTransitionTopIndex = MoodEditLightTop.MoodEditTransitionTop.IndexOf(t => t == (MoodEditTransition)value);
             if (moodEditTransitionTopIndex >= 0) return moodEditTransitionTopIndex;
 
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"{nameof(moodEditTransitionTopIndex)} '{moodEditTransitionTopIndex}' wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(moodEditTransitionTopIndex)} '{moodEditTransitionTopIndex}' wordt niet ondersteund.");
             return 0;
         }
 
@@ -40,7 +40,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if ((value is int) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"value dient 'Int32' te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"value dient 'Int32' te zijn.");
                 // Wrong type gives the enum default, but an out-of-range int below returns the
                 // boxed int 0, not a MoodEditTransition.
                 return default(MoodEditTransition);
@@ -50,7 +50,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             if ((int)value >= 0 && (int)value < MoodEditLightTop.MoodEditTransitionTop.Length)
                 return MoodEditLightTop.MoodEditTransitionTop[(int)value];
 
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"{nameof(value)} '{(int)value}' wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(value)} '{(int)value}' wordt niet ondersteund.");
             return 0;
         }
     }
@@ -65,13 +65,13 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if (value == null)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                 return 0;
             }
 
             if ((value is MoodEditTransition) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"value dient 'MoodEditTransition' te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"value dient 'MoodEditTransition' te zijn.");
                 return 0;
             }
 
@@ -81,7 +81,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             if (moodEditTransitionBottomIndex >= 0)
                 return moodEditTransitionBottomIndex;
 
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"{nameof(moodEditTransitionBottomIndex)} '{moodEditTransitionBottomIndex}' wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(moodEditTransitionBottomIndex)} '{moodEditTransitionBottomIndex}' wordt niet ondersteund.");
             return 0;
         }
 
@@ -89,7 +89,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if ((value is int) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"value dient 'Int32' te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"value dient 'Int32' te zijn.");
                 return default(MoodEditTransition);
             }
 
@@ -97,7 +97,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             if ((int)value >= 0 && (int)value < MoodEditLightBottom.MoodEditTransitionBottom.Length)
                 return MoodEditLightBottom.MoodEditTransitionBottom[(int)value];
 
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"{nameof(value)} '{(int)value}' wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(value)} '{(int)value}' wordt niet ondersteund.");
             return 0;
         }
     }
@@ -112,13 +112,13 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if (value == null)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De waarde is 'null'. Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
                 return 0;
             }
 
             if ((value is Interfaces.MoodEditLayout) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"value dient 'MoodEditLayout' te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"value dient 'MoodEditLayout' te zijn.");
                 return 0;
             }
 
@@ -139,7 +139,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                     return 0;
 
                 default:
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"{nameof(MoodEditLayout)} '{(Interfaces.MoodEditLayout)value}' wordt niet ondersteund.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(MoodEditLayout)} '{(Interfaces.MoodEditLayout)value}' wordt niet ondersteund.");
                     return 0;
             }
         }
@@ -148,7 +148,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if ((value is int) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"value dient 'Int32' te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"value dient 'Int32' te zijn.");
                 return Interfaces.MoodEditLayout.L1;
             }
 
@@ -161,7 +161,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 case 3: return Interfaces.MoodEditLayout.L7;
 
                 default:
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"{nameof(value)} '{(int)value}' wordt niet ondersteund.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(value)} '{(int)value}' wordt niet ondersteund.");
                     return Interfaces.MoodEditLayout.L1;
             }
         }

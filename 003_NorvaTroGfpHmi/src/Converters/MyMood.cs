@@ -14,7 +14,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if ((value is int) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De value dient Int32 te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De value dient Int32 te zijn.");
                 return 0;
             }
 
@@ -27,7 +27,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De functie ConvertBack wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De functie ConvertBack wordt niet ondersteund.");
             return 0;
         }
     }
@@ -42,7 +42,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if ((value is int) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De value dient Int32 te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De value dient Int32 te zijn.");
                 return 0;
             }
 
@@ -55,13 +55,13 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
             // The offset is logged as four hex digits, so a negative one shows as its full
             // two's-complement form.
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
             return string.Empty;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De functie ConvertBack wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De functie ConvertBack wordt niet ondersteund.");
             return 0;
         }
     }

@@ -24,7 +24,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De functie ConvertBack wordt niet ondersteund.");
+            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De functie ConvertBack wordt niet ondersteund.");
             return false;
         }
     }

@@ -15,14 +15,14 @@ namespace NorvaTro.Gfp.Hmi.Converters
             // Controleren of de waarde houdbaar is...
             if ((value is double) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De value dient Double te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De value dient Double te zijn.");
                 return 0;
             }
 
             // Controleren of de waarde houdbaar is...
             if ((parameter is double) == false)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De parameter dient Double te zijn.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De parameter dient Double te zijn.");
                 return 0;
             }
 
@@ -31,7 +31,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De functie ConvertBack wordt niet ondersteund.");
+            Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De functie ConvertBack wordt niet ondersteund.");
             return 0;
         }
     }

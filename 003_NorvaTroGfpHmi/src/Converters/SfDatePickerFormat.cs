@@ -31,15 +31,15 @@ namespace NorvaTro.Gfp.Hmi.Converters
             }
             catch (ArgumentNullException ae)
             {
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De {nameof(culture.DateTimeFormat.ShortDatePattern)} heeft een fout veroorzaakt. {ae}.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De {nameof(culture.DateTimeFormat.ShortDatePattern)} heeft een fout veroorzaakt. {ae}.");
             }
             catch (InvalidOperationException ioe)
             {
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De {nameof(culture.DateTimeFormat.ShortDatePattern)} heeft een fout veroorzaakt. {ioe}.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De {nameof(culture.DateTimeFormat.ShortDatePattern)} heeft een fout veroorzaakt. {ioe}.");
             }
             catch (Exception e)
             {
-                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De {nameof(culture.DateTimeFormat.ShortDatePattern)} heeft een fout veroorzaakt. {e}.");
+                Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De {nameof(culture.DateTimeFormat.ShortDatePattern)} heeft een fout veroorzaakt. {e}.");
             }
 
             // Every failure path, logged or caught, ends with day-month-year.
@@ -48,7 +48,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.NotSupported, $"De functie ConvertBack wordt niet ondersteund.");
+            Logging.Log(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De functie ConvertBack wordt niet ondersteund.");
             return 'd';
         }
     }

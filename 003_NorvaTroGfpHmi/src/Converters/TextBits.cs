@@ -39,7 +39,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             for (UInt32 bitNumber = (UInt32)parameter; bitNumber > 0; bitNumber--)
             {
                 byte bitNummer = (byte)(bitNumber - 1);
-                if (Shared.IsBitSet((UInt32)value, bitNummer))
+                if (Controllers.Shared.IsBitSet((UInt32)value, bitNummer))
                 {
                     text = text.Append("1");
                 }
@@ -53,7 +53,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
+            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
             return false;
         }
     }

@@ -15,7 +15,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if (!(value is Color))
             {
-                Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Debug, $"De value dient {nameof(Color)} te zijn.");
+                Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Info_4, $"De value dient {nameof(Color)} te zijn.");
                 return string.Empty;
             }
             // ToHex yields "#AARRGGBB"; skipping three characters drops "#" and the alpha pair, so
@@ -25,7 +25,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
+            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
             return string.Empty;
         }
     }

@@ -25,13 +25,13 @@ namespace NorvaTro.Gfp.Hmi.Converters
             }
             if (!(value is GfpError))
             {
-                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Debug, $"De value dient {nameof(GfpErrorCode)} te zijn.");
+                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Info_4, $"De value dient {nameof(GfpErrorCode)} te zijn.");
                 return string.Empty;
             }
 
             if (!(parameter is DiagnosticMessageTextDetail))
             {
-                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Debug, $"De parameter dient {nameof(DiagnosticMessageTextDetail)} te zijn.");
+                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Info_4, $"De parameter dient {nameof(DiagnosticMessageTextDetail)} te zijn.");
                 return string.Empty;
             }
             DiagnosticMessage diagnosticMessage;
@@ -61,13 +61,13 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
             // Reached only for a detail value that the switch does not handle; the label then
             // stays empty.
-            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Debug, $"De {nameof(DiagnosticMessageTextDetail)} is {parameterValue}.");
+            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Info_4, $"De {nameof(DiagnosticMessageTextDetail)} is {parameterValue}.");
             return string.Empty;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
+            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
             return null;
         }
     }

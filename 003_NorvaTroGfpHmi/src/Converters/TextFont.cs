@@ -17,21 +17,21 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if (!(value is bool))
             {
-                Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De value dient {nameof(Boolean)} te zijn.");
+                Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De value dient {nameof(Boolean)} te zijn.");
                 // A value that is not a bool still returns the base font, so the binding never
                 // receives a missing font.
-                return Application.Current.Resources["FontBase"];
+                return Application.Resources["FontBase"];
             }
             if (!(bool)value)
             {
-                return Application.Current.Resources["FontBase"];
+                return Application.Resources["FontBase"];
             }
-            return Application.Current.Resources["FontBaseBold"];
+            return Application.Resources["FontBaseBold"];
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
+            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
             return false;
         }
     }

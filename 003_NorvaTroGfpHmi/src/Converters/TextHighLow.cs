@@ -24,7 +24,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             }
             if (!(value is Boolean))
             {
-                Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Debug, $"De value dient {nameof(Boolean)} te zijn.");
+                Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Info_4, $"De value dient {nameof(Boolean)} te zijn.");
                 return string.Empty;
             }
             // False maps to Low and true to High.
@@ -37,7 +37,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
+            Logging.Log(this, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
             return false;
         }
     }

@@ -23,22 +23,22 @@ namespace NorvaTro.Gfp.Hmi.Converters
             {
                 switch ((BluetoothStateType)value)
                 {
-                    case BluetoothStateType.NotExists:
+                    case BluetoothStateType.Unknown:
                         return "-";
-                    case BluetoothStateType.Available:
+                    case BluetoothStateType.Enabled:
                         return Translations.Ok;
                     case BluetoothStateType.Disabled:
                         return Translations.ActionSheetFalse;
                     default:
                         // Any other Bluetooth state is shown as "-" and logged, so new enum
                         // members do not fail the binding.
-                        Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"{nameof(value)} = {(BluetoothStateType)value} wordt niet ondersteund.");
+                        Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(value)} = {(BluetoothStateType)value} wordt niet ondersteund.");
                         return "-";
                 }
             }
             if (!((value is Boolean) | (value is LocationStatus)))
             {
-                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Debug, $"De value dient {nameof(Boolean)} of {nameof(LocationStatus)} te zijn.");
+                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Info_4, $"De value dient {nameof(Boolean)} of {nameof(LocationStatus)} te zijn.");
                 return "-";
             }
 
@@ -61,7 +61,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
+            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
             return false;
         }
     }

@@ -25,7 +25,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             // A value of the wrong type also shows as empty text, logged at Debug instead of Info.
             if (!(value is Boolean))
             {
-                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Debug, $"De value dient {nameof(Boolean)} te zijn.");
+                Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Info_4, $"De value dient {nameof(Boolean)} te zijn.");
                 return string.Empty;
             }
             if (!((Boolean)value))
@@ -37,7 +37,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warning, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
+            Logging.Log(string.Empty, 2u, 0u, $"{Gfp.Design.Component.Onbekend}", LogLevel.Warn, $"De functie {nameof(ConvertBack)} wordt niet ondersteund.");
             return false;
         }
     }

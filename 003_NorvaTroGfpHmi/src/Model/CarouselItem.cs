@@ -1,5 +1,4 @@
 using System;
-using NorvaTro.Gfp.Controllers.Honeywell.Led;
 using NorvaTro.Gfp.Hmi.ViewModels;
 using NorvaTro.Gfp.Hmi.Views;
 using Xamarin.Forms;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using NorvaTro.DotNet.DataTypes;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Controllers.Honeywell;
 using NorvaTro.Gfp.Design;
@@ -14,8 +13,8 @@ using NorvaTro.Gfp.Hmi.Controls;
 using NorvaTro.Gfp.Hmi.Views;
 using NorvaTro.Gfp.Interfaces;
 using NorvaTro.Gfp.Languages;
-using NorvaTro.Gfp.Middleware.Interfaces;
-using NorvaTro.Gfp.Ui;
+using Component = NorvaTro.Gfp.Design.Component;
+using Fireplace = NorvaTro.Gfp.Controllers.Fireplace;
 
 using Xamarin.Forms;
 
@@ -86,7 +85,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
       backgroundFooter.ModeOff.IsEnabled = false;
       backgroundFooter.ModeOff.UpdateColors(false, ControlState.Unknown);
 
-      backgroundFooter.ModeEmulate.BindingContext = FireplaceMode.Emulate;
+      backgroundFooter.ModeEmulate.BindingContext = FireplaceMode.Simulate;
       backgroundFooter.ModeEmulate.IsEnabled = false;
       backgroundFooter.ModeEmulate.UpdateColors(false, ControlState.Unknown);
 
@@ -113,9 +112,9 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
       // Handle events that are raised at Start.
       Application.Gfp.Effect.PropertyChanged += OnEffectPropertyChanged;
       // Both effect sources are handled by the same handler.
-      Effect.PropertyChanged += OnEffectPropertyChanged;
+      Middleware.Interfaces.Effect.PropertyChanged += OnEffectPropertyChanged;
       Application.Gfp.Fireplace.PropertyChanged += OnFireplacePropertyChanged;
-      Fire.PropertyChanged += OnFirePropertyChanged;
+      Middleware.Interfaces.Fire.PropertyChanged += OnFirePropertyChanged;
       Application.Gfp.FenveDex.PropertyChanged += OnFenveDexPropertyChanged;
       Application.Gfp.OnGfpStateUpdated += OnGfpStateUpdated;
       Application.Gfp.Room.PropertyChanged += OnRoomPropertyChanged;
@@ -135,9 +134,9 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
       // Handle events that are raised at Stop.
       Application.Gfp.Effect.PropertyChanged -= OnEffectPropertyChanged;
-      Effect.PropertyChanged -= OnEffectPropertyChanged;
+      Middleware.Interfaces.Effect.PropertyChanged -= OnEffectPropertyChanged;
       Application.Gfp.Fireplace.PropertyChanged -= OnFireplacePropertyChanged;
-      Fire.PropertyChanged -= OnFirePropertyChanged;
+      Middleware.Interfaces.Fire.PropertyChanged -= OnFirePropertyChanged;
       Application.Gfp.FenveDex.PropertyChanged -= OnFenveDexPropertyChanged;
       Application.Gfp.OnGfpStateUpdated -= OnGfpStateUpdated;
       Application.Gfp.Room.PropertyChanged -= OnRoomPropertyChanged;
@@ -172,7 +171,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
           #region header
           if (control == discoveryButton && !isFireplacesViewed)
           {
-            Application.ReplaceView<Fireplaces>();
+            Application.ReplaceView<Views.Fireplaces>();
             isFireplacesViewed = true;
           }
 
@@ -190,7 +189,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
           if (ReferenceEquals(control, roomButton) || ReferenceEquals(control, temperatureStatus))
           {
-            if (RoomSensor.IsConnected)
+            if (Middleware.Interfaces.RoomSensor.IsAvailable)
             {
               Application.ShowView<RoomSensorPage>();
             }
@@ -203,9 +202,9 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
           {
             if (fireplaceMode == FireplaceMode.Manual)
             {
-              if (Application.Gfp.Fireplace.FlameState.Value == FlameState.Burning)
+              if (Application.Gfp.Fireplace.FlameState.Value == FlameState.On)
               {
-                switch (Fire.StepType)
+                switch (Middleware.Interfaces.Fire.StepType)
                 {
                   case StepType.Step:
                     break;
@@ -213,7 +212,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                   case StepType.StepLowHigh:
                     // Low/high toggles between 0 and Max, and any value other than Max goes to
                     // Max.
-                    Fire.StepValue.Value = Fire.StepValue.Value == Fire.StepValue.Max ? 0 : (uint)Fire.StepValue.Max;
+                    Middleware.Interfaces.Fire.StepValue.Value = Middleware.Interfaces.Fire.StepValue.Value == Middleware.Interfaces.Fire.StepValue.Max ? 0 : (uint)Middleware.Interfaces.Fire.StepValue.Max;
                     break;
 
                   case StepType.StepOnOffPicker:
@@ -221,7 +220,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     break;
 
                   default:
-                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Fire.StepType)} {Fire.StepType} wordt niet ondersteund.");
+                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Middleware.Interfaces.Fire.StepType)} {Middleware.Interfaces.Fire.StepType} wordt niet ondersteund.");
                     break;
                 }
               }
@@ -240,9 +239,9 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
           {
             if (fireplaceMode == FireplaceMode.Thermostat)
             {
-              if (Gfp.Controllers.Gfp.Instance.FpType != Controllers.FpType.OEM)
+              if (Gfp.Controllers.Gfp.Instance.FireplaceType != Services.FireplaceType.OEM)
               {
-                if (Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.Off || Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.Burning)
+                if (Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.Off || Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.On)
                 {
                   // Without clock privilege the program is forced off, so the tap can only select
                   // manual thermostat control.
@@ -280,13 +279,13 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     case FireplaceMode.Installing:
                     case FireplaceMode.Service:
                       // Determine if Effect is being used (button enabled and available).
-                      var effectUsed = Application.Gfp.Effect.LightPatternAdjustable && !((Application.Views?.OfType<MoodNoStrip>().Any() ?? false) || (Application.Views?.OfType<MoodTop>().Any() ?? false) || (Application.Views?.OfType<MoodBottom>().Any() ?? false) || (Application.Views?.OfType<Mood>().Any() ?? false) || (Application.Views?.OfType<FirePattern>().Any() ?? false));
+                      var effectUsed = Application.Gfp.Effect.LightPatternAdjustable && !((Application.Views?.OfType<MoodNoStrip>().Any() ?? false) || (Application.Views?.OfType<MoodTop>().Any() ?? false) || (Application.Views?.OfType<MoodBottom>().Any() ?? false) || (Application.Views?.OfType<Views.Mood>().Any() ?? false) || (Application.Views?.OfType<Views.FirePattern>().Any() ?? false));
                       if (effectUsed == true)
                       {
                         switch (Gfp.Controllers.Gfp.Instance.FireplaceType)
                         {
                           case Services.FireplaceType.Electric:
-                            Application.ShowView<FirePattern>();
+                            Application.ShowView<Views.FirePattern>();
                             break;
 
                           case Services.FireplaceType.OEM:
@@ -302,18 +301,18 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
                     case FireplaceMode.Manual:
                     case FireplaceMode.Thermostat:
-                      if (!(Application.Views?.OfType<MoodNoStrip>().Any() ?? false) && !(Application.Views?.OfType<MoodTop>().Any() ?? false) && !(Application.Views?.OfType<MoodBottom>().Any() ?? false) && !(Application.Views?.OfType<Mood>().Any() ?? false) && !(Application.Views?.OfType<FirePattern>().Any() ?? false))
+                      if (!(Application.Views?.OfType<MoodNoStrip>().Any() ?? false) && !(Application.Views?.OfType<MoodTop>().Any() ?? false) && !(Application.Views?.OfType<MoodBottom>().Any() ?? false) && !(Application.Views?.OfType<Views.Mood>().Any() ?? false) && !(Application.Views?.OfType<Views.FirePattern>().Any() ?? false))
                       {
                         if (Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value != FlameState.Starting)
                         {
                           // In Thermostat mode, OEM fireplaces open no mood page from the big
                           // icon.
-                          if (fireplaceMode == FireplaceMode.Manual || (fireplaceMode == FireplaceMode.Thermostat && Gfp.Controllers.Gfp.Instance.FpType != Controllers.FpType.OEM))
+                          if (fireplaceMode == FireplaceMode.Manual || (fireplaceMode == FireplaceMode.Thermostat && Gfp.Controllers.Gfp.Instance.FireplaceType != Services.FireplaceType.OEM))
                           {
                             switch (Gfp.Controllers.Gfp.Instance.FireplaceType)
                             {
                               case Services.FireplaceType.Electric:
-                                Application.ShowView<FirePattern>();
+                                Application.ShowView<Views.FirePattern>();
                                 break;
 
                               case Services.FireplaceType.OEM:
@@ -328,7 +327,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                         }
                         else
                         {
-                          Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Information, $"Het is niet mogelijk om de mood te wijzigen wanneer de haard wordt gestart.");
+                          Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Info, $"Het is niet mogelijk om de mood te wijzigen wanneer de haard wordt gestart.");
                         }
                       }
                       break;
@@ -345,13 +344,13 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 }
                 break;
 
-              case GfpState.NotConnected:
+              case GfpState.Disconnected:
                 numberOfManualConnectionAttempts += 1;
                 if (numberOfManualConnectionAttempts <= MAXIMUM_NUMBER_OF_MANUAL_CONNECTION_ATTEMPTS)
                   Application.Connect();
                 else
                 {
-                  Application.ReplaceView<Fireplaces>();
+                  Application.ReplaceView<Views.Fireplaces>();
                   numberOfManualConnectionAttempts = 0;
                 }
                 break;
@@ -386,7 +385,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     }
                     break;
 
-                  case FireplaceMode.Emulate:
+                  case FireplaceMode.Simulate:
                     // Emulate is not a fireplace mode. It only toggles the effect, and a null
                     // value counts as off.
                     Application.Gfp.Effect.Enable.Value = !(Application.Gfp.Effect.Enable.Value ?? false);
@@ -412,7 +411,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     {
                       newFireplaceMode = selectedFireplaceMode;
                       if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.Electric)
-                        Fire.EnablePattern(0); // When switching from Manual/Off mode to Thermostat mode, the thermostat does not have info about the current fire pattern, there pattern 0 must be set.
+                        Middleware.Interfaces.Fire.EnablePattern(0); // When switching from Manual/Off mode to Thermostat mode, the thermostat does not have info about the current fire pattern, there pattern 0 must be set.
                     }
                     break;
                 }
@@ -438,18 +437,18 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
       switch (e.PropertyName)
       {
-        case nameof(Effect.IsGlowledModuleConnected):
-        case nameof(Effect.IsBedBasicConnected):
-        case nameof(Effect.IsSpotBasicConnected):
-        case nameof(Effect.IsStrip1Connected):
-        case nameof(Effect.IsStrip2Connected):
-        case nameof(Effect.IsStrip3Connected):
-        case nameof(Effect.IsStrip4Connected):
-        case nameof(Effect.Enable):
+        case nameof(Controllers.Effect.IsGlowledModuleConnected):
+        case nameof(Middleware.Interfaces.Effect.IsBedBasicConnected):
+        case nameof(Middleware.Interfaces.Effect.IsSpotBasicConnected):
+        case nameof(Middleware.Interfaces.Effect.IsStrip1Connected):
+        case nameof(Middleware.Interfaces.Effect.IsStrip2Connected):
+        case nameof(Middleware.Interfaces.Effect.IsStrip3Connected):
+        case nameof(Middleware.Interfaces.Effect.IsStrip4Connected):
+        case nameof(Controllers.Effect.Enable):
           if (Application.Gfp.GfpState == GfpState.Connected)
           {
             // Emulate is usable when any effect module or strip is connected.
-            var emulatorConnected = Application.Gfp.Effect.IsGlowledModuleConnected || Effect.IsBedBasicConnected || Effect.IsSpotBasicConnected || Effect.IsStrip1Connected || Effect.IsStrip2Connected || Effect.IsStrip3Connected || Effect.IsStrip4Connected;
+            var emulatorConnected = Application.Gfp.Effect.IsGlowledModuleConnected || Middleware.Interfaces.Effect.IsBedBasicConnected || Middleware.Interfaces.Effect.IsSpotBasicConnected || Middleware.Interfaces.Effect.IsStrip1Connected || Middleware.Interfaces.Effect.IsStrip2Connected || Middleware.Interfaces.Effect.IsStrip3Connected || Middleware.Interfaces.Effect.IsStrip4Connected;
             backgroundFooter.ModeEmulate.Glow(Application.Gfp.Effect.Enable.Value ?? false);
             backgroundFooter.ModeEmulate.IsEnabled = emulatorConnected;
             backgroundFooter.ModeEmulate.UpdateColors(emulatorConnected, ControlState.Unknown);
@@ -459,7 +458,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
           }
           break;
 
-        case nameof(Effect.MoodId):
+        case nameof(Controllers.Effect.MoodId):
           // Handle MoodId:
           if (statusIconBigRotary.Name == nameof(Fireplace.PatternId) && Application.Gfp.GfpState == GfpState.Connected && Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.OEM)
           {
@@ -574,7 +573,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
               return;
             }
 
-            var emulatorConnected = Application.Gfp.Effect.IsGlowledModuleConnected || Effect.IsBedBasicConnected || Effect.IsSpotBasicConnected || Effect.IsStrip1Connected || Effect.IsStrip2Connected || Effect.IsStrip3Connected || Effect.IsStrip4Connected;
+            var emulatorConnected = Application.Gfp.Effect.IsGlowledModuleConnected || Middleware.Interfaces.Effect.IsBedBasicConnected || Middleware.Interfaces.Effect.IsSpotBasicConnected || Middleware.Interfaces.Effect.IsStrip1Connected || Middleware.Interfaces.Effect.IsStrip2Connected || Middleware.Interfaces.Effect.IsStrip3Connected || Middleware.Interfaces.Effect.IsStrip4Connected;
             var effectEnabled = Application.Gfp.Effect.Enable.Value.GetValueOrDefault();
             var thermostatProgramEnabled = Application.Gfp.Fireplace.ThermostatProgramEnabled.Value;
 
@@ -603,11 +602,11 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 }
 
                 // Determine image:
-                if (flameState != FlameState.Off && Gfp.Controllers.Gfp.Instance.FenveDex.ErrorLevelIndicator < Controllers.ErrorLevelIndicator.Corrigeren)
+                if (flameState != FlameState.Off && Gfp.Controllers.Gfp.Instance.FenveDex.ErrorLevelIndicator < Controllers.ErrorLevelIndicator.Error)
                 {
                   statusIconBigRotary.ResourcePath = "Wachttijd_Auto_Uit.svg";
                 }
-                if (Gfp.Controllers.Gfp.Instance.FenveDex.ErrorLevelIndicator == Controllers.ErrorLevelIndicator.Blokkeren)
+                if (Gfp.Controllers.Gfp.Instance.FenveDex.ErrorLevelIndicator == Controllers.ErrorLevelIndicator.Locked)
                 {
                   backgroundFooter.ModeOff.ResourcePath = "aan-uit_vuur_Locked.svg";
                 }
@@ -627,7 +626,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     AnimateFireplaceStarting();
                     break;
 
-                  case FlameState.Burning:
+                  case FlameState.On:
                     backgroundFooter.ModeOff.Glow(true);
 
                     backgroundFooter.ModeEmulate.Glow(effectEnabled);
@@ -645,7 +644,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     statusIconBigRotary.Name = nameof(Fireplace.PatternId);
                     // Recurses with Volume to set the dial angle, then refreshes the step icon.
                     OnFireplacePropertyChanged(statusRotary.Name);
-                    OnFirePropertyChanged(this, new PropertyChangedEventArgs(nameof(Fire.StepValue)));
+                    OnFirePropertyChanged(this, new PropertyChangedEventArgs(nameof(Middleware.Interfaces.Fire.StepValue)));
 
                     break;
                 }
@@ -679,7 +678,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 if (thermostatProgramEnabled != null)
                 {
                   statusIconSmallThermostat.Item2.IsVisible = true;
-                  if (Gfp.Controllers.Gfp.Instance.FpType != Controllers.FpType.OEM)
+                  if (Gfp.Controllers.Gfp.Instance.FireplaceType != Services.FireplaceType.OEM)
                   {
                     // Non-OEM fireplaces draw the clock or hand icon at the disabled alpha.
                     statusIconSmallThermostat.Item2.Alpha = NorvaTro.Gfp.Hmi.Controls.Shared.ToAlpha(ControlState.Disabled);
@@ -695,7 +694,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 switch (flameState)
                 {
                   case FlameState.Off:
-                  case FlameState.Burning:
+                  case FlameState.On:
                     statusIconBigRotary.Name = nameof(Fireplace.PatternId);
                     break;
 
@@ -731,7 +730,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
               if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.OEM)
               {
                 if (Gfp.Controllers.Gfp.Instance.Effect.Enable.Value.GetValueOrDefault())
-                  OnEffectPropertyChanged(this, new PropertyChangedEventArgs(nameof(Effect.MoodId)));
+                  OnEffectPropertyChanged(this, new PropertyChangedEventArgs(nameof(Controllers.Effect.MoodId)));
                 else
                   statusIconBigRotary.ResourcePath = "OEM_vlammen_Splash.svg";
               }
@@ -779,7 +778,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
           {
             if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.OEM)
             {
-              OnEffectPropertyChanged(this, new PropertyChangedEventArgs(nameof(Effect.MoodId)));
+              OnEffectPropertyChanged(this, new PropertyChangedEventArgs(nameof(Controllers.Effect.MoodId)));
             }
             else
             {
@@ -802,7 +801,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
           }
           break;
 
-        case nameof(Fire.StepValue):
+        case nameof(Middleware.Interfaces.Fire.StepValue):
           OnFirePropertyChanged(this, new PropertyChangedEventArgs(propertyName));
           break;
 
@@ -819,7 +818,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
             // The dial angle follows the setpoint only while the flame is Off or Burning, but the
             // text is always updated.
-            if (Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == Controllers.FlameState.Off || Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == Controllers.FlameState.Burning)
+            if (Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == Controllers.FlameState.Off || Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == Controllers.FlameState.On)
             {
               statusRotary.CalculateAngle(min.GetValueOrDefault(), max.GetValueOrDefault(), value.GetValueOrDefault());
             }
@@ -846,11 +845,11 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
     void OnFirePropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-      if (e.PropertyName == nameof(Fire.StepValue) || e.PropertyName == nameof(Fire.StepType))
+      if (e.PropertyName == nameof(Middleware.Interfaces.Fire.StepValue) || e.PropertyName == nameof(Middleware.Interfaces.Fire.StepType))
       {
         if (Gfp.Controllers.Gfp.Instance.IsConnected)
         {
-          if (Application.Gfp.Fireplace.FireplaceMode.Value == FireplaceMode.Manual && Application.Gfp.Fireplace.FlameState.Value == FlameState.Burning)
+          if (Application.Gfp.Fireplace.FireplaceMode.Value == FireplaceMode.Manual && Application.Gfp.Fireplace.FlameState.Value == FlameState.On)
           {
             if (Gfp.Controllers.Gfp.Instance.Fireplace.ControlDisabled.Value.GetValueOrDefault())
             {
@@ -858,13 +857,13 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
               InvokeInvalidateSurface();
               return;
             }
-            switch (Fire.StepType)
+            switch (Middleware.Interfaces.Fire.StepType)
             {
               case StepType.Step:
                 break;
 
               case StepType.StepLowHigh:
-                if (Fire.StepValue.Value == Fire.StepValue.Max)
+                if (Middleware.Interfaces.Fire.StepValue.Value == Middleware.Interfaces.Fire.StepValue.Max)
                   statusIconSmall.Item2.ResourcePath = "STEP_functie_hoog.svg";
                 else
                   statusIconSmall.Item2.ResourcePath = "STEP_functie_laag.svg";
@@ -876,17 +875,17 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                   case Services.FireplaceType.Electric:
                     // The picture is used only when the step value indexes inside the table, and
                     // otherwise the value is logged.
-                    if (Fire.StepValue.Value < SKPickerStepDuo.STEP_CIRCLE_PICTURE_FILE_NAME.Length)
-                      statusIconSmall.Item2.ResourcePath = SKPickerStepDuo.STEP_CIRCLE_PICTURE_FILE_NAME[(int)Fire.StepValue.Value];
+                    if (Middleware.Interfaces.Fire.StepValue.Value < SKPickerStepDuo.STEP_CIRCLE_PICTURE_FILE_NAME.Length)
+                      statusIconSmall.Item2.ResourcePath = SKPickerStepDuo.STEP_CIRCLE_PICTURE_FILE_NAME[(int)Middleware.Interfaces.Fire.StepValue.Value];
                     else
-                      Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Fire.StepValue)} {Fire.StepValue.Value} wordt niet ondersteund.");
+                      Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Middleware.Interfaces.Fire.StepValue)} {Middleware.Interfaces.Fire.StepValue.Value} wordt niet ondersteund.");
                     break;
 
                   case Services.FireplaceType.OEM:
-                    if (Fire.StepValue.Value < SKPickerStepEFire.STEP_CIRCLE_PICTURE_FILE_NAME.Length)
-                      statusIconSmall.Item2.ResourcePath = SKPickerStepEFire.STEP_CIRCLE_PICTURE_FILE_NAME[(int)Fire.StepValue.Value];
+                    if (Middleware.Interfaces.Fire.StepValue.Value < SKPickerStepEFire.STEP_CIRCLE_PICTURE_FILE_NAME.Length)
+                      statusIconSmall.Item2.ResourcePath = SKPickerStepEFire.STEP_CIRCLE_PICTURE_FILE_NAME[(int)Middleware.Interfaces.Fire.StepValue.Value];
                     else
-                      Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Fire.StepValue)} {Fire.StepValue.Value} wordt niet ondersteund.");
+                      Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Middleware.Interfaces.Fire.StepValue)} {Middleware.Interfaces.Fire.StepValue.Value} wordt niet ondersteund.");
                     break;
 
                   default:
@@ -896,7 +895,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 break;
 
               default:
-                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Fire.StepType)} {Fire.StepType} wordt niet ondersteund.");
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Middleware.Interfaces.Fire.StepType)} {Middleware.Interfaces.Fire.StepType} wordt niet ondersteund.");
                 break;
             }
 
@@ -906,15 +905,15 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             // E-Fire update:
             // Update flame visibility (Every time the listener can be entered, when the returned value equals FireEffect.off or when returned PatternId equals 2 the changes need to be made)
             bool flameVisibility;
-            if (Gfp.Controllers.Gfp.Instance.FpType == Controllers.FpType.E_Fire)
+            if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.Electric)
             {
-              flameVisibility = Fire.StepType != StepType.Step;
+              flameVisibility = Middleware.Interfaces.Fire.StepType != StepType.Step;
             }
             // OEM update, every time the listener can be entered, when the returned value equals FireEffect.off or when returned PatternId equals 2 the changes need to be made:
-            else if (Gfp.Controllers.Gfp.Instance.FpType == Controllers.FpType.OEM)
+            else if (Gfp.Controllers.Gfp.Instance.FireplaceType == Services.FireplaceType.OEM)
             {
               // On OEM fireplaces the step icon is also hidden while PatternId is 2.
-              flameVisibility = Fire.StepType != StepType.Step && Gfp.Controllers.Gfp.Instance.Fireplace.PatternId.Value != 2;
+              flameVisibility = Middleware.Interfaces.Fire.StepType != StepType.Step && Gfp.Controllers.Gfp.Instance.Fireplace.PatternId.Value != 2;
             }
             else
             {
@@ -940,20 +939,20 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
       switch (Gfp.Controllers.Gfp.Instance.FenveDex.ErrorLevelIndicator)
       {
-        case Controllers.ErrorLevelIndicator.ToekomstigRisico:
-        case Controllers.ErrorLevelIndicator.VastelegdRisico:
+        case Controllers.ErrorLevelIndicator.Counter:
+        case Controllers.ErrorLevelIndicator.Info:
           resourcePath = "IconInformationVariant.svg";
           break;
 
-        case Controllers.ErrorLevelIndicator.Waarschuwen:
+        case Controllers.ErrorLevelIndicator.Warning:
           resourcePath = "IconAlertCircleOutline.svg";
           break;
 
-        case Controllers.ErrorLevelIndicator.Corrigeren:
+        case Controllers.ErrorLevelIndicator.Error:
           resourcePath = "IconCloseCircleOutline.svg";
           break;
 
-        case Controllers.ErrorLevelIndicator.Blokkeren:
+        case Controllers.ErrorLevelIndicator.Locked:
           resourcePath = "IconLockOutline.svg";
           break;
       };
@@ -994,12 +993,12 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
           discoveryButton.IsVisible = true;
 
           // Builds the first screen in this order: mood icon, then mode, then room temperature.
-          OnEffectPropertyChanged(this, new PropertyChangedEventArgs(nameof(Effect.MoodId)));       //trigger intitial screen build
+          OnEffectPropertyChanged(this, new PropertyChangedEventArgs(nameof(Controllers.Effect.MoodId)));       //trigger intitial screen build
           OnFireplacePropertyChanged(nameof(Fireplace.FireplaceMode));
-          OnRoomPropertyChanged(nameof(RoomController.Temperature));                              //trigger intitial screen build
+          OnRoomPropertyChanged(nameof(Controllers.Room.Temperature));                              //trigger intitial screen build
           break;
 
-        case GfpState.NotConnected:
+        case GfpState.Disconnected:
           roomButton.IsVisible = false;
           temperatureStatus.IsVisible = false;
 
@@ -1042,11 +1041,11 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
     {
       switch (propertyName)
       {
-        case nameof(RoomController.IsTemperatureUpToDate):
+        case nameof(Controllers.Room.IsTemperatureUpToDate):
           OnFireplacePropertyChanged(nameof(Fireplace.FireplaceMode));
           break;
 
-        case nameof(RoomController.Temperature):
+        case nameof(Controllers.Room.Temperature):
           GfpProperty<double?> temperature = Application.Gfp.Room.Temperature;
           // A disabled or missing temperature shows a dash.
           if (temperature.Enabled && (temperature.HasValue))

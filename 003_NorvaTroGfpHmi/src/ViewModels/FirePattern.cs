@@ -8,11 +8,12 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
     using Controls;
     using Design;
     using Languages;
-    using Middleware.Interfaces;
+    using NorvaTro.Gfp.Interfaces;
 
     using SkiaSharp;
 
     using Views;
+    using Component = NorvaTro.Gfp.Design.Component;
 
     /// <summary>
     /// Fire pattern selection.
@@ -53,7 +54,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 k.Name = "PatternId";
                 k.UpdateColors();
                 AddControls(k);
-                v.ResourcePath = Shared.GetResourcePath(patternId++);
+                v.ResourcePath = Hmi.Shared.GetResourcePath(patternId++);
                 AddControls(v);
 
                 // For a romantic fireplace the second circle jumps to MyMood3Index instead of 1,
@@ -91,7 +92,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             Application.Gfp.Effect.PropertyChanged += this.OnPropertyChanged;
             Application.Gfp.Fireplace.PropertyChanged += this.OnPropertyChanged;
             Application.Gfp.OnGfpStateUpdated += this.OnGfpStateUpdated;
-            Effect.PropertyChanged += this.SetVisibilityImageButtonShowMoodSetting;
+            Middleware.Interfaces.Effect.PropertyChanged += this.SetVisibilityImageButtonShowMoodSetting;
             // Applies the current connection state at once instead of waiting for the first state
             // change.
             this.OnGfpStateUpdated(this, EventArgs.Empty);
@@ -105,7 +106,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             Application.Gfp.Effect.PropertyChanged -= this.OnPropertyChanged;
             Application.Gfp.Fireplace.PropertyChanged -= this.OnPropertyChanged;
             Application.Gfp.OnGfpStateUpdated -= this.OnGfpStateUpdated;
-            Effect.PropertyChanged -= this.SetVisibilityImageButtonShowMoodSetting;
+            Middleware.Interfaces.Effect.PropertyChanged -= this.SetVisibilityImageButtonShowMoodSetting;
         }
 
         /// <inheritdoc/>
@@ -136,7 +137,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                         return true;
 
                     default:
-                        Logging.Log(string.Empty, LogLevel.Warning, Component.Onbekend, $"Name {control.Name} wordt niet ondersteund.");
+                        Logging.Log(string.Empty, $"{Component.Onbekend}", LogLevel.Warn, $"Name {control.Name} wordt niet ondersteund.");
                         return false;
                 }
             }
@@ -150,7 +151,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             base.OnPropertyChanged(propertyName);
             // LedStrip.Enable is used only as a key to trigger a full redraw; the name may come
             // from either the effect or the fireplace object.
-            if (propertyName == nameof(LedStrip.Enable) || propertyName == "PatternId")
+            if (propertyName == nameof(Effect.Enable) || propertyName == "PatternId")
             {
                 bool isPatternIdEnable = Application.Gfp.GfpState == GfpState.Connected;
                 // A missing pattern id becomes -1, which matches no circle, so nothing is selected
@@ -195,7 +196,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             }
             else
             {
-                Logging.Log(this, LogLevel.Debug, Component.Onbekend, $"PropertyName '{propertyName}' wordt niet ondersteund.");
+                Logging.Log(this, $"{Component.Onbekend}", LogLevel.Info_4, $"PropertyName '{propertyName}' wordt niet ondersteund.");
             }
         }
 
@@ -208,34 +209,31 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         {
             switch (e.PropertyName)
             {
-                case nameof(Effect.IsBedBasicConnected):
-                case nameof(Effect.IsSpotBasicConnected):
-                case nameof(Effect.IsStrip1Connected):
-                case nameof(Effect.IsStrip2Connected):
-                case nameof(Effect.IsStrip3Connected):
-                case nameof(Effect.IsStrip4Connected):
-                case nameof(Effect.IsAudioConnected):
+                case nameof(Middleware.Interfaces.Effect.IsBedBasicConnected):
+                case nameof(Middleware.Interfaces.Effect.IsSpotBasicConnected):
+                case nameof(Middleware.Interfaces.Effect.IsStrip1Connected):
+                case nameof(Middleware.Interfaces.Effect.IsStrip2Connected):
+                case nameof(Middleware.Interfaces.Effect.IsStrip3Connected):
+                case nameof(Middleware.Interfaces.Effect.IsStrip4Connected):
+                case nameof(Middleware.Interfaces.Effect.IsAudioConnected):
                     switch (Gfp.Instance.FireplaceType)
                     {
-                        case FireplaceType.Unknown:
+                        case Services.FireplaceType.Electric:
                             // For this fireplace type the button is shown only while at least one
                             // light or audio output is connected.
-                            this.imageButtonShowMoodSetting.IsVisible = Effect.IsBedBasicConnected || Effect.IsSpotBasicConnected || Effect.IsStrip1Connected || Effect.IsStrip2Connected || Effect.IsStrip3Connected || Effect.IsStrip4Connected || Effect.IsAudioConnected;
-                            break;
-                        case FireplaceType.CasanovaGalaxy15:
-                            this.imageButtonShowMoodSetting.IsVisible = false;
+                            this.imageButtonShowMoodSetting.IsVisible = Middleware.Interfaces.Effect.IsBedBasicConnected || Middleware.Interfaces.Effect.IsSpotBasicConnected || Middleware.Interfaces.Effect.IsStrip1Connected || Middleware.Interfaces.Effect.IsStrip2Connected || Middleware.Interfaces.Effect.IsStrip3Connected || Middleware.Interfaces.Effect.IsStrip4Connected || Middleware.Interfaces.Effect.IsAudioConnected;
                             break;
                         default:
                             // Other fireplace types log an error and leave the button's visibility
                             // unchanged, but the surface is still redrawn.
-                            Logging.Log(this, LogLevel.Error, Component.Onbekend, $"{nameof(Gfp.Instance.FireplaceType)} '{Gfp.Instance.FireplaceType}' wordt niet ondersteund.");
+                            Logging.Log(this, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(Gfp.Instance.FireplaceType)} '{Gfp.Instance.FireplaceType}' wordt niet ondersteund.");
                             break;
                     }
 
                     this.InvokeInvalidateSurface();
                     break;
                 default:
-                    Logging.Log(string.Empty, LogLevel.Debug, Component.Onbekend, $"PropertyName '{e.PropertyName}' wordt niet ondersteund.");
+                    Logging.Log(string.Empty, $"{Component.Onbekend}", LogLevel.Info_4, $"PropertyName '{e.PropertyName}' wordt niet ondersteund.");
                     break;
             }
         }
@@ -255,10 +253,10 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 k.IsEnabled = isEnabled;
             }
 
-            this.OnPropertyChanged(nameof(LedStrip.Enable));
+            this.OnPropertyChanged(nameof(Effect.Enable));
             // Passes one of the handled connection property names only to force the visibility to
             // be recalculated.
-            this.SetVisibilityImageButtonShowMoodSetting(this, new PropertyChangedEventArgs(nameof(Effect.IsBedBasicConnected)));
+            this.SetVisibilityImageButtonShowMoodSetting(this, new PropertyChangedEventArgs(nameof(Middleware.Interfaces.Effect.IsBedBasicConnected)));
         }
 
         #endregion

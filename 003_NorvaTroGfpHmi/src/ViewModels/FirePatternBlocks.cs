@@ -3,7 +3,7 @@ using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Hmi.Model;
 using NorvaTro.Gfp.Hmi.Views;
 using NorvaTro.Gfp.Interfaces;
-using Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 using System.ComponentModel;
 
 namespace NorvaTro.Gfp.Hmi.ViewModels

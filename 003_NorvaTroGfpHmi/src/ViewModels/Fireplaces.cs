@@ -2,7 +2,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 {
     using System.Collections.ObjectModel;
 
-    using NorvaTro.Gfp.EventArgs;
+    using NorvaTro.Gfp.EventArguments;
     using NorvaTro.Gfp.Services;
 
     /// <summary>

@@ -52,7 +52,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         /// <summary>
         /// Gets a value indicating whether this instance is at least dealer.
         /// </summary>
-        public bool IsAtLeastDealer => (int)GfpStorage.Settings.AccessLevel >= (int)AccessLevel.Dealer;
+        public bool IsAtLeastDealer => (int)GfpStorage.Settings.AccessLevel >= (int)Controllers.AccessLevel.Dealer;
 
         /// <summary>
         /// Gets or sets a value indicating whether this instance is information only.
@@ -74,16 +74,16 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 {
                     // Activator throws if the type has no public parameterless constructor; only a
                     // failed cast is caught here.
-                    Application.ShowView((Page)Activator.CreateInstance(viewType));
+                    Gfp.Application.ShowView((Page)Activator.CreateInstance(viewType));
                 }
                 catch (InvalidCastException)
                 {
-                    Logging.Log(sender, LogLevel.Error, Component.Onbekend, $"{nameof(viewType)} {viewType} dient {nameof(Page)} te zijn.");
+                    Logging.Log(sender, $"{Design.Component.Onbekend}", LogLevel.Error, $"{nameof(viewType)} {viewType} dient {nameof(Page)} te zijn.");
                 }
             }
             else
             {
-                Logging.Log(sender, LogLevel.Error, Component.Onbekend, $"{nameof(viewType)} null dient {nameof(Page)} te zijn.");
+                Logging.Log(sender, $"{Design.Component.Onbekend}", LogLevel.Error, $"{nameof(viewType)} null dient {nameof(Page)} te zijn.");
             }
         }
 

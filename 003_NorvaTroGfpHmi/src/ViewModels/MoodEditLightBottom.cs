@@ -4,8 +4,9 @@ using Xamarin.Forms;
 using NorvaTro.Gfp.Hmi.Model;
 using NorvaTro.Gfp.Interfaces;
 using NorvaTro.Gfp.Controllers;
-using Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 using NorvaTro.Gfp.Design;
+using Component = NorvaTro.Gfp.Design.Component;
 
 namespace NorvaTro.Gfp.Hmi.ViewModels
 {
@@ -46,7 +47,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             }
             else
             {
-                Logging.Log(this, (uint)FunctionalUnit.Onbekend, (uint)ScreenIndex.Onbekend, $"{Component.Onbekend}", LogLevel.Fatal, "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, Project.ID, (uint)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Critical, "DE GFP-INSTANTIE IS NULL");
             }            
         }
 

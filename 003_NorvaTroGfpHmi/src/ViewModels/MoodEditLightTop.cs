@@ -80,8 +80,8 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             {
                 Logging.Log(
                     this, 
-                    (ulong)Design.Component.Hmi, 
-                    (uint) Illias.Identification.Unknown, 
+                    2, 
+                    0, 
                     string.Format(
                         "{0}", Design.Component.Onbekend),
                         LogLevel.Error, 

@@ -41,7 +41,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             {
                 // Fireplaces replaces this view before Pairing is shown on top, so going back from
                 // pairing lands on the fireplace list, not on this screen.
-                Application.ReplaceView<Fireplaces>();
+                Application.ReplaceView<Views.Fireplaces>();
                 Application.ShowView<Pairing>();
             }
 

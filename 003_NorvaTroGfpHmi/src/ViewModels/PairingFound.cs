@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Hmi.ViewModels

@@ -57,8 +57,8 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         internal void Paint(SKCanvas canvas)
         {
 
-            // Nothing is drawn until the model reports Initialized.
-            if (State != State.Initialized) return;
+            // Nothing is drawn until the model is started.
+            if (State != State.Started) return;
 
             if (background.IsVisible) background.Paint(canvas);
 

@@ -15,6 +15,11 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         private readonly SKLineGraph lineGraph;
         private readonly IEnumerable<SKImageButton> images;
 
+        /// <summary>
+        /// Set while a day's program view is being opened; cleared when this view starts again.
+        /// </summary>
+        internal bool Busy { get; set; }
+
         internal SettingsGraphThermostat()
         {
             var days = Application.Gfp.Fireplace.ThermostatProgram.Value.Keys;
@@ -50,7 +55,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             // Run both handlers once on start so the view shows the current state without waiting
             // for a change.
             OnGfpStateUpdated();
-            OnPropertyChanged(nameof(ClockThermostat.ThermostatProgram));
+            OnPropertyChanged(nameof(Fireplace.ThermostatProgram));
         }
 
         public override void Stop()
@@ -92,7 +97,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         {
             base.OnPropertyChanged(propertyName);
 
-            if (propertyName != nameof(ClockThermostat.ThermostatProgram))
+            if (propertyName != nameof(Fireplace.ThermostatProgram))
             {
                 return;
             }
@@ -140,8 +145,8 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
         private void OnGfpStateUpdated()
         {
-            // Day buttons are only clickable while the fireplace is Active.
-            var enable = Application.Gfp.GfpState == GfpState.Active;
+            // Day buttons are only clickable while the fireplace is Connected.
+            var enable = Application.Gfp.GfpState == GfpState.Connected;
 
             foreach (var image in images)
             {

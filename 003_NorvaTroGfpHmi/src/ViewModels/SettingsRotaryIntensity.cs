@@ -29,7 +29,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             base.Start();
 
             Application.Gfp.Effect.MoodIntensity.PropertyChanged += OnPropertyChanged;
-            OnPropertyChanged(nameof(IWithValue<int>.Value));
+            OnPropertyChanged(nameof(Controllers.GfpProperty<int>.Value));
         }
 
         public override void Stop()
@@ -60,7 +60,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         {
             base.OnPropertyChanged(propertyName);
 
-            if (propertyName != nameof(IWithValue<int>.Value))
+            if (propertyName != nameof(Controllers.GfpProperty<int>.Value))
             {
                 return;
             }

@@ -38,12 +38,12 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             if (Application.Gfp != null)
             {
                 Application.Gfp.Room.MaxRoomTemperature.PropertyChanged += OnPropertyChanged;
-                OnPropertyChanged(nameof(IWithValue<double?>.Value));
+                OnPropertyChanged(nameof(Controllers.GfpProperty<double?>.Value));
             }
             else
             {
                 // Logged only; the view still starts, showing no value.
-                Application.Log(this, nameof(Application.Gfp), LogLevel.Error);
+                Logging.Log(this, nameof(Application.Gfp), LogLevel.Error);
             }
         }
 
@@ -55,7 +55,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             }
             else
             {
-                Application.Log(this, nameof(Application.Gfp), LogLevel.Error);
+                Logging.Log(this, nameof(Application.Gfp), LogLevel.Error);
             }
 
             base.Stop();
@@ -86,7 +86,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         {
             base.OnPropertyChanged(propertyName);
 
-            if (propertyName != nameof(IWithValue<double?>.Value))
+            if (propertyName != nameof(Controllers.GfpProperty<double?>.Value))
             {
                 return;
             }

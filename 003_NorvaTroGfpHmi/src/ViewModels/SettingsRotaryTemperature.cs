@@ -35,7 +35,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             base.Start();
 
             Application.Gfp.Room.TemperatureOffset.PropertyChanged += OnPropertyChanged;
-            OnPropertyChanged(nameof(IWithValue<double?>.Value));
+            OnPropertyChanged(nameof(Controllers.GfpProperty<double?>.Value));
         }
 
         public override void Stop()
@@ -66,7 +66,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         {
             base.OnPropertyChanged(propertyName);
 
-            if (propertyName != nameof(IWithValue<double?>.Value))
+            if (propertyName != nameof(Controllers.GfpProperty<double?>.Value))
             {
                 return;
             }

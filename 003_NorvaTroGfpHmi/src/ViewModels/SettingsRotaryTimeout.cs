@@ -38,11 +38,11 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             if (Application.Gfp != null)
             {
                 Application.Gfp.Fireplace.InteractionTimeout.PropertyChanged += OnPropertyChanged;
-                OnPropertyChanged(nameof(IWithValue<int>.Value));
+                OnPropertyChanged(nameof(Controllers.GfpProperty<int>.Value));
             }
             else
             {
-                Application.Log(this, nameof(Application.Gfp), LogLevel.Error);
+                Logging.Log(this, nameof(Application.Gfp), LogLevel.Error);
             }
         }
 
@@ -54,7 +54,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             }
             else
             {
-                Application.Log(this, nameof(Application.Gfp), LogLevel.Error);
+                Logging.Log(this, nameof(Application.Gfp), LogLevel.Error);
             }
 
             base.Stop();
@@ -83,7 +83,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         {
             base.OnPropertyChanged(propertyName);
 
-            if (propertyName != nameof(IWithValue<int>.Value))
+            if (propertyName != nameof(Controllers.GfpProperty<int>.Value))
             {
                 return;
             }

@@ -60,7 +60,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             }
             catch (Exception ex)
             {
-                    Logging.Log(string.Empty, Component.Hmi, AlarmLevel.Undefined, $"{Component.Onbekend}", LogLevel.Error,
+                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                         $"Het bericht kon niet worden geopend. Exceptie: {ex}.");
 
                     return -1;
@@ -105,7 +105,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        Logging.Log(string.Empty, Component.Hmi, AlarmLevel.Undefined, $"{Component.Onbekend}", LogLevel.Error,
+                        Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                             $"Het bericht kon niet worden geopend. Exceptie: {ex}.");
 
                         return -1;
@@ -113,7 +113,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 }
                 else
                 {
-                    Logging.Log(string.Empty, Component.Hmi, AlarmLevel.Undefined, $"{Component.Onbekend}", LogLevel.Error,
+                    Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                         $"WhatsApp is niet geïnstalleerd op het smart device.");
 
                     return -1;
@@ -134,7 +134,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             // without checks and are expected to be present.
             if (Gfp.Instance == null)
             {
-                Logging.Log(string.Empty, Component.Hmi, AlarmLevel.Undefined, $"{Component.Onbekend}", LogLevel.Error,
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     "De Gfp Instance is null.");
                 return null;
             }
@@ -258,7 +258,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             // Only the TwoButtonNoCallDemandControl configuration counts as "on"; every other
             // remote configuration is reported as off.
             if (Gfp.Instance.Fireplace.RemoteConfiguration.Available)
-                sr = sr.AppendLine(Translations.TwoButtonStart + ": " + (Gfp.Instance.Fireplace.RemoteConfiguration.Value == RemoteConfiguration.TwoButtonNoCallDemandControl
+                sr = sr.AppendLine(Translations.TwoButtonStart + ": " + (Gfp.Instance.Fireplace.RemoteConfiguration.Value == RemoteConfiguration.TwoButton
                                        ? Translations.ToggleOn.ToLower()
                                        : Translations.ToggleOff.ToLower()));
 
@@ -334,7 +334,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
             // Any gas type other than Methane is reported as propane.
             if (Gfp.Instance.Fireplace.GasType.Available)
-                sr = sr.AppendLine(Translations.GasType + ": " + (Gfp.Instance.Fireplace.GasType.Value == GasType.Methane
+                sr = sr.AppendLine(Translations.GasType + ": " + (Gfp.Instance.Fireplace.GasType.Value == GasType.LhGas
                                        ? Translations.LhGas
                                        : Translations.Propane));
 
@@ -497,19 +497,19 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
 
             if (Gfp.Instance.FenveDex.HardwareId.Available)
             {
-                // For Sid controllers the hardware and software ids are passed through ParseString
-                // before printing, and Twl values are printed as they are. Any other type is
+                // For Bluetooth controllers the hardware and software ids are passed through
+                // ParseString before printing, and WiFi values are printed as they are. Any other type is
                 // logged as fatal and that line is skipped.
                 switch (Gfp.Instance.FpType)
                 {
-                    case FpType.Sid:
+                    case FpType.Bluetooth:
                         sr = sr.AppendLine($"{Translations.HardwareId}: {Shared.ParseString(Gfp.Instance.FenveDex.HardwareId.Value)}");
                         break;
-                    case FpType.Twl:
+                    case FpType.WiFi:
                         sr = sr.AppendLine($"{Translations.HardwareId}: {Gfp.Instance.FenveDex.HardwareId.Value}");
                         break;
                     default:
-                        Logging.Log(string.Empty, Component.Hmi, AlarmLevel.Undefined, $"{Component.Onbekend}", LogLevel.Fatal,
+                        Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Critical,
                         $"{nameof(Gfp.Instance.FpType)} '{nameof(Gfp.Instance.FpType)}' wordt niet ondersteund.");
                         break;
                 }
@@ -519,14 +519,14 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             {
                 switch (Gfp.Instance.FpType)
                 {
-                    case FpType.Sid:
+                    case FpType.Bluetooth:
                         sr = sr.AppendLine($"{Translations.SoftwareId}: {Shared.ParseString(Gfp.Instance.FenveDex.SoftwareId.Value)}");
                         break;
-                    case FpType.Twl:
+                    case FpType.WiFi:
                         sr = sr.AppendLine($"{Translations.SoftwareId}: {Gfp.Instance.FenveDex.SoftwareId.Value}");
                         break;
                     default:
-                        Logging.Log(string.Empty, Component.Hmi, AlarmLevel.Undefined, $"{Component.Onbekend}", LogLevel.Fatal,
+                        Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Critical,
                         $"{nameof(Gfp.Instance.FpType)} '{nameof(Gfp.Instance.FpType)}' wordt niet ondersteund.");
                         break;
                 }
@@ -604,7 +604,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             if (Gfp.Instance == null)
             {
                 // Same guard as for the body, so this method can also be called on its own.
-                Logging.Log(string.Empty, Component.Hmi, AlarmLevel.Undefined, $"{Component.Onbekend}", LogLevel.Error,
+                Logging.Log(string.Empty, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     "De Gfp Instance is null.");
                 return null;
             }

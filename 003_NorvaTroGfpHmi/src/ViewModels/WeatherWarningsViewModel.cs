@@ -87,7 +87,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             // A platform implementation registered with DependencyService wins; the shared
             // Location is only the fallback when none is registered.
             ILocation iLocation = DependencyService.Get<ILocation>() ?? location;
-            (bool result, _) = await iLocation.CheckService();
+            bool result = await iLocation.CheckService() == LocationStatus.Available;
             IsLocationServiceEnabled = result;
 
             // Only checks the when-in-use location permission and never requests it, so a denied

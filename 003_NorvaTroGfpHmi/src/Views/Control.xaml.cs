@@ -101,7 +101,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             else
             {
                 // Effects are not enabled, so only a warning is logged and nothing is pushed.
-                Logging.Log<Control>(this, 2, 0, String.Format("{0}", Design.Component.Onbekend), LogLevel.Warning, "MoodId is onbekend. " + "Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
+                Logging.Log<Control>(this, 2, 0, String.Format("{0}", Design.Component.Onbekend), LogLevel.Warn, "MoodId is onbekend. " + "Nadat de verbinding gemaakt is, wordt de waarde opgevraagd.");
             }
         }
 

@@ -1,10 +1,10 @@
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Controllers.Honeywell;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace NorvaTro.Gfp.Hmi.Views {
-  [XamlFilePath("Hmi\\Views\\Diagnostics\\DiagnosticMessageDevices.xaml")]
   public partial class DiagnosticMessageDevices: ContentPage {
     public DiagnosticMessageDevices() {
       InitializeComponent();
@@ -36,16 +36,16 @@ namespace NorvaTro.Gfp.Hmi.Views {
     }
 
     void ShowDiagnosticMessagesDomotics(object sender, System.EventArgs e) {
-      Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.Domotic, default(SysDiagnoseSubId)));
+      Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.Domotics, default(SysDiagnoseSubId)));
     }
 
     void ShowDiagnosticMessagesButtonPanel(object sender, System.EventArgs e) {
       // Button panels are listed under InputDevice and display panels under OutputDevice.
-      Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.InputDevice, default(SysDiagnoseSubId)));
+      Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.ButtonPanel, default(SysDiagnoseSubId)));
     }
 
     void ShowDiagnosticMessagesDisplayPanel(object sender, System.EventArgs e) {
-      Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.OutputDevice, default(SysDiagnoseSubId)));
+      Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.DisplayPanel, default(SysDiagnoseSubId)));
     }
   }
 }

@@ -6,7 +6,7 @@ using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Services;
 using NorvaTro.Gfp.Languages;
 using NorvaTro.Gfp.Hmi.Model;
-using static NorvaTro.Gfp.Controllers.Honeywell;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -41,7 +41,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             if (!(e.Item is GfpError gfpError))
             {
-                Logging.Log<string>(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.DebugWarning, "De Item dient GfpError te zijn.");
+                Logging.Log<string>(string.Empty, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn_4, "De Item dient GfpError te zijn.");
                 return;
             }
 

@@ -3,10 +3,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Controllers.Honeywell;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using NorvaTro.Gfp.Languages;
 
 namespace NorvaTro.Gfp.Hmi.Views {
-    [XamlFilePath("Hmi\\Views\\Diagnostics\\DiagnosticMessagesEFire.xaml")]
     public partial class DiagnosticMessagesEFire : ContentPage {
         public DiagnosticMessagesEFire() {
             InitializeComponent();
@@ -17,7 +17,7 @@ namespace NorvaTro.Gfp.Hmi.Views {
         /// unit 1.
         /// </summary>
         private void ShowDiagnosticMessagesEFireM(object sender, EventArgs e) {
-            Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.Honeywell_Gw_Rf35, SysDiagnoseSubId.Master));
+            Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.EFire, SysDiagnoseSubId.Master));
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace NorvaTro.Gfp.Hmi.Views {
         /// unit 2.
         /// </summary>
         private void ShowDiagnosticMessagesEFireS1(object sender, EventArgs e) {
-            Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.Honeywell_Gw_Rf35, SysDiagnoseSubId.Slave1));
+            Application.ShowView<Page>(new DiagnosticMessages(SysDiagnoseProductId.EFire, SysDiagnoseSubId.Slave1));
         }
 	}
 }

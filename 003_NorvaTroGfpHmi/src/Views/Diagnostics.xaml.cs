@@ -39,7 +39,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 			{
 				// Fireplaces of type CombustionWithITCboard get the controller views. The version
 				// info command branches the same way.
-				if (Application.Gfp.FpType == FpType.CombustionWithITCboard)
+				if (Application.Gfp.FireplaceType == Services.FireplaceType.Gas)
 				{
 					Application.ShowView<DiagnosticsMonitoringController>();
 				}
@@ -51,7 +51,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
 			this.VersionInfoCommand = new Command(() =>
 			{
-				if (Application.Gfp.FpType == FpType.CombustionWithITCboard)
+				if (Application.Gfp.FireplaceType == Services.FireplaceType.Gas)
 				{
 					Application.ShowView<DiagnosticsVersionInfoController>();
 				}

@@ -1,12 +1,9 @@
 using System;
-using NorvaTro.GFP.UserApp;
-using NorvaTro.GFP.UserApp.Aids;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-    [XamlFilePath("Hmi\\Views\\Diagnostics\\DiagnosticsMonitoring.xaml")]
     public partial class DiagnosticsMonitoring : ContentPage
     {
         /// <summary>

@@ -1,9 +1,6 @@
-using NorvaTro.Gfp.Hmi.Interfaces;
 using NorvaTro.Gfp.Design;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-
-using static Middleware.Interfaces.Fire;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -29,7 +26,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             base.OnAppearing();
             // This runs on every appearance, including returning from another view, paired with
             // the stop in OnDisappearing.
-            StartActiveFlueMeasure();
+            Middleware.Interfaces.Fire.StartActiveFlueMeasure();
 
         }
 
@@ -39,10 +36,10 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         protected override void OnDisappearing()
         {
-            StopActiveFlueMeasure();
+            Middleware.Interfaces.Fire.StopActiveFlueMeasure();
             // Fan control is given back whenever the screen is left, so the fan is never left
             // acquired after navigating away; measurement stops first.
-            IsActiveFlueTestAcquired.Value = false;
+            Middleware.Interfaces.Fire.IsActiveFlueTestAcquired.Value = false;
 
             base.OnDisappearing();
         }
@@ -54,7 +51,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// <param name="e">EventArgs</param>
         private void AcquireFanControl(object sender, System.EventArgs e)
         {
-            IsActiveFlueTestAcquired.Value = true;
+            Middleware.Interfaces.Fire.IsActiveFlueTestAcquired.Value = true;
         }
 
         /// <summary>
@@ -64,7 +61,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// <param name="e">EventArgs</param>
         private void ReleaseFanControl(object sender, System.EventArgs e)
         {
-            IsActiveFlueTestAcquired.Value = false;
+            Middleware.Interfaces.Fire.IsActiveFlueTestAcquired.Value = false;
         }
 
         /// <summary>
@@ -74,8 +71,8 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // Only a negative result is handled, and it is only logged as a test already in
             // progress. Nothing is retried.
-            if (StartActiveFlueSensorTest() < 0)
-                Logging.Log(this, Component.Onbekend, Res.Melding, Res.AF_SensorTestInMeasurementProgress);
+            if (Middleware.Interfaces.Fire.StartActiveFlueSensorTest() < 0)
+                Logging.Log(this, Project.ID, (uint)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Info, "De sensortest van de active flue is al bezig.");
         }
     }
 }

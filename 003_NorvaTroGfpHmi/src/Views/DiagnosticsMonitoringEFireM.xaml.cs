@@ -1,9 +1,7 @@
 using System;
 
 using Xamarin.Forms;
-using Middleware.Interfaces;
-using NorvaTro.Gfp.Hmi.Implementation;
-using Syncfusion.XForms.Chart;
+using NorvaTro.Gfp.Interfaces;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -19,13 +17,13 @@ namespace NorvaTro.Gfp.Hmi.Views
             base.OnAppearing();
             // Refreshing of the fire unit's monitoring data stays on only while this page is
             // shown.
-            FenveDex.IsDiagnoseEFireAutoUpdateMaster = true;
+            Middleware.Interfaces.FenveDex.IsDiagnoseEFireAutoUpdateMaster = true;
         }
 
         protected override void OnDisappearing()
         {
             // Switched off again on leaving, so refreshing does not continue behind other pages.
-            FenveDex.IsDiagnoseEFireAutoUpdateMaster = false;
+            Middleware.Interfaces.FenveDex.IsDiagnoseEFireAutoUpdateMaster = false;
             base.OnDisappearing();
         }
 
@@ -35,7 +33,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// 
         private async void TestFireLed(object sender, EventArgs e)
         {
-            await FenveDex.TestEFireLedMaster();
+            await Middleware.Interfaces.FenveDex.TestEFireLedMaster();
         }
     }
 }

@@ -1,4 +1,4 @@
-using Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -18,19 +18,19 @@ namespace NorvaTro.Gfp.Hmi.Views
             base.OnAppearing();
             // The secondary unit's fire-module status refreshes automatically only while this page
             // is shown.
-            FenveDex.IsDiagnoseEFireAutoUpdateSlave = true;
+            Middleware.Interfaces.FenveDex.IsDiagnoseEFireAutoUpdateSlave = true;
         }
 
         protected override void OnDisappearing()
         {
             // Stop refreshing once the page leaves the screen.
-            FenveDex.IsDiagnoseEFireAutoUpdateSlave = false;
+            Middleware.Interfaces.FenveDex.IsDiagnoseEFireAutoUpdateSlave = false;
             base.OnDisappearing();
         }
 
         async void TestFireLed(object sender, EventArgs e)
         {
-            await FenveDex.TestEFireLedSlave();
+            await Middleware.Interfaces.FenveDex.TestEFireLedSlave();
         }
     }
 }

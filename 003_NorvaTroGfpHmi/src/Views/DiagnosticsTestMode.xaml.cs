@@ -1,7 +1,6 @@
 using NorvaTro.Gfp;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.Hmi.Views.Diagnostics;
 using NorvaTro.Gfp.Interfaces;
 
 namespace NorvaTro.Gfp.Hmi.Views {

@@ -1,5 +1,6 @@
 namespace NorvaTro.Gfp.Hmi.Views
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class DiagnosticsTestModeM : Xamarin.Forms.ContentPage
     {
         // Main constructor

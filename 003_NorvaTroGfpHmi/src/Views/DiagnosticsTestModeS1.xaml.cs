@@ -1,5 +1,5 @@
 using NorvaTro.Gfp.Hmi.Views;
-using NorvaTro.Gfp.Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 using Xamarin.Forms;
 
 namespace NorvaTro.Gfp.Hmi.Views
@@ -21,7 +21,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             base.OnAppearing();
             // Set after base.OnAppearing and paired with the clear in OnDisappearing, so the
             // unit's readings update only while this page is showing.
-            FenveDex.IsDiagnosticEFireAutoUpdateSlave = true;  
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireAutoUpdateSlave = true;  
         }
 
         protected override void OnDisappearing()
@@ -29,7 +29,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             // Cleared before base.OnDisappearing so live updating stops as soon as this page
             // leaves the screen. The flag lives on FenveDex rather than on the page, so
             // leaving it set would keep the unit updating after the technician has moved on.
-            FenveDex.IsDiagnosticEFireAutoUpdateSlave = false;  
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireAutoUpdateSlave = false;  
             base.OnDisappearing();
         }
 
@@ -39,37 +39,37 @@ namespace NorvaTro.Gfp.Hmi.Views
             // tap always flips the present value, even if it changed elsewhere. A second tap
             // switches it back. Every handler below follows this pattern and touches only its own
             // flag.
-            FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave.Value = !FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireSolenoid2EnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireTransducer1EnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireTransducer1EnabledSlave.Value = !FenveDex.IsDiagnosticEFireTransducer1EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer1EnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireTransducer2EnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireTransducer2EnabledSlave.Value = !FenveDex.IsDiagnosticEFireTransducer2EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireTransducer2EnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireFan1EnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireFan1EnabledSlave.Value = !FenveDex.IsDiagnosticEFireFan1EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireFan1EnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireFlameLedEnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireFlameLedEnabledSlave.Value = !FenveDex.IsDiagnosticEFireFlameLedEnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireFlameLedEnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireAmpEnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireAmpEnabledSlave.Value = !FenveDex.IsDiagnosticEFireAmpEnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireAmpEnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireFuelbedEnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireFuelbedEnabledSlave.Value = !FenveDex.IsDiagnosticEFireFuelbedEnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireFuelbedEnabledSlave.Value;
         }
 
         /// <summary>
@@ -78,22 +78,22 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         private void ToggleDiagnosticEFireRel4EnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireRel4EnabledSlave.Value = !FenveDex.IsDiagnosticEFireRel4EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel4EnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireRel2EnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireRel2EnabledSlave.Value = !FenveDex.IsDiagnosticEFireRel2EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel2EnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireRel3EnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireRel3EnabledSlave.Value = !FenveDex.IsDiagnosticEFireRel3EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel3EnabledSlave.Value;
         }
 
         private void ToggleDiagnosticEFireRel1EnabledSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireRel1EnabledSlave.Value = !FenveDex.IsDiagnosticEFireRel1EnabledSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireRel1EnabledSlave.Value;
         }
 
         /// <summary>
@@ -102,62 +102,62 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         private void ToggleDiagnosticEFireStrip2RSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip2RSlave.Value = !FenveDex.IsDiagnosticEFireStrip2RSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip2GSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip2GSlave.Value = !FenveDex.IsDiagnosticEFireStrip2GSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip2BSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip2BSlave.Value = !FenveDex.IsDiagnosticEFireStrip2BSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip1RSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip1RSlave.Value = !FenveDex.IsDiagnosticEFireStrip1RSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1RSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip1GSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip1GSlave.Value = !FenveDex.IsDiagnosticEFireStrip1GSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1GSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip1BSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip1BSlave.Value = !FenveDex.IsDiagnosticEFireStrip1BSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip1BSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip3RSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip3RSlave.Value = !FenveDex.IsDiagnosticEFireStrip3RSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip3GSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip3GSlave.Value = !FenveDex.IsDiagnosticEFireStrip3GSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip3BSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip3BSlave.Value = !FenveDex.IsDiagnosticEFireStrip3BSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip4RSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip4RSlave.Value = !FenveDex.IsDiagnosticEFireStrip4RSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4RSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip4GSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip4GSlave.Value = !FenveDex.IsDiagnosticEFireStrip4GSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4GSlave.Value;
         }
 
         private void ToggleDiagnosticEFireStrip4BSlave(object sender, System.EventArgs e)
         {
-            FenveDex.IsDiagnosticEFireStrip4BSlave.Value = !FenveDex.IsDiagnosticEFireStrip4BSlave.Value;
+            Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BSlave.Value = !Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip4BSlave.Value;
         }
     }
 }

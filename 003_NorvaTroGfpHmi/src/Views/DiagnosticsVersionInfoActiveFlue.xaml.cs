@@ -1,6 +1,5 @@
 namespace NorvaTro.Gfp.Hmi.Views
 {
-  [Xamarin.Forms.Xaml.XamlFilePath("Hmi\\Views\\Diagnostics\\DiagnosticsVersionInfoActiveFlue.xaml")]
   public partial class DiagnosticsVersionInfoActiveFlue : Xamarin.Forms.ContentPage
   {
     public DiagnosticsVersionInfoActiveFlue() => InitializeComponent();

@@ -1,9 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using NorvaTro.Gfp.Wait;
 using NorvaTro.Gfp.Languages;
-using NorvaTro.Gfp.Hmi.Control;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.Lib;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -56,7 +56,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
             }
         }
 
@@ -74,7 +74,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
             }
             base.OnDisappearing();
         }
@@ -85,7 +85,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             // logged.
             if (e.PropertyName == "FlameState")
             {
-                if (NorvaTro.Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.STARTING)
+                if (NorvaTro.Gfp.Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.Starting)
                 {
                     // The page returns to the start screen as soon as the fire begins starting.
                     // The else branch below only logs.
@@ -93,12 +93,12 @@ namespace NorvaTro.Gfp.Hmi.Views
                 }
                 else
                 {
-                    Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.WARNING, "De haard dient te starten.");
+                    Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Warn, "De haard dient te starten.");
                 }
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.WARNING, "PropertyName '" + e.PropertyName + "' wordt niet ondersteund.");   
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Warn, "PropertyName '" + e.PropertyName + "' wordt niet ondersteund.");   
             }
         }
 
@@ -121,7 +121,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, $"{nameof(e.SelectedIndex)} = {e.SelectedIndex} wordt niet ondersteund.");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(e.SelectedIndex)} = {e.SelectedIndex} wordt niet ondersteund.");
             }
         }
 
@@ -134,7 +134,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, $"{nameof(e.SelectedIndex)} = {e.SelectedIndex} wordt niet ondersteund.");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(e.SelectedIndex)} = {e.SelectedIndex} wordt niet ondersteund.");
             }
         }
 
@@ -151,7 +151,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, $"{nameof(flameLedTransitionIndex)} = {flameLedTransitionIndex} wordt niet ondersteund.");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(flameLedTransitionIndex)} = {flameLedTransitionIndex} wordt niet ondersteund.");
             }
         }
 
@@ -167,7 +167,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, $"{nameof(vm.FirePattern)} = {vm.FirePattern} wordt niet ondersteund.");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(vm.FirePattern)} = {vm.FirePattern} wordt niet ondersteund.");
             }
         }
 
@@ -317,7 +317,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, $"ledPixel {nameof(ledPixel.Length)} = {ledPixel.Length} wordt niet ondersteund.");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"ledPixel {nameof(ledPixel.Length)} = {ledPixel.Length} wordt niet ondersteund.");
             }
         }
 
@@ -332,7 +332,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Xamarin.Forms.Button)}' te zijn.");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Xamarin.Forms.Button)}' te zijn.");
             }
         }
 
@@ -355,7 +355,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, NorvaTro.Gfp.Design.Component.Onbekend, LogLevel.ERROR, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Xamarin.Forms.Button)}' te zijn.");
+                Logging.Log(this, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Xamarin.Forms.Button)}' te zijn.");
             }
         }
     }

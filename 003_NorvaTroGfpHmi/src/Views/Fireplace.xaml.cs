@@ -23,7 +23,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         private void ShowViewSettingsTextFireplaceName(object sender, EventArgs e)
         {
-            Hmi.Application.ShowView<SettingsTextFireplaceName>();
+            Application.ShowView<SettingsTextFireplaceName>();
         }
     }
 }

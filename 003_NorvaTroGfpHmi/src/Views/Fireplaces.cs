@@ -8,6 +8,7 @@ using NorvaTro.Gfp.Languages;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Services;
+using Component = NorvaTro.Gfp.Design.Component;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -32,14 +33,14 @@ namespace NorvaTro.Gfp.Hmi.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            ((FlyoutPage)Application.Current.MainPage).IsGestureEnabled = (Device.RuntimePlatform == Device.Android);
+            ((FlyoutPage)Xamarin.Forms.Application.Current.MainPage).IsGestureEnabled = (Device.RuntimePlatform == Device.Android);
             (this.BindingContext as ViewModels.Fireplaces)?.Start();
         }
 
         protected override void OnDisappearing()
         {
             (this.BindingContext as ViewModels.Fireplaces)?.Stop();
-            ((FlyoutPage)Application.Current.MainPage).IsGestureEnabled = false;
+            ((FlyoutPage)Xamarin.Forms.Application.Current.MainPage).IsGestureEnabled = false;
             base.OnDisappearing();
         }
 
@@ -113,7 +114,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             var miv = new MenuOffline();
 
-            ((FlyoutPage)Application.Current.MainPage).Flyout =
+            ((FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Flyout =
                 new NavigationPage(miv)
                 {
                     Title = Translations.Menu

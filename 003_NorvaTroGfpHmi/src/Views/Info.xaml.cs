@@ -2,18 +2,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using NorvaTro.Gfp.Data.Modules;
-using NorvaTro.Gfp.Hmi.Utils;
-using NorvaTro.Gfp.Hmi.VModels;
-using NorvaTro.Gfp.Adapters;
-using NorvaTro.Gfp.Modules.Controller;
-using NorvaTro.Gfp.Setup.Controller;
-using NorvaTro.Gfp.Utils;
-using NorvaTro.Gfp.Hmi.Viewmodels;
-using NorvaTro.Gfp.Data.Setup;
-using NorvaTro.Gfp.Setup.Wifi;
-using NorvaTro.Gfp.Utils.Controller;
-using NorvaTro.Gfp.Modules;
 using NorvaTro.Gfp.Languages;
 
 namespace NorvaTro.Gfp.Hmi.Views
@@ -38,7 +26,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 			PrivacyCommand = new Command(() =>
 			{
 				// The target comes from Translations, so it can differ per language.
-				Utils.Application.Surf(Translations.PrivacyText);
+				Application.Surf(Translations.PrivacyText);
 
 			});
 

@@ -41,7 +41,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 				StoredFp storedFp = new StoredFp()
 				{
 					FireplaceName = "My Hearthline",
-					FpType = FpType.Connect,
+					FpType = FpType.WiFi,
 					IpAddress = fpIPAddress.GetAddressBytes(),
 					SerialNr = uint.MaxValue
 				};
@@ -49,7 +49,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 				// A negative result means the session did not start; it is only logged, with no
 				// alert to the user.
 				if (Gfp.Application.StartGfp(storedFp) < 0)
-					Logging.Log(string.Empty, 2u, 0u, string.Format("{0}", Component.Onbekend), LogLevel.Fatal, "De Gfp-instantie kan niet gestart worden.");
+					Logging.Log(string.Empty, 2u, 0u, string.Format("{0}", Component.Onbekend), LogLevel.Critical, "De Gfp-instantie kan niet gestart worden.");
 			}
 			else
 			{

@@ -53,7 +53,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(gfpError.ErrorCode, 2u, 0u, $"{Component.Onbekend}", LogLevel.LIB_TRACE, "Het telefoonnummer van de dealer is onbekend.");
+                Logging.Log(gfpError.ErrorCode, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_4, "Het telefoonnummer van de dealer is onbekend.");
             }
         }
     }

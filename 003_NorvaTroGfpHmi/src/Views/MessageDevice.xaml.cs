@@ -1,6 +1,7 @@
 using System;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Controllers.Honeywell;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Hmi.Model;
 using NorvaTro.Gfp.Languages;
@@ -14,7 +15,7 @@ public partial class MessageDevice : ContentPage
     /// Used only when the parameterless constructor runs; the other constructor overwrites it with
     /// the caller's value.
     /// </summary>
-    private readonly SysDiagnoseProductId productId = SysDiagnoseProductId.AT3010;
+    private readonly SysDiagnoseProductId productId = SysDiagnoseProductId.EFire;
     private readonly SysDiagnoseSubId subId;
 
     public MessageDevice()
@@ -26,7 +27,7 @@ public partial class MessageDevice : ContentPage
     /// Chains to the parameterless constructor so the XAML is loaded before the diagnostic request
     /// starts filling the bound list.
     /// </summary>
-    public MessageDevice(SysDiagnoseProductId productId, SysDiagnoseSubId subId)
+    public MessageDevice(SysDiagnoseProductId productId, SysDiagnoseSubId subId = default)
         :this()
     {
         this.productId = productId;
@@ -52,7 +53,7 @@ public partial class MessageDevice : ContentPage
         ((ListView)sender).SelectedItem = null;
 
         // Toon detailscherm.
-        Application.ShowView<MessageDetail>(new(sysDiagnoseMessage, Translations.Diagnostic, high:false));
+        Application.ShowView<MessageDetail>(new(sysDiagnoseMessage, Translations.Diagnostic, isInformationOnly:false));
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 
 using NorvaTro.Gfp.Hmi.Controls;
+using NorvaTro.Valbetra.Controllers.Honeywell;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -19,15 +20,15 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// <summary>
         /// Each tap builds a new page instance. Handler names must match the XAML.
         /// </summary>
-        private void ShowErrorMessagesBeleving(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(Controllers.Honeywell.SysDiagnoseProductId.MV9));
-        private void ShowErrorMessagesGateway(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(Controllers.Honeywell.SysDiagnoseProductId.GWV5));
+        private void ShowErrorMessagesBeleving(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(SysDiagnoseProductId.Beleving));
+        private void ShowErrorMessagesGateway(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(SysDiagnoseProductId.Gateway));
         /// <summary>
         /// The communication group maps to the SYSTEM id rather than a device-specific one.
         /// </summary>
-        private void ShowErrorMessagesCommunication(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(Controllers.Honeywell.SysDiagnoseProductId.SYSTEM));
-        private void ShowErrorMessagesRoomSensor(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(Controllers.Honeywell.SysDiagnoseProductId.TH9));
-        private void ShowErrorMessagesDomotics(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(Controllers.Honeywell.SysDiagnoseProductId.BV8));
-        private void ShowErrorMessagesButtonPanel(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(Controllers.Honeywell.SysDiagnoseProductId.HC03));
-        private void ShowErrorMessagesDisplayPanel(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(Controllers.Honeywell.SysDiagnoseProductId.HC05));
+        private void ShowErrorMessagesCommunication(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(SysDiagnoseProductId.Communication));
+        private void ShowErrorMessagesRoomSensor(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(SysDiagnoseProductId.RoomSensor));
+        private void ShowErrorMessagesDomotics(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(SysDiagnoseProductId.Domotics));
+        private void ShowErrorMessagesButtonPanel(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(SysDiagnoseProductId.ButtonPanel));
+        private void ShowErrorMessagesDisplayPanel(object sender, System.EventArgs e) => Application.ShowView(new MessageDevice(SysDiagnoseProductId.DisplayPanel));
     }
 }

@@ -33,7 +33,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             // Items that are not a GfpError are logged and ignored, so no detail page opens.
             if (item == null)
             {
-                Logging.Log("", LogLevel.Warn, Component.Onbekend, "De Item dient GfpError te zijn.");
+                Logging.Log("", $"{Component.Onbekend}", LogLevel.Warn, "De Item dient GfpError te zijn.");
                 return;
             }
 
@@ -58,7 +58,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             GfpError item = e.Item as GfpError;
             if (item == null)
             {
-                Logging.Log("", LogLevel.Warn, Component.Onbekend, "De Item dient GfpError te zijn.");
+                Logging.Log("", $"{Component.Onbekend}", LogLevel.Warn, "De Item dient GfpError te zijn.");
                 return;
             }
             // de selection opheffen

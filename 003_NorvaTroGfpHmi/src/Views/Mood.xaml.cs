@@ -4,8 +4,6 @@ using Xamarin.Forms;
 using NorvaTro.Gfp;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Interfaces;
-using Middleware.Interfaces;
-using Effect = Middleware.Interfaces.Effect;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -50,19 +48,19 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             if (e.PropertyName == nameof(Controllers.Gfp.Instance.Fireplace.FlameState))
             {
-                if (Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.Running)
+                if (Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.On)
                 {
                     // async void: an exception thrown by the navigation is not caught here.
                     await Navigation.PopToRootAsync();
                 }
                 else
                 {
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Debug, "De haard dient te starten.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Info_4, "De haard dient te starten.");
                 }
             }
             else
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Debug, $"{nameof(e.PropertyName)} '{e.PropertyName}' wordt niet ondersteund.");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Info_4, $"{nameof(e.PropertyName)} '{e.PropertyName}' wordt niet ondersteund.");
             }
         }
 
@@ -72,7 +70,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         void ShowMaintenanceExpired(object sender, EventArgs e)
         {
-            if (FenveDex.IsMaintenanceExpired)
+            if (Middleware.Interfaces.FenveDex.IsMaintenanceExpired)
             {
                 Application.ShowView<MaintenanceExpired>();
             }
@@ -91,7 +89,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             catch (Exception ex)
             {
-                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Exception, $"{ex}");
+                Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Error_2, $"{ex}");
             }
         }
 
@@ -101,152 +99,152 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         void SetMoodPine(object sender, EventArgs e)
         {
-            Effect.SetMood(200002);
+            Middleware.Interfaces.Effect.SetMood(200002);
         }
 
         void SetMoodCampfire(object sender, EventArgs e)
         {
-            Effect.SetMood(200003);
+            Middleware.Interfaces.Effect.SetMood(200003);
         }
 
         void SetMoodBeachFire(object sender, EventArgs e)
         {
-            Effect.SetMood(200004);
+            Middleware.Interfaces.Effect.SetMood(200004);
         }
 
         void SetMoodSparkyFire(object sender, EventArgs e)
         {
-            Effect.SetMood(200005);
+            Middleware.Interfaces.Effect.SetMood(200005);
         }
 
         void SetMoodRelaxZen(object sender, EventArgs e)
         {
-            Effect.SetMood(200015);
+            Middleware.Interfaces.Effect.SetMood(200015);
         }
 
         void SetMoodSeaSide(object sender, EventArgs e)
         {
-            Effect.SetMood(200031);
+            Middleware.Interfaces.Effect.SetMood(200031);
         }
 
         void SetMoodDesert(object sender, EventArgs e)
         {
-            Effect.SetMood(200034);
+            Middleware.Interfaces.Effect.SetMood(200034);
         }
 
         void SetMoodParty(object sender, EventArgs e)
         {
-            Effect.SetMood(200042);
+            Middleware.Interfaces.Effect.SetMood(200042);
         }
 
         void SetMoodGraffiti(object sender, EventArgs e)
         {
-            Effect.SetMood(200043);
+            Middleware.Interfaces.Effect.SetMood(200043);
         }
 
         void SetMoodHypnosis(object sender, EventArgs e)
         {
-            Effect.SetMood(200048);
+            Middleware.Interfaces.Effect.SetMood(200048);
         }
 
         void SetMoodRedDark(object sender, EventArgs e)
         {
-            Effect.SetMood(11);
+            Middleware.Interfaces.Effect.SetMood(11);
         }
 
         void SetMoodRedWhite(object sender, EventArgs e)
         {
-            Effect.SetMood(20);
+            Middleware.Interfaces.Effect.SetMood(20);
         }
 
         void SetMoodOrangeDark(object sender, EventArgs e)
         {
-            Effect.SetMood(21);
+            Middleware.Interfaces.Effect.SetMood(21);
         }
 
         void SetMoodOrangeWhite(object sender, EventArgs e)
         {
-            Effect.SetMood(30);
+            Middleware.Interfaces.Effect.SetMood(30);
         }
 
         void SetMoodYellowYellow(object sender, EventArgs e)
         {
-            Effect.SetMood(34);
+            Middleware.Interfaces.Effect.SetMood(34);
         }
 
         void SetMoodGreenDark(object sender, EventArgs e)
         {
-            Effect.SetMood(41);
+            Middleware.Interfaces.Effect.SetMood(41);
         }
 
         void SetMoodGreenGreen(object sender, EventArgs e)
         {
-            Effect.SetMood(45);
+            Middleware.Interfaces.Effect.SetMood(45);
         }
 
         void SetMoodGreenBlue(object sender, EventArgs e)
         {
-            Effect.SetMood(47);
+            Middleware.Interfaces.Effect.SetMood(47);
         }
 
         void SetMoodCyanCyan(object sender, EventArgs e)
         {
-            Effect.SetMood(56);
+            Middleware.Interfaces.Effect.SetMood(56);
         }
 
         void SetMoodBlueDark(object sender, EventArgs e)
         {
-            Effect.SetMood(61);
+            Middleware.Interfaces.Effect.SetMood(61);
         }
 
         void SetMoodBlueBlue(object sender, EventArgs e)
         {
-            Effect.SetMood(67);
+            Middleware.Interfaces.Effect.SetMood(67);
         }
 
         void SetMoodBluePurple(object sender, EventArgs e)
         {
-            Effect.SetMood(68);
+            Middleware.Interfaces.Effect.SetMood(68);
         }
 
         void SetMoodBlueWhite(object sender, EventArgs e)
         {
-            Effect.SetMood(70);
+            Middleware.Interfaces.Effect.SetMood(70);
         }
 
         void SetMoodPurpleDark(object sender, EventArgs e)
         {
-            Effect.SetMood(71);
+            Middleware.Interfaces.Effect.SetMood(71);
         }
 
         void SetMoodPurpleBlue(object sender, EventArgs e)
         {
-            Effect.SetMood(77);
+            Middleware.Interfaces.Effect.SetMood(77);
         }
 
         void SetMoodPurplePurple(object sender, EventArgs e)
         {
-            Effect.SetMood(78);
+            Middleware.Interfaces.Effect.SetMood(78);
         }
 
         void SetMoodWhiteDark(object sender, EventArgs e)
         {
-            Effect.SetMood(91);
+            Middleware.Interfaces.Effect.SetMood(91);
         }
 
         void SetMoodWhiteBlue(object sender, EventArgs e)
         {
-            Effect.SetMood(97);
+            Middleware.Interfaces.Effect.SetMood(97);
         }
 
         void SetMoodWhitePurple(object sender, EventArgs e)
         {
-            Effect.SetMood(98);
+            Middleware.Interfaces.Effect.SetMood(98);
         }
 
         void SetMoodWhiteWhite(object sender, EventArgs e)
         {
-            Effect.SetMood(100);
+            Middleware.Interfaces.Effect.SetMood(100);
         }
 
         /// <summary>
@@ -254,17 +252,17 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         void SetMyMood1(object sender, EventArgs e)
         {
-            Effect.SetMyMood(CustomMood.MyMood1);
+            Middleware.Interfaces.Effect.SetMyMood(CustomMood.MyMood1);
         }
 
         void SetMyMood2(object sender, EventArgs e)
         {
-            Effect.SetMyMood(CustomMood.MyMood2);
+            Middleware.Interfaces.Effect.SetMyMood(CustomMood.MyMood2);
         }
 
         void SetMyMood3(object sender, EventArgs e)
         {
-            Effect.SetMyMood(CustomMood.MyMood3);
+            Middleware.Interfaces.Effect.SetMyMood(CustomMood.MyMood3);
         }
 
         void ShowMoodEdit(object sender, EventArgs e)
@@ -282,7 +280,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
                     // The slot is applied before the editor opens, so the fireplace already shows
                     // the mood being edited.
-                    Effect.SetMyMood(myMood);
+                    Middleware.Interfaces.Effect.SetMyMood(myMood);
                     // MoodEdit is built through its constructor that takes the custom slot; a
                     // change to that constructor's signature only fails at run time here.
                     Application.ShowView<Page>((Page)Activator.CreateInstance(typeof(MoodEdit), myMood));
@@ -291,7 +289,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
                 default:
 
-                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warning, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
+                    Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
 
                     break;
             }

@@ -1,11 +1,9 @@
 using System;
 using System.ComponentModel;
-using Middleware.Interfaces;
-using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Interfaces;
+using NorvaTro.Gfp.Controllers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Effect = Middleware.Interfaces.Effect;
 using Component = NorvaTro.Gfp.Design.Component;
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -53,9 +51,9 @@ namespace NorvaTro.Gfp.Hmi.Views
             {
                 case nameof(Gfp.Instance.Fireplace.FlameState):
                 {
-                    // Only the Burning state leaves this screen; every other flame state just logs
+                    // Only the On state leaves this screen; every other flame state just logs
                     // and stays.
-                    if(Gfp.Instance.Fireplace.FlameState.Value == FlameState.Burning)
+                    if(Gfp.Instance.Fireplace.FlameState.Value == FlameState.On)
                     {
                         await Navigation.PopToRootAsync();
                     }
@@ -76,7 +74,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         }
         private void ShowMaintenanceExpired(object sender, EventArgs e)
         {
-            if(FenveDex.IsMaintenanceExpired)
+            if(Middleware.Interfaces.FenveDex.IsMaintenanceExpired)
             {
                 Application.ShowView<MaintenanceExpired>();
             }
@@ -93,92 +91,92 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             catch(Exception exception)
             {
-                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Danger, $"{exception}");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error_2, $"{exception}");
             }
         }
         private void SetMoodPine(object sender, EventArgs e)
         {
-            // Scene handlers pass fixed mood ids straight to Effect.SetMood; the ids must match
-            // what Effect.SetMood expects.
-            Effect.SetMood(200002);
+            // Scene handlers pass fixed mood ids straight to Middleware.Interfaces.Effect.SetMood; the ids must match
+            // what Middleware.Interfaces.Effect.SetMood expects.
+            Middleware.Interfaces.Effect.SetMood(200002);
         }
         private void SetMoodCampfire(object sender, EventArgs e)
         {
-            Effect.SetMood(200003);
+            Middleware.Interfaces.Effect.SetMood(200003);
         }
         private void SetMoodBeachFire(object sender, EventArgs e)
         {
-            Effect.SetMood(200004);
+            Middleware.Interfaces.Effect.SetMood(200004);
         }
         private void SetMoodSparkyFire(object sender, EventArgs e)
         {
-            Effect.SetMood(200005);
+            Middleware.Interfaces.Effect.SetMood(200005);
         }
         private void SetMoodRelaxZen(object sender, EventArgs e)
         {
-            Effect.SetMood(200015);
+            Middleware.Interfaces.Effect.SetMood(200015);
         }
         private void SetMoodParty(object sender, EventArgs e)
         {
-            Effect.SetMood(200042);
+            Middleware.Interfaces.Effect.SetMood(200042);
         }
         private void SetMoodGraffiti(object sender, EventArgs e)
         {
-            Effect.SetMood(200043);
+            Middleware.Interfaces.Effect.SetMood(200043);
         }
         private void SetMoodHypnosis(object sender, EventArgs e)
         {
-            Effect.SetMood(200048);
+            Middleware.Interfaces.Effect.SetMood(200048);
         }
         private void SetMoodWhite(object sender, EventArgs e)
         {
-            Effect.SetMood(100);
+            Middleware.Interfaces.Effect.SetMood(100);
         }
         private void SetMoodRed(object sender, EventArgs e)
         {
-            Effect.SetMood(12);
+            Middleware.Interfaces.Effect.SetMood(12);
         }
         private void SetMoodOrange(object sender, EventArgs e)
         {
-            Effect.SetMood(23);
+            Middleware.Interfaces.Effect.SetMood(23);
         }
         private void SetMoodYellow(object sender, EventArgs e)
         {
-            Effect.SetMood(34);
+            Middleware.Interfaces.Effect.SetMood(34);
         }
         private void SetMoodGreen(object sender, EventArgs e)
         {
-            Effect.SetMood(45);
+            Middleware.Interfaces.Effect.SetMood(45);
         }
         private void SetMoodCyan(object sender, EventArgs e)
         {
-            Effect.SetMood(56);
+            Middleware.Interfaces.Effect.SetMood(56);
         }
         private void SetMoodBlue(object sender, EventArgs e)
         {
-            Effect.SetMood(67);
+            Middleware.Interfaces.Effect.SetMood(67);
         }
         private void SetMoodPurple(object sender, EventArgs e)
         {
-            Effect.SetMood(78);
+            Middleware.Interfaces.Effect.SetMood(78);
         }
         /// <summary>
         /// Personal moods go through SetMyMood with a slot enum instead of a raw id.
         /// </summary>
         private void SetMyMood1(object sender, EventArgs e)
         {
-            CustomMood myMood = CustomMood.Mood1;
-            Effect.SetMyMood(myMood);
+            CustomMood myMood = CustomMood.MyMood1;
+            Middleware.Interfaces.Effect.SetMyMood(myMood);
         }
         private void SetMyMood2(object sender, EventArgs e)
         {
-            CustomMood myMood = CustomMood.Mood2;
-            Effect.SetMyMood(myMood);
+            CustomMood myMood = CustomMood.MyMood2;
+            Middleware.Interfaces.Effect.SetMyMood(myMood);
         }
         private void SetMyMood3(object sender, EventArgs e)
         {
-            CustomMood myMood = CustomMood.Mood3;
-            Effect.SetMyMood(myMood);
+            CustomMood myMood = CustomMood.MyMood3;
+            Middleware.Interfaces.Effect.SetMyMood(myMood);
         }
         private void ShowMoodEdit(object sender, EventArgs e)
         {
@@ -187,9 +185,9 @@ namespace NorvaTro.Gfp.Hmi.Views
             CustomMood myMood = (CustomMood)(Gfp.Instance.Effect.MoodId.Value - Gfp.Instance.MyMoodIdBase);
             switch(myMood)
             {
-                case CustomMood.Mood1:
-                case CustomMood.Mood2:
-                case CustomMood.Mood3:
+                case CustomMood.MyMood1:
+                case CustomMood.MyMood2:
+                case CustomMood.MyMood3:
                 {
                     // MoodEdit is built through its constructor taking the CustomMood slot;
                     // Activator throws if no such constructor exists.
@@ -199,7 +197,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                 default:
                 {
                     // Unsupported values are logged as four hex digits and no page opens.
-                    Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Warning, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
+                    Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Warn, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
                     break;
                 }
             }

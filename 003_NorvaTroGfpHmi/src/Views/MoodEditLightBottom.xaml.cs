@@ -15,10 +15,10 @@ namespace NorvaTro.Gfp.Hmi.Views
     {
         private readonly ViewModels.MoodEditLightBottom vm;
         /// <summary>
-        /// Stays CustomMood.EndOfList when the parameterless constructor is used, so every handler
-        /// then reads and writes the mood EndOfList.
+        /// Stays CustomMood.Undefined when the parameterless constructor is used, so every handler
+        /// then reads and writes the mood Undefined.
         /// </summary>
-        private readonly Interfaces.CustomMood myMood = Interfaces.CustomMood.EndOfList;
+        private readonly Interfaces.CustomMood myMood = Interfaces.CustomMood.Undefined;
 
         public MoodEditLightBottom()
         {
@@ -37,7 +37,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             // carousel then keeps its default selection, and the mismatch is only logged.
             var bottomTransitionIndex = Array.IndexOf(ViewModels.MoodEditLightBottom.MoodEditTransitionBottom, bottomTransition);
             // Setting SelectedIndex can raise SelectionChanged. myMood is assigned below, so a
-            // handler run from here still writes to the default EndOfList mood.
+            // handler run from here still writes to the default Undefined mood.
             if (bottomTransitionIndex >= 0) carouselPattern.SelectedIndex = bottomTransitionIndex;
             else Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(bottomTransitionIndex)} = {bottomTransitionIndex} wordt niet ondersteund.");
             

@@ -41,7 +41,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, Layer._2CC, (ushort) Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(groundTransitionIndex)} = {groundTransitionIndex} wordt niet ondersteund.");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(groundTransitionIndex)} = {groundTransitionIndex} wordt niet ondersteund.");
             }
 
             this.myMood = myMood;
@@ -63,7 +63,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, Layer._2CC, (ushort) Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
             }
         }
 
@@ -79,7 +79,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, Layer._2CC, (ushort) Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
             }
 
             base.OnDisappearing();
@@ -109,7 +109,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, Layer._2CC, (ushort)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(e.SelectedIndex)} = {e.SelectedIndex} wordt niet ondersteund.");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(e.SelectedIndex)} = {e.SelectedIndex} wordt niet ondersteund.");
             }
         }
 
@@ -229,7 +229,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, Layer._2CC, (ushort)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(pixel)} {nameof(pixel.Length)} = {pixel.Length} wordt niet ondersteund.");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(pixel)} {nameof(pixel.Length)} = {pixel.Length} wordt niet ondersteund.");
             }
         }
 
@@ -244,7 +244,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, Layer._2CC, (ushort)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Button)}' te zijn.");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Button)}' te zijn.");
             }
         }
 
@@ -270,7 +270,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Logging.Log(this, Layer._2CC, (ushort)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Button)}' te zijn.");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Button)}' te zijn.");
             }
         }
     }

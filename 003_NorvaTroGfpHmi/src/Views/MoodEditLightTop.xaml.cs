@@ -7,18 +7,15 @@ using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Hmi.ViewModels;
 using NorvaTro.Gfp.Interfaces;
 using NorvaTro.Gfp.Languages;
-using Middleware.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Middleware.Interfaces.Logging;
-using static NorvaTro.Gfp.Design.ControllerFailureType;
+using static NorvaTro.Gfp.Logging;
 using Button = Xamarin.Forms.Button;
-using Effect = Middleware.Interfaces.Effect;
 using SelectionChangedEventArgs = Syncfusion.SfCarousel.XForms.SelectionChangedEventArgs;
+using Component = NorvaTro.Gfp.Design.Component;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-    [XamlFilePath("Hmi\\Views\\Mood\\MoodEditLightTop.xaml")]
     public partial class MoodEditLightTop
     {
         /// <summary>
@@ -27,10 +24,10 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         private readonly NorvaTro.Gfp.Hmi.ViewModels.MoodEditLightTop vm;
         /// <summary>
-        /// This stays CustomMood.None when the page is built with the parameterless constructor.
+        /// This stays CustomMood.Undefined when the page is built with the parameterless constructor.
         /// Only the CustomMood overload assigns a real mood.
         /// </summary>
-        private readonly CustomMood myMood = CustomMood.None;
+        private readonly CustomMood myMood = CustomMood.Undefined;
 
         public MoodEditLightTop()
         {
@@ -44,19 +41,19 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         public MoodEditLightTop(CustomMood myMood) : this()
         {
-            MoodEditTransition topTransition = Effect.GetMyMoodTopTransition(myMood);
+            MoodEditTransition topTransition = Middleware.Interfaces.Effect.GetMyMoodTopTransition(myMood);
             int topTransitionIndex = Array.IndexOf(NorvaTro.Gfp.Hmi.ViewModels.MoodEditLightTop.MoodEditTransitionTop, topTransition);
 
             if (topTransitionIndex >= 0)
             {
                 // This is set before myMood is assigned. If SelectionChanged fires here,
-                // SetTopTransition writes the transition to CustomMood.None and not to the mood
+                // SetTopTransition writes the transition to CustomMood.Undefined and not to the mood
                 // being edited.
                 carouselPattern.SelectedIndex = topTransitionIndex;
             }
             else
             {
-                Log(this, CasusBelli.Application, Failure.SwitchCaseNotSupported, $"{Component.Onbekend}", LogLevel.Error,
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     $"{nameof(topTransitionIndex)} = {topTransitionIndex} wordt niet ondersteund.");
             }
 
@@ -74,22 +71,22 @@ namespace NorvaTro.Gfp.Hmi.Views
             {
                 // Raised while the page is visible and cleared in OnDisappearing. Any path that
                 // skips OnDisappearing leaves it true.
-                Effect.IsBelevingEdit.Value = true;
+                Middleware.Interfaces.Effect.IsBelevingEdit.Value = true;
             }
             else
             {
-                Log(this, CasusBelli.Application, Failure.SwitchCaseNotSupported, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
             }
         }
         protected override void OnDisappearing()
         {
             if (Controllers.Gfp.Instance != null)
             {
-                Effect.IsBelevingEdit.Value = false;
+                Middleware.Interfaces.Effect.IsBelevingEdit.Value = false;
             }
             else
             {
-                Log(this, CasusBelli.Application, Failure.SwitchCaseNotSupported, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, "DE GFP-INSTANTIE IS NULL");
             }
 
             base.OnDisappearing();
@@ -116,11 +113,11 @@ namespace NorvaTro.Gfp.Hmi.Views
             {
                 MoodEditTransition selectedTransition = NorvaTro.Gfp.Hmi.ViewModels.MoodEditLightTop.MoodEditTransitionTop[e.SelectedIndex];
 
-                Effect.SetMyMoodTopTransition(myMood, selectedTransition);
+                Middleware.Interfaces.Effect.SetMyMoodTopTransition(myMood, selectedTransition);
             }
             else
             {
-                Log(this, CasusBelli.Application, Failure.SwitchCaseNotSupported, $"{Component.Onbekend}", LogLevel.Error,
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     $"{nameof(e.SelectedIndex)} = {e.SelectedIndex} wordt niet ondersteund.");
             }
         }
@@ -132,7 +129,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         internal void SetTopPixelBackgroundColor()
         {
-            Color[] topPixel = Effect.GetMyMoodTopPixel(myMood);
+            Color[] topPixel = Middleware.Interfaces.Effect.GetMyMoodTopPixel(myMood);
 
             // With fewer than 11 entries nothing is updated and the buttons keep their previous
             // look.
@@ -206,7 +203,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Log(this, CasusBelli.Application, Failure.SwitchCaseNotSupported, $"{Component.Onbekend}", LogLevel.Error,
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     $"{nameof(topPixel)} {nameof(topPixel.Length)} = {topPixel.Length} wordt niet ondersteund.");
             }
         }
@@ -222,7 +219,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Log(this, CasusBelli.Application, Failure.SwitchCaseNotSupported, $"{Component.Onbekend}", LogLevel.Error,
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Button)}' te zijn.");
             }
         }
@@ -249,13 +246,13 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Log(this, CasusBelli.Application, Failure.SwitchCaseNotSupported, $"{Component.Onbekend}", LogLevel.Error,
+                Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     $"{nameof(sender)} '{sender.GetType()}' dient '{nameof(Button)}' te zijn.");
             }
         }
         void UpdateMoodEdit(object sender, EventArgs e)
         {
-            Effect.UpdateMoodEdit();
+            Middleware.Interfaces.Effect.UpdateMoodEdit();
         }
     }
 }

@@ -43,7 +43,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                                 2,
                                 0,
                                 $"{Design.Component.Onbekend}",
-                                LogLevel.Warning,
+                                LogLevel.Warn,
                                 "De haard dient te starten.");
                 }
             }
@@ -55,7 +55,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                             2,
                             0,
                             $"{Design.Component.Onbekend}",
-                            LogLevel.Warning,
+                            LogLevel.Warn,
                             $"PropertyName '{e.PropertyName}' wordt niet ondersteund.");
             }
         }

@@ -3,7 +3,8 @@ using System.ComponentModel;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Design;
 using Xamarin.Forms;
-using static Logging;
+using Component = NorvaTro.Gfp.Design.Component;
+using static NorvaTro.Gfp.Logging;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -60,10 +61,10 @@ namespace NorvaTro.Gfp.Hmi.Views
                     // Turning the fireplace off returns to the start page; every other state is
                     // only logged.
                     case FlameState.Off: await Navigation.PopToRootAsync(); break;
-                    default: Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Info, $"De haard dient te starten."); break;
+                    default: Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Info, $"De haard dient te starten."); break;
                 }
             }
-            else { Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Info, $"{nameof(e.PropertyName)} '{e.PropertyName}' wordt niet ondersteund."); }
+            else { Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Info, $"{nameof(e.PropertyName)} '{e.PropertyName}' wordt niet ondersteund."); }
         }
         #endregion
 

@@ -1,9 +1,7 @@
 using System.ComponentModel;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Hmi.Controls;
-using NorvaTro.Gfp.Hmi.Helpers;
 using NorvaTro.Gfp.Languages;
-using Middleware = NorvaTro.Gfp.Controllers.Middleware;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -65,7 +63,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             // A value outside both ranges is logged and yields an empty path, so no icon is drawn
             // rather than throwing.
-            Logging.Log(this, 2u, 0u, $"{Design.Component.Onbekend}", LogLevel.Warning, $"{nameof(moodIntensity)} = {(double)moodIntensity} wordt niet ondersteund.");
+            Logging.Log(this, 2u, 0u, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(moodIntensity)} = {(double)moodIntensity} wordt niet ondersteund.");
             return string.Empty;
         }
 

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-    public partial class MoodTop
+    public partial class MoodTop : ContentPage
     {
         public MoodTop()
         {
@@ -48,18 +48,18 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             if (e.PropertyName == nameof(Controllers.Gfp.Instance.Fireplace.FlameState))
             {
-                if (Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.Stop)
+                if (Controllers.Gfp.Instance.Fireplace.FlameState.Value == FlameState.Off)
                 {
                     await Navigation.PopToRootAsync();
                 }
                 else
                 {
-                    Log.Warning(this, Design.Component.Onbekend, $"De haard dient te starten.");
+                    Logging.Log(this, $"{Design.Component.Onbekend}", LogLevel.Warn, $"De haard dient te starten.");
                 }
             }
             else
             {
-                Log.Warning(this, Design.Component.Onbekend, $"PropertyName '{e.PropertyName}' wordt niet ondersteund.");
+                Logging.Log(this, $"{Design.Component.Onbekend}", LogLevel.Warn, $"PropertyName '{e.PropertyName}' wordt niet ondersteund.");
             }
         }
 
@@ -89,7 +89,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             catch (Exception ex) 
             {
-                Log.Error(this, Design.Component.Onbekend, $"{ex}");
+                Logging.Log(this, $"{Design.Component.Onbekend}", LogLevel.Error, $"{ex}");
             }
         }
 
@@ -164,35 +164,34 @@ namespace NorvaTro.Gfp.Hmi.Views
         }
 
         /// <summary>
-        /// The buttons are numbered from 1 but the CustomMood slots from 0, so button 1 sets
-        /// MyMood0.
+        /// Button 1 sets MyMood1, the CustomMood slot with value 0.
         /// </summary>
         void SetMyMood1(object? sender, EventArgs e)
-        {
-            CustomMood mood = CustomMood.MyMood0;
-            Middleware.Interfaces.Effect.SetMyMood(mood);
-        }
-
-        void SetMyMood2(object? sender, EventArgs e)
         {
             CustomMood mood = CustomMood.MyMood1;
             Middleware.Interfaces.Effect.SetMyMood(mood);
         }
 
-        void SetMyMood3(object? sender, EventArgs e)
+        void SetMyMood2(object? sender, EventArgs e)
         {
             CustomMood mood = CustomMood.MyMood2;
+            Middleware.Interfaces.Effect.SetMyMood(mood);
+        }
+
+        void SetMyMood3(object? sender, EventArgs e)
+        {
+            CustomMood mood = CustomMood.MyMood3;
             Middleware.Interfaces.Effect.SetMyMood(mood);
         }
 
         void ShowMoodEdit(object? sender, EventArgs e)
         {
             // Custom mood ids sit at MyMoodIdBase plus the slot offset, so subtracting the base
-            // gives the slot. With a base of B, an id of B + 1 gives MyMood1. Any mood that is not
+            // gives the slot. With a base of B, an id of B + 1 gives MyMood2. Any mood that is not
             // custom gives a value outside the slots and is logged instead of opening the editor.
             CustomMood myMood = (CustomMood)(Controllers.Gfp.Instance.Effect.MoodId.Value - Controllers.Gfp.Instance.MyMoodIdBase);
 
-            if (myMood >= CustomMood.MyMood0 && myMood <= CustomMood.MyMood2)
+            if (myMood >= CustomMood.MyMood1 && myMood <= CustomMood.MyMood3)
             {
                 // MoodEdit is built with the slot as its constructor argument, so it edits the
                 // custom mood that is currently active.
@@ -200,7 +199,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             }
             else
             {
-                Log.Warning(this, Design.Component.Onbekend, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
+                Logging.Log(this, $"{Design.Component.Onbekend}", LogLevel.Warn, $"{nameof(myMood)} = {(int)myMood:X4} wordt niet ondersteund.");
             }
         }
 

@@ -6,7 +6,6 @@ namespace NorvaTro.Gfp.Hmi.Views
     /// <summary>
     /// Class for pairing
     /// </summary>
-    [XamlFilePath("Hmi\\Views\\Pairing.xaml")]
     public partial class Pairing : ContentPage
     {
         /// <summary>
@@ -28,7 +27,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // Pairing.xaml refers to this handler by name in the OK button's Clicked attribute, so
             // a rename must be made there too.
-            Application.ShowView<PairingFound>();
+            Gfp.Application.ShowView<PairingFound>();
         }
     }
 }

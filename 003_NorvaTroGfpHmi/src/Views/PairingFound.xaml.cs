@@ -6,6 +6,7 @@ using NorvaTro.Gfp.Hmi.ViewModels;
 using NorvaTro.Gfp.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Component = NorvaTro.Gfp.Design.Component;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -41,7 +42,7 @@ namespace NorvaTro.Gfp.Hmi.Views
       // Any other item type is logged and ignored, and its selection is left as it is.
       if (!(e.Item is IStoredFp selectedFireplace))
       {
-        Logging.Log(string.Empty, Logging.Category.UserInterface, Component.Onbekend, $"{Component.Onbekend}", LogLevel.Warning, $"De Item dient IStoredFp te zijn.");
+        Logging.Log(string.Empty, Project.ID, (uint)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Warn, $"De Item dient IStoredFp te zijn.");
         return;
       }
 
@@ -50,7 +51,7 @@ namespace NorvaTro.Gfp.Hmi.Views
       // A negative result counts as failure; here it is only logged.
       if (Application.StartGfp(selectedFireplace) < 0)
       {
-        Logging.Log(string.Empty, Logging.Category.UserInterface, Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, $"De Gfp-instantie kan niet gestart worden.");
+        Logging.Log(string.Empty, Project.ID, (uint)Component.Onbekend, $"{Component.Onbekend}", LogLevel.Error, $"De Gfp-instantie kan niet gestart worden.");
       }
     }
 

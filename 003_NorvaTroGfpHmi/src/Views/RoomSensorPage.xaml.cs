@@ -7,7 +7,6 @@ using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-    [XamlFilePath("Hmi\\Views\\Room\\RoomSensorPage.xaml")]
     public partial class RoomSensorPage : ContentPage
     {
         public RoomSensorPage()
@@ -33,7 +32,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // Operators get the Odm variant of the air-quality history and everyone else gets the
             // standard page; the return keeps both from opening.
-            if (GfpStorage.Settings.AccessLevel == AccessLevel.OPERATOR)
+            if (GfpStorage.Settings.AccessLevel == AccessLevel.Odm)
             {
                 Application.ShowView<RoomSensorHistoryAirQualityOdmPage>();
                 return;
@@ -65,7 +64,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // Only operators open the accuracy history; at any other access level the tap does
             // nothing.
-            if (GfpStorage.Settings.AccessLevel == AccessLevel.OPERATOR)
+            if (GfpStorage.Settings.AccessLevel == AccessLevel.Odm)
             {
                 Application.ShowView<RoomSensorHistoryAccuracyPage>();
             }

@@ -6,7 +6,6 @@ using NorvaTro.Gfp.Hmi;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-	[XamlFilePath( "Hmi\\Views\\Settings\\Sections\\SettingsBurner.xaml" )]
     public partial class SettingsBurner : ContentPage
     {
         #region fields

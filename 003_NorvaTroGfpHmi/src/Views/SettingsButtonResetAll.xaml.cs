@@ -23,7 +23,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         private void Button_Clicked(object sender, EventArgs e)
         {
             // The prompt reuses the button's caption, so it names the action the user pressed.
-            Application.ConfirmHandler<ResetFlags>(String.Format(Translations.ConfirmResetData, Translations.ResetOdmAllSettings), Application.ResetController, ResetFlags.Odm);
+            Application.ConfirmHandler<ResetFlags>(String.Format(Translations.ConfirmResetData, Translations.ResetOdmAllSettings), Application.ResetController, ResetFlags.OdmAll);
         }
     }
 }

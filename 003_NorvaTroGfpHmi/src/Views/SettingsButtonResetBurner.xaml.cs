@@ -17,11 +17,11 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         void Button_Clicked(object sender, EventArgs e)
         {
-            // ResetController receives ResetFlags.burner only after the user confirms.
+            // ResetController receives ResetFlags.Burner only after the user confirms.
             Application.ConfirmHandler<ResetFlags>(
                 string.Format(Translations.ConfirmResetData, Translations.ResetBurner), 
                 Application.ResetController, 
-                ResetFlags.burner);
+                ResetFlags.Burner);
         }
     }
 }

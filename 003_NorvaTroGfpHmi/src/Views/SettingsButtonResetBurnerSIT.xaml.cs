@@ -22,9 +22,9 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         void ResetBurner(object sender, EventArgs e)
         {
-            // Nothing is reset until the user confirms; only the configuration source flag is
-            // passed to the controller reset.
-            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetBurnerSIT), Application.ResetController, ResetFlags.ConfigSource);
+            // Nothing is reset until the user confirms; only the burner flag is passed to
+            // the controller reset.
+            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetBurnerSIT), Application.ResetController, ResetFlags.Burner);
         }
 
 		void ResetBurnerManual(object sender, EventArgs e)

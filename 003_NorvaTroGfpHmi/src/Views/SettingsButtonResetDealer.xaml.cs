@@ -27,7 +27,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // The reset is handed to ConfirmHandler with its flag instead of being run here;
             // DealerSettings fills the format placeholder in ConfirmResetData.
-            Application.ConfirmHandler(string.Format(ConfirmResetData, DealerSettings), Application.ResetController, ResetFlags.DealerParameters);
+            Application.ConfirmHandler(string.Format(ConfirmResetData, DealerSettings), Application.ResetController, ResetFlags.DealerSettings);
         }
     }
 }

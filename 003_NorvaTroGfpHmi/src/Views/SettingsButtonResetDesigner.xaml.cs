@@ -21,13 +21,11 @@ namespace NorvaTro.Gfp.Hmi.Views
         private void Button_Clicked(object sender, EventArgs e)
         {
             // The reset does not run here; ConfirmHandler receives the prompt, ResetController and
-            // the combined flags.
+            // the flag.
             Application.ConfirmHandler(
                 string.Format(Translations.ConfirmResetData, Translations.ResetOdmSettings),
                 Application.ResetController,
-                ResetFlags.Hardware |
-                ResetFlags.Wb_Config |
-                ResetFlags.Templates);
+                ResetFlags.OdmSettings);
         }
     }
 }

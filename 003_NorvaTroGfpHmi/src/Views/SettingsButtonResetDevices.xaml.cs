@@ -14,9 +14,9 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         private void Button_Clicked(object sender, System.EventArgs e)
         {
-            // Asks for confirmation before resetting with ResetFlags.External; the XAML enables
+            // Asks for confirmation before resetting with ResetFlags.ExternalDevices; the XAML enables
             // this button only while GfpState is Idle.
-            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetExternalDevices), Application.ResetController, ResetFlags.External);
+            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetExternalDevices), Application.ResetController, ResetFlags.ExternalDevices);
         }
     }
 }

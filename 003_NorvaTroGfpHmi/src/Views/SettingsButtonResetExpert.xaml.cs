@@ -16,7 +16,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 		{
 			// Reachable only while GfpState is Idle, because the XAML binds this button's
 			// IsEnabled to that state.
-			Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.DealerPlusSettings), Application.ResetController, ResetFlags.rDealerPlusSettings);
+			Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.DealerPlusSettings), Application.ResetController, ResetFlags.DealerPlusSettings);
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             string text = string.Format(Translations.ConfirmResetData, Translations.FactorySettings); 
 
-            ResetFlags flags = ResetFlags.Device | ResetFlags.Nets | ResetFlags.Factory | ResetFlags.Restart;
+            ResetFlags flags = ResetFlags.Factory;
             // Nothing is reset until the user confirms the prompt.
             Application.ConfirmHandler(text, Application.ResetController, flags);
         }

@@ -18,7 +18,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         void Button_Clicked(object sender, EventArgs e)
         {
             // The reset goes through the confirmation prompt and keeps stored authentications.
-            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetFireplace), Application.ResetController, ResetFlags.EverythingExceptAuthentications);
+            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetFireplace), Application.ResetController, ResetFlags.Itc);
         }
     }
 }

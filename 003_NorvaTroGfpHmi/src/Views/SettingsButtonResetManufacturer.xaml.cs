@@ -18,7 +18,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // Runs only while GfpState is Idle, because the XAML binding disables the button
             // otherwise; no state check here.
-            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetOemSettings), Application.ResetController, ResetFlags.SettingsOnlyProtected);
+            Application.ConfirmHandler(string.Format(Translations.ConfirmResetData, Translations.ResetOemSettings), Application.ResetController, ResetFlags.OemSettings);
         }
     }
 }

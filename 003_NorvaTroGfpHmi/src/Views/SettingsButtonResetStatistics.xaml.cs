@@ -14,12 +14,12 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         private void Button_Clicked(object sender, EventArgs e)
         {
-            // The XAML enables this button only while GfpState is Idle; the flags reset GfJob and
-            // CarbJob statistics together.
+            // The XAML enables this button only while GfpState is Idle; the flag resets the
+            // statistics.
             Application.ConfirmHandler(
                 string.Format(Languages.Translations.ConfirmResetData, Languages.Translations.Statistics), 
                 Application.ResetController, 
-                ResetFlags.GfJob | ResetFlags.CarbJob);
+                ResetFlags.Statistics);
         }
 
         #endregion

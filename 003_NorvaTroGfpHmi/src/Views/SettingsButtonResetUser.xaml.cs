@@ -4,7 +4,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorvaTro.Gfp;
-using NorvaTro.Gfp.Demo;
 using NorvaTro.Gfp.Hmi.Controls;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Languages;

@@ -1,6 +1,6 @@
 using System;
 using NorvaTro.Gfp.Languages;
-using Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorvaTro.Gfp.Controllers;
@@ -24,30 +24,30 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             switch (Middleware.Interfaces.Fire.TransducerUsedMaster.Value)
             {
-                case NorvaTro.Gfp.Interfaces.ActiveTransducer.Active:
-                    Middleware.Interfaces.Fire.TransducerUsedMaster.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.NotActive;
+                case NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer1:
+                    Middleware.Interfaces.Fire.TransducerUsedMaster.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer2;
                     break;
-                case NorvaTro.Gfp.Interfaces.ActiveTransducer.NotActive:
-                    Middleware.Interfaces.Fire.TransducerUsedMaster.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.Active;
+                case NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer2:
+                    Middleware.Interfaces.Fire.TransducerUsedMaster.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer1;
                     break;
                 default:
                     // Any other value is logged and left unchanged, and the slave switch below
                     // still runs.
-                    Logging.Log(this, Middleware.Design.Status.Critical, 0, $"{ NorvaTro.Gfp.Design.Component.Onbekend }", LogLevel.Error, $"{ nameof(Middleware.Interfaces.Fire.TransducerUsedMaster) } '{ Middleware.Interfaces.Fire.TransducerUsedMaster.Value }' wordt niet ondersteund.");
+                    Logging.Log(this, 2, 0, $"{ NorvaTro.Gfp.Design.Component.Onbekend }", LogLevel.Error, $"{ nameof(Middleware.Interfaces.Fire.TransducerUsedMaster) } '{ Middleware.Interfaces.Fire.TransducerUsedMaster.Value }' wordt niet ondersteund.");
                     break;
             }
             switch (Middleware.Interfaces.Fire.TransducerUsedSlave.Value)
             {
-                case NorvaTro.Gfp.Interfaces.ActiveTransducer.Active:
-                    Middleware.Interfaces.Fire.TransducerUsedSlave.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.NotActive;
+                case NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer1:
+                    Middleware.Interfaces.Fire.TransducerUsedSlave.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer2;
                     break;
-                case NorvaTro.Gfp.Interfaces.ActiveTransducer.NotActive:
-                    Middleware.Interfaces.Fire.TransducerUsedSlave.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.Active;
+                case NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer2:
+                    Middleware.Interfaces.Fire.TransducerUsedSlave.Value = NorvaTro.Gfp.Interfaces.ActiveTransducer.Transducer1;
                     break;
                 default:
                     // As for the master, an unrecognised slave value is only logged, never
                     // written.
-                    Logging.Log(this, Middleware.Design.Status.Critical, 0, $"{ NorvaTro.Gfp.Design.Component.Onbekend }", LogLevel.Error, $"{ nameof(Middleware.Interfaces.Fire.TransducerUsedSlave) } '{ Middleware.Interfaces.Fire.TransducerUsedSlave.Value }' wordt niet ondersteund.");
+                    Logging.Log(this, 2, 0, $"{ NorvaTro.Gfp.Design.Component.Onbekend }", LogLevel.Error, $"{ nameof(Middleware.Interfaces.Fire.TransducerUsedSlave) } '{ Middleware.Interfaces.Fire.TransducerUsedSlave.Value }' wordt niet ondersteund.");
                     break;
             }
         }

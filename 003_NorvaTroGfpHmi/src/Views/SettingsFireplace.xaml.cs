@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-    [XamlFilePath(@"Hmi\Views\Settings\Sections\SettingsFireplace.xaml")]
     public partial class SettingsFireplace : ContentPage
     {
         public ICommand RotaryNominalPowerCommand { get; }

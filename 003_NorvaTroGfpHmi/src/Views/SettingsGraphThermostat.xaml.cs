@@ -2,7 +2,6 @@ using SkiaSharp.Views.Forms;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ViewsApplication = NorvaTro.Gfp.Hmi.Views.Application;
 
 
 namespace NorvaTro.Gfp.Hmi.Views
@@ -69,7 +68,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
       vm.Busy = true;
 
-      ViewsApplication.ShowView<ThermostatProgram> (
+      Application.ShowView<ThermostatProgram> (
         new ThermostatProgram (e));
     }
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 using NorvaTro.Gfp.Hmi.ViewModels;
 using NorvaTro.Gfp.Interfaces;
 using Xamarin.Forms;
@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-	[XamlFilePath("Hmi\\Views\\Settings\\Sections\\SettingsIgnition.xaml")]
 	public partial class SettingsIgnition : ContentPage
 	{
 		/// <summary>
@@ -44,7 +43,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 			{
 				// Fire.StepType is read on each tap, so a step type change takes effect without
 				// rebuilding the page.
-				switch (Fire.StepType)
+				switch (Middleware.Interfaces.Fire.StepType)
 				{
 					case StepType.Toggle:
 						Application.ShowView<SettingsToggleEnd>();
@@ -58,14 +57,14 @@ namespace NorvaTro.Gfp.Hmi.Views
 						break;
 					// Any other step type opens no screen and only writes an error log entry.
 					default:
-						Logging.Log(string.Empty, 2, 0, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(Fire.StepType)} {Fire.StepType} wordt niet ondersteund.");
+						Logging.Log(string.Empty, 2, 0, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(Middleware.Interfaces.Fire.StepType)} {Middleware.Interfaces.Fire.StepType} wordt niet ondersteund.");
 						break;
 				}
 			});
 
 			ToggleIgniteCommand = new Command(() =>
 			{
-				switch (Fire.StepType)
+				switch (Middleware.Interfaces.Fire.StepType)
 				{
 					case StepType.Toggle:
 						Application.ShowView<SettingsToggleIgnite>();
@@ -76,7 +75,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 					case StepType.Rotary:
 						break;
 					default:
-						Logging.Log(string.Empty, 2, 0, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(Fire.StepType)} {Fire.StepType} wordt niet ondersteund.");
+						Logging.Log(string.Empty, 2, 0, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{nameof(Middleware.Interfaces.Fire.StepType)} {Middleware.Interfaces.Fire.StepType} wordt niet ondersteund.");
 						break;
 				}
 			});

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using NorvaTro.Gfp.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,4 @@
-using Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 using SkiaSharp.Views.Forms;
 using System;
 using Xamarin.Forms;
@@ -34,15 +34,15 @@ namespace NorvaTro.Gfp.Hmi.Views
 
             // Read on every repaint, so a change to the fire settings' range shows on the next
             // paint.
-            var min = Fire.ActiveFlueCO2.Min;
-            var max = Fire.ActiveFlueCO2.Max;
-            var value = Fire.ActiveFlueCO2.Value;
+            var min = Middleware.Interfaces.Fire.ActiveFlueCO2.Min;
+            var max = Middleware.Interfaces.Fire.ActiveFlueCO2.Max;
+            var value = Middleware.Interfaces.Fire.ActiveFlueCO2.Value;
             rotary.CalculateAngle(min, max, value);
             rotary.Paint(canvas);
 
             image.Paint(canvas);
 
-            var presizion = Fire.ActiveFlueCO2.Presizion;
+            var presizion = Middleware.Interfaces.Fire.ActiveFlueCO2.Presizion;
             text.Text = Shared.ParseString(value, presizion);
             text.Paint(canvas);
         }
@@ -71,10 +71,10 @@ namespace NorvaTro.Gfp.Hmi.Views
                             // value as it was.
                             if (rotary.BindingContext is double result)
                             {
-                                var presizion = Fire.ActiveFlueCO2.Presizion;
+                                var presizion = Middleware.Interfaces.Fire.ActiveFlueCO2.Presizion;
                                 // Math.Round rounds half to even, so with Presizion 2 a value of
                                 // 9.125 is stored as 9.12. Presizion outside 0 to 15 throws.
-                                Fire.ActiveFlueCO2.Value = Math.Round(result, presizion);
+                                Middleware.Interfaces.Fire.ActiveFlueCO2.Value = Math.Round(result, presizion);
                                 view.InvalidateSurface();
                             }
                         }

@@ -1,7 +1,4 @@
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.Controllers.Inputs;
-using NorvaTro.Gfp.Controllers.Lists;
-using NorvaTro.Gfp.Controls;
 using NorvaTro.Gfp.Hmi.Controls;
 using SkiaSharp.Views.Forms;
 using System;

@@ -1,4 +1,3 @@
-using Profile = NorvaTro.Gfp.Applications.Profile;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using System;
@@ -50,8 +49,8 @@ namespace NorvaTro.Gfp.Hmi.Views
             // Without a controller instance nothing is drawn and the failure is only logged.
             if (Controllers.Gfp.Instance == null) // Gfp instantie? 
             {
-                Logging.Log(this, Monitor.GroundFloor, (uint)ErrorDescription.GfpNull, $"{Component.Onbekend}",
-                    arg1: "DE GFP-INSTANTIE IS NULL");
+                Logging.Log(this, Project.ID, (uint)Component.Onbekend, $"{Component.Onbekend}",
+                    LogLevel.Critical, "DE GFP-INSTANTIE IS NULL");
                 return;
             }
 

@@ -7,7 +7,6 @@ using SkiaSharp;
 using SkiaSharp.Views.Forms;
 
 using NorvaTro.Gfp.Hmi.Controls;
-using NorvaTro.Gfp.Hmi.Forms;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {

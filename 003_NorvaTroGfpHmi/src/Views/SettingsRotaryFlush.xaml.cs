@@ -1,11 +1,11 @@
 using SkiaSharp.Views.Forms;
+using SkiaSharp;
 using System;
 using static System.Math;
 using NorvaTro.Gfp.Hmi.Controls;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Languages;
 using Xamarin.Forms;
-using ControlState = NorvaTro.Gfp.Hmi.Controls.ControlState;
 
 namespace NorvaTro.Gfp.Hmi.Views {
     /// <summary>

@@ -6,6 +6,7 @@ namespace NorvaTro.Gfp.Hmi.Views
     using SkiaSharp.Views.Forms;
 
     using Xamarin.Forms;
+    using Application = NorvaTro.Gfp.Application;
 
     public partial class SettingsRotaryFullPower
     {

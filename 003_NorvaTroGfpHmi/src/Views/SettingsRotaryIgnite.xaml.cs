@@ -2,6 +2,7 @@ using SkiaSharp.Views.Forms;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
+using NorvaTro.Gfp.Hmi.Controls;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {

@@ -1,6 +1,5 @@
 using SkiaSharp.Views.Forms;
 using System;
-using Norvatro.Common.Enums;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Hmi.Controls;
 using NorvaTro.Gfp.Languages;

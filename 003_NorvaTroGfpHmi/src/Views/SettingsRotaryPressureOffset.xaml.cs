@@ -11,7 +11,7 @@ using NorvaTro.Gfp.Languages;
 using SkiaSharp.Extended.Svg;
 using NorvaTro.Gfp.Controllers;
 
-using Middleware.Interfaces;
+using NorvaTro.Gfp.Interfaces;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
@@ -39,11 +39,11 @@ namespace NorvaTro.Gfp.Hmi.Views
             SKBackground background = new SKBackground();
             background.Paint(canvas);
 
-            double min = Fire.ActiveFluePressureOffset.Min;
-            double max = Fire.ActiveFluePressureOffset.Max;
+            double min = Middleware.Interfaces.Fire.ActiveFluePressureOffset.Min;
+            double max = Middleware.Interfaces.Fire.ActiveFluePressureOffset.Max;
 
             // The value is read on every repaint, so the text and angle follow the setting.
-            int val = Fire.ActiveFluePressureOffset.Value;
+            int val = Middleware.Interfaces.Fire.ActiveFluePressureOffset.Value;
             rotary.CalculateAngle(min, max, val);
             rotary.Paint(canvas);
 
@@ -63,7 +63,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                     case SKTouchAction.Entered:
                         if (rotary.State == ControlState.Normal)
                         {
-                            rotary.UpdateColors(invertColors: false, ControlState.Focused);
+                            rotary.UpdateColors(false, ControlState.Focused);
                             current.InvalidateSurface();
                         }
                         break;
@@ -78,7 +78,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                                 // The dial hands back a double, but the setting is whole numbers.
                                 // Math.Round uses banker's rounding, so 2.5 becomes 2 and 3.5
                                 // becomes 4.
-                                Fire.ActiveFluePressureOffset.Value = (int)Math.Round(d);
+                                Middleware.Interfaces.Fire.ActiveFluePressureOffset.Value = (int)Math.Round(d);
                                 current.InvalidateSurface();
                             }
                         }
@@ -89,7 +89,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                         if (rotary.State == ControlState.Focused)
                         {
                             // Return to the state held before focusing rather than forcing Normal.
-                            rotary.UpdateColors(invertColors: false, rotary.PreviousState);
+                            rotary.UpdateColors(false, rotary.PreviousState);
                             current.InvalidateSurface();
                         }
                         break;

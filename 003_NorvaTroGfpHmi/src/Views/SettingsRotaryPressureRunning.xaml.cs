@@ -5,8 +5,6 @@ using NorvaTro.Gfp.Languages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Shared = NorvaTro.Gfp.Libraries.Definitions.Shared;
-using FireActive = Middleware.Interfaces.Fire.ActiveFluePressureRunning;
 
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
@@ -49,9 +47,9 @@ namespace NorvaTro.Gfp.Hmi.Views
 
             // Limits and value are read again on every paint, so the dial and the number always
             // follow the stored value.
-            var min = FireActive.Min;
-            var max = FireActive.Max;
-            var value = FireActive.Value;
+            var min = Middleware.Interfaces.Fire.ActiveFluePressureRunning.Min;
+            var max = Middleware.Interfaces.Fire.ActiveFluePressureRunning.Max;
+            var value = Middleware.Interfaces.Fire.ActiveFluePressureRunning.Value;
 
             rotary.CalculateAngle(min, max, value);
             rotary.Paint(canvas);
@@ -95,7 +93,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                                 // The dial leaves its reading in BindingContext as a double.
                                 // Math.Round sends midpoints to the even neighbour, so 12.5 stores
                                 // 12 and 13.5 stores 14.
-                                FireActive.Value = (uint)Math.Round(angle);
+                                Middleware.Interfaces.Fire.ActiveFluePressureRunning.Value = (uint)Math.Round(angle);
 
                                 canvasView.InvalidateSurface();
                             }

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Hmi.Controls;
-using NorvaTro.Gfp.Hmi.Controls.Constants;
 using NorvaTro.Gfp.Languages;
 
 namespace NorvaTro.Gfp.Hmi.Views

@@ -43,7 +43,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// <param name="e">Click arguments.</param>
         private void ShowSettingsButtonTransducer(object sender, EventArgs e)
         {   
-            Application.ShowView<SettingsButtonTransducer>(null, null, null, null);
+            Gfp.Application.ShowView<SettingsButtonTransducer>(null, null, null, null);
         }
     }
 }

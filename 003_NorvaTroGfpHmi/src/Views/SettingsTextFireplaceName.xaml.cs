@@ -1,5 +1,4 @@
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.Utils;
 using NorvaTro.Gfp.Languages;
 using Xamarin.Forms;
 using NorvaTro.Gfp.Design;
@@ -23,7 +22,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
             if (string.IsNullOrWhiteSpace(fireplaceName))
             {
-                Logging.Log(this, 2u, 0u, $"{Component.Onbekend}", LogLevel.Warning,
+                Logging.Log(this, 2u, 0u, $"{Component.Onbekend}", LogLevel.Warn,
                     "fireplaceName dient NIET leeg te zijn.");
             }
         }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 using NorvaTro.Gfp;
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.Hmi.Getters;
 using NorvaTro.Gfp.Languages;
 
 namespace NorvaTro.Gfp.Hmi.Views

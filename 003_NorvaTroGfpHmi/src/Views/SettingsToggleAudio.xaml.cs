@@ -18,11 +18,11 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         private void SetFireIsAudioUsedFalse(object sender, EventArgs e)
         {
-            Interfaces.Fire.IsAudioUsed.Value = false;
+            Middleware.Interfaces.Fire.IsAudioUsed.Value = false;
         }
         private void SetFireIsAudioUsedTrue(object sender, EventArgs e)
         {
-            Interfaces.Fire.IsAudioUsed.Value = true;
+            Middleware.Interfaces.Fire.IsAudioUsed.Value = true;
         }
         /// <summary>
         /// Sender must be a Controls.SKControl, or the cast throws.

@@ -21,7 +21,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         private void SetFireplaceGasTypeToLhGas(object sender, EventArgs e)
         {
             // The LhGas button sets GasType.Nominal.
-            Application.Gfp.Fireplace.GasType.Value = GasType.Nominal;
+            Application.Gfp.Fireplace.GasType.Value = GasType.LhGas;
         }
     }
 }

@@ -18,12 +18,12 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // Off and On share one flag; the Off button appears toggled because its binding
             // inverts this value.
-            Interfaces.Fire.IsHeatingFlameFollowingMax.Value = false;
+            Middleware.Interfaces.Fire.IsHeatingFlameFollowingMax.Value = false;
         }
 
         private void SetFireHeatingFlameFollowingMax(object sender, System.EventArgs e)
         {
-            Interfaces.Fire.IsHeatingFlameFollowingMax.Value = true;
+            Middleware.Interfaces.Fire.IsHeatingFlameFollowingMax.Value = true;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             // unsubscribes between the check and the call from causing a null invocation.
             var handler = this.Toggled;
             if (handler != null)
-                Application.Invoke(handler, false);
+                NorvaTro.Gfp.Application.Invoke(handler, false);
         }
 
         private void ToggleMaintenanceOn(object sender, System.EventArgs e)
@@ -43,7 +43,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
             var handler = this.Toggled;
             if (handler != null)
-                Application.Invoke(handler, true);
+                NorvaTro.Gfp.Application.Invoke(handler, true);
         }
     }
 }

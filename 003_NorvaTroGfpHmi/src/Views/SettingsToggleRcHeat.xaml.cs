@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-  [XamlFilePath("Hmi\\Views\\Settings\\SettingsToggleRcHeat.xaml")]
   public partial class SettingsToggleRcHeat : ContentPage
   {
     public SettingsToggleRcHeat()

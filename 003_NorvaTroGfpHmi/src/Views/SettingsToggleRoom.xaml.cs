@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorvaTro.Gfp.Hmi.Views
 {
-    [XamlFilePath("Hmi\\Views\\Settings\\SettingsToggleRoom.xaml")]
     public partial class SettingsToggleRoom : ContentPage
     {
         public SettingsToggleRoom()

@@ -26,7 +26,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// </summary>
         private void SetFireplaceRemoteConfigurationToTwoButtons(object sender, EventArgs e)
         {
-            Application.Gfp.Fireplace.RemoteConfiguration.Value = RemoteConfiguration.TwoButtons;
+            Application.Gfp.Fireplace.RemoteConfiguration.Value = RemoteConfiguration.TwoButton;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             base.OnAppearing();
 
             // Een nieuwe UserManagement laden als UserManagement open is
-            if (Controllers.Gfp.Instance.FenveDex.State == NorvaTro.Gfp.Controllers.State.UserManagementDevicesMenu)
+            if (Controllers.Gfp.Instance.FenveDex.State == NorvaTro.Gfp.Controllers.State.Running)
             {
                 // Clearing the flag before requesting shows the list's refresh spinner and hides
                 // the "no users" notice until a fresh list arrives.

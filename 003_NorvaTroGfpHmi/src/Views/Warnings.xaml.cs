@@ -2,8 +2,6 @@ using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Application = NorvaTro.Gfp.Hmi.ViewModels.Application;
-using View = NorvaTro.Gfp.Hmi.ViewModels.View;
 using ViewWarning = NorvaTro.Gfp.Hmi.ViewModels.Warning;
 using Translation = NorvaTro.Gfp.Languages.Translations;
 using ViewModel = NorvaTro.Gfp.Hmi.ViewModels;
@@ -76,7 +74,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                 ActionButton = Translation.WarningHoneywellAdapterButton
             };
 
-            Action onYes = () => Application.FpScan.EnableAdapter(Controller.FpType.Honeywell);
+            Action onYes = () => Application.FpScan.EnableAdapter(Controller.FpType.Bluetooth);
             Application.ShowView<Warning>(new Warning(warning, onYes));
         }
 
@@ -195,7 +193,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                 ActionButton = Translation.WarningGartavanButton
             };
 
-            Action onYes = () => Application.FpScan.EnableAdapter(Controller.FpType.Wifi);
+            Action onYes = () => Application.FpScan.EnableAdapter(Controller.FpType.WiFi);
             Application.ShowView<Warning>(new Warning(warning, onYes));
         }
 

@@ -28,16 +28,16 @@ namespace NorvaTro.Gfp.Hmi.Views
 		/// </summary>
 		private void InitializeComponent()
 		{
-			BackgroundColor = (Color)Application.Current.Resources["ColorBaseDark"];
+			BackgroundColor = (Color)Xamarin.Forms.Application.Current.Resources["ColorBaseDark"];
 
 			indicator = new IndicatorView
 			{
 				StyleId = "indicator",
 				Margin = new Thickness(0, 0, 0, 40),
 				HorizontalOptions = LayoutOptions.Center,
-				IndicatorColor = (Color)Application.Current.Resources["ColorDisabled"],
+				IndicatorColor = (Color)Xamarin.Forms.Application.Current.Resources["ColorDisabled"],
 				IndicatorsShape = IndicatorShape.Circle,
-				SelectedIndicatorColor = (Color)Application.Current.Resources["ColorEnabled"]
+				SelectedIndicatorColor = (Color)Xamarin.Forms.Application.Current.Resources["ColorEnabled"]
 			};
 
 			var carouselView = new CarouselView
@@ -52,6 +52,20 @@ namespace NorvaTro.Gfp.Hmi.Views
 			layout.Children.Add(indicator);
 
 			Content = layout;
+		}
+
+		/// <summary>
+		/// Builds one carousel item: the picture of the item's weather icon and its temperature.
+		/// </summary>
+		private object LoadDataTemplate()
+		{
+			var image = new Image();
+			image.SetBinding(Image.SourceProperty, nameof(Model.WeatherModel.Icon), converter: new Converters.Weather.VisualCrossing.IconBase<Model.WeatherModel>());
+
+			var temperature = new Label { HorizontalOptions = LayoutOptions.Center };
+			temperature.SetBinding(Label.TextProperty, nameof(Model.WeatherModel.Temp), stringFormat: "{0:0.#}°");
+
+			return new StackLayout { Children = { image, temperature } };
 		}
 	}
 }

@@ -67,14 +67,13 @@ namespace NorvaTro.Gfp.Hmi.Views
                 // Any other platform gets no manual steps; its name is logged to make that
                 // visible.
                 default:
-                    Logging.Log<WeatherWarningsPage>(this, 2u, 0u, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.FATAL, Device.RuntimePlatform ?? "");
+                    Logging.Log<WeatherWarningsPage>(this, 2u, 0u, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Critical, Device.RuntimePlatform ?? "");
                     break;
             }
 
             var locationServiceStatus = await locationProvider.CheckService();
-            // The request object comes from the check made just before, so the action reuses that
-            // result instead of checking again when the button is pressed.
-            Action action = () => locationProvider.RequestService(locationServiceStatus.requestObject);
+            // The button asks the platform to turn the location service on.
+            Action action = () => locationProvider.RequestService();
 
             Application.ShowView<Views.Warning>(new Warning(warning, action));
         }
@@ -129,7 +128,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                        // Granted and the other statuses only reach here if the row was tapped
                        // anyway; the XAML enables the row only while permission is not granted.
                        default:
-                           Logging.Log<WeatherWarningsPage>(this, 2u, 0u, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.ERROR, $"{permissionStatus}");
+                           Logging.Log<WeatherWarningsPage>(this, 2u, 0u, $"{NorvaTro.Gfp.Design.Component.Onbekend}", LogLevel.Error, $"{permissionStatus}");
                            break;
                    }
                });

@@ -1,5 +1,5 @@
 using System;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Interfaces;
 using Xamarin.Forms;
 

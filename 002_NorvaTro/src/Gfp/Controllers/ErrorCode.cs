@@ -23,5 +23,6 @@ namespace NorvaTro.Gfp.Controllers
         InvalidInput,
         EnableBluetoothFailed,
         EnableWiFiFailed,
+        UnreachableHost,
     }
 }

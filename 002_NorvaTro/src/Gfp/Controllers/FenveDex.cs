@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Valbetra.Controllers.Honeywell;
 using Xamarin.Forms;
 
@@ -24,6 +24,12 @@ namespace NorvaTro.Gfp.Controllers
         /// Set by ResetData and read by the subclass when it handles the "ResetData" request.
         /// </summary>
         protected ResetFlags requestedResetFlags;
+
+        /// <summary>
+        /// Set by ClearDiagnosticData: the device whose diagnostic data is cleared, product id plus
+        /// sub id.
+        /// </summary>
+        protected int requestedDiagnosticDevice;
 
         /// <summary>
         /// Set by a subclass that runs its requests as a super user.
@@ -104,6 +110,7 @@ namespace NorvaTro.Gfp.Controllers
         public void ClearDiagnosticData(SysDiagnoseProductId productId, SysDiagnoseSubId subId)
         {
             Logging.Log(this, $"{nameof(ClearDiagnosticData)} {productId} {subId}");
+            Shared.ScheduledAction(() => requestedDiagnosticDevice = (int)productId + (int)subId);
             Request(nameof(ClearDiagnosticData));
         }
 
@@ -127,7 +134,7 @@ namespace NorvaTro.Gfp.Controllers
         /// </summary>
         public void UpdateConfigurationRequest(bool isDealerOrHigher)
         {
-            Shared.ScheduledAction(() => OnUpdateConfigurationRequest?.Invoke(this, new EventArgs.UpdateConfigurationRequest(isDealerOrHigher)));
+            Shared.ScheduledAction(() => OnUpdateConfigurationRequest?.Invoke(this, new EventArguments.UpdateConfigurationRequest(isDealerOrHigher)));
         }
 
         /// <summary>

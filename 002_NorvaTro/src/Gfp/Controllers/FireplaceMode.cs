@@ -11,6 +11,8 @@ namespace NorvaTro.Gfp.Controllers
         Pattern,
         Thermostat,
         Simulate,
-        Reset
+        Reset,
+        Installing,
+        Service
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 using Xamarin.Forms;
 

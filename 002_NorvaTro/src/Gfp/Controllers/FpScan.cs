@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using NorvaTro.Gfp.Controllers.Gartavan;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.BleAdapter;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;

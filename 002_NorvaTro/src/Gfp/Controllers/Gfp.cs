@@ -5,7 +5,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using NorvaTro.Gfp.Controllers.Honeywell;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers
@@ -305,7 +305,7 @@ namespace NorvaTro.Gfp.Controllers
 		{
 			Logging.Log(this, nameof(ConnectionState) + " " + newConnectionState);
 
-			SetAndNotifyProperty(ref connectionState, newConnectionState);
+			SetAndNotifyProperty(ref connectionState, newConnectionState, nameof(ConnectionState));
 			Device.BeginInvokeOnMainThread(() => OnConnectionStateUpdated?.Invoke(this, System.EventArgs.Empty));
 		}
 
@@ -313,7 +313,7 @@ namespace NorvaTro.Gfp.Controllers
 		{
 			Logging.Log(this, nameof(GfpState) + " " + newGfpState);
 
-			SetAndNotifyProperty(ref gfpState, newGfpState);
+			SetAndNotifyProperty(ref gfpState, newGfpState, nameof(GfpState));
 			// IsConnected is derived here, so it is true only while GfpState is Connected.
 			IsConnected = GfpState == GfpState.Connected;
 			Device.BeginInvokeOnMainThread(() => OnGfpStateUpdated?.Invoke(this, System.EventArgs.Empty));

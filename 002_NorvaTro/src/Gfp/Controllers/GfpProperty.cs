@@ -335,13 +335,15 @@ namespace NorvaTro.Gfp.Controllers
                 {
                     // A write is scheduled only when none is pending, so rapid edits merge into
                     // one write that sends the newest value.
-                    if (!Bussy)
-                    {
-                        Shared.ScheduledAction(() => WriteRequestProperty?.Invoke(this, Name));
-                    }
+                    bool bussy = Bussy;
 
                     value = limited;
                     UpdateRequested = true;
+
+                    if (!bussy)
+                    {
+                        Shared.ScheduledAction(() => WriteRequestProperty?.Invoke(this, Name));
+                    }
                 }
             }
 

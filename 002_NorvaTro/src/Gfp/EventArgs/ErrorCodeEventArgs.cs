@@ -1,4 +1,4 @@
-namespace NorvaTro.Gfp.EventArgs
+namespace NorvaTro.Gfp.EventArguments
 {
     /// <summary>
     /// Error raised by a controller: the code and a message that may be empty.

@@ -1,7 +1,7 @@
 using NorvaTro.Gfp.Controllers.Gartavan;
 using NorvaTro.Gfp.Services;
 
-namespace NorvaTro.Gfp.EventArgs
+namespace NorvaTro.Gfp.EventArguments
 {
     /// <summary>
     /// A stored WiFi fireplace answered the alive check, with the values read from its reply.

@@ -1,4 +1,4 @@
-namespace NorvaTro.Gfp.EventArgs
+namespace NorvaTro.Gfp.EventArguments
 {
     /// <summary>
     /// A value added to or removed from a list.

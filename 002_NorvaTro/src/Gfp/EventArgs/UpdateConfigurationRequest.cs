@@ -1,4 +1,4 @@
-namespace NorvaTro.Gfp.EventArgs
+namespace NorvaTro.Gfp.EventArguments
 {
     /// <summary>
     /// Request to the data controllers to read their configuration again, e.g. after a factory

@@ -7,7 +7,7 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using Xamarin.Essentials;
 
 namespace NorvaTro.Gfp.Services

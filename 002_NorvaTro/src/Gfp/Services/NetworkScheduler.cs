@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using NorvaTro.Gfp.Design;
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 
 namespace NorvaTro.Gfp.Services
 {

@@ -19,6 +19,9 @@ namespace NorvaTro.Gfp.Controllers
         Stopping,
         Flushing,
         CoolDown,
+        Waiting,
+        Locked,
+        Blocked,
     }
 
     /// <summary>
@@ -56,7 +59,19 @@ namespace NorvaTro.Gfp.Controllers
         /// </summary>
         Unknown,
         Bluetooth = 0x1,
-        WiFi = 0x2
+        WiFi = 0x2,
+        /// <summary>
+        /// Fireplace lines whose fire pattern page has its own layout (FirePattern); neither scan
+        /// reports them, so only a stored fireplace can carry them.
+        /// </summary>
+        Romantic = 0x4,
+        Constant = 0x8,
+        /// <summary>
+        /// Fireplace lines for which the settings pages show an extra message: Sf after a name
+        /// change (SettingsTextFireplaceName), Closed after a power change (SettingsRotaryNominalPower).
+        /// </summary>
+        Sf = 0x10,
+        Closed = 0x20
     }
 
     /// <summary>
@@ -583,6 +598,10 @@ namespace NorvaTro.Gfp.Controllers
         UserSettings,
         Statistics,
         Factory,
+        /// <summary>
+        /// Not a data reset: switches the fireplace off (the HMI sets FireplaceMode to Off).
+        /// </summary>
+        FireplaceMode,
     }
 
     /// <summary>

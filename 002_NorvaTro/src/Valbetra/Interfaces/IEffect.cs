@@ -78,5 +78,9 @@ namespace NorvaTro.Gfp.Interfaces
         MyMood1,
         MyMood2,
         MyMood3,
+        /// <summary>
+        /// No user mood: what an editor page holds when built without a mood.
+        /// </summary>
+        Undefined,
     }
 }

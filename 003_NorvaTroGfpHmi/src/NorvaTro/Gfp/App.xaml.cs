@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 [assembly: InternalsVisibleTo("UnitTest_Hmi")]
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 
 namespace NorvaTro.Gfp
 {
@@ -38,6 +39,17 @@ namespace NorvaTro.Gfp
         protected override void OnResume()
         {
             Application.Resume();
+        }
+
+        private DataTemplate CreateImageTemplate()
+        {
+            // The factory runs once per item, so each cell gets its own Image.
+            return new DataTemplate(() =>
+            {
+                var image = new Image();
+                image.SetBinding(Image.SourceProperty, "ImageName");
+                return image;
+            });
         }
     }
 }

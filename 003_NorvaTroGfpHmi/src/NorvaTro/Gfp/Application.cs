@@ -8,13 +8,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Hmi.Controls;
 using NorvaTro.Gfp.Hmi.Views;
 using NorvaTro.Gfp.Languages;
 using NorvaTro.Gfp.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Diagnostics = NorvaTro.Valbetra.Languages.Diagnostics;
 
 namespace NorvaTro.Gfp
 {
@@ -45,7 +46,7 @@ namespace NorvaTro.Gfp
         public static event EventHandler GfpInstanceProduced;
         public static event EventHandler GfpInstanceCleared;
         internal static event EventHandler AccessLevelChanged;
-        internal static State AppState { get; private set; }
+        internal static Controllers.State AppState { get; private set; }
         internal static Assembly Assembly => typeof(App).GetTypeInfo().Assembly;
         public static string DisplayName => "GFP User";
         /// <summary>
@@ -82,7 +83,7 @@ namespace NorvaTro.Gfp
             // A negative result is only logged; startup continues.
             if (GfpStorage.Settings.SetSuperUserPasswords(DealerCode, DealerPlusCode, OemCode) < 0)
             {
-                Logging.Log(0, 2u, 0u, $"{Component.Onbekend}", LogLevel.Clean, "Een of meerdere opgegeven super user wachtwoorden zijn null of leeg.");
+                Logging.Log(0, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_2, "Een of meerdere opgegeven super user wachtwoorden zijn null of leeg.");
             }
 
             NetworkScheduler.OnError += OnServicesError;
@@ -209,7 +210,7 @@ namespace NorvaTro.Gfp
 
             // StartGfp has already produced the instance, subscribed to it and replaced the view
             // when this check fails. -1 then only means the middleware was not started.
-            if (AppState == State.Active)
+            if (AppState == Controllers.State.Running)
             {
                 // Middleware start.
                 if (Middleware.Start() == 0)
@@ -225,7 +226,7 @@ namespace NorvaTro.Gfp
             }
             else
             {
-                Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Clean, $"{nameof(AppState)} '{AppState}' wordt niet ondersteund. Verwachting: '{State.Active}'.");
+                Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_2, $"{nameof(AppState)} '{AppState}' wordt niet ondersteund. Verwachting: '{Controllers.State.Running}'.");
 
                 return -1;
             }
@@ -233,11 +234,11 @@ namespace NorvaTro.Gfp
         internal static void Initialize()
         {
             // Change app state to active.
-            if (AppState == State.Active)
+            if (AppState == Controllers.State.Running)
                 return;
             // AppState is set before the queued UI work runs, so the StartGfp call below sees
             // Active and starts the middleware.
-            AppState = State.Active;
+            AppState = Controllers.State.Running;
 
             // Start scanning.
             FpScan.Start();
@@ -249,7 +250,7 @@ namespace NorvaTro.Gfp
                 if (!LANGUAGES.Any(supportedLanguage => supportedLanguage == currentLanguage))
                 {
                     // The system language is defaulted to 'en'.
-                    Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Run, $"De systeemtaal wordt niet ondersteund. Taalcode: {currentLanguage}.");
+                    Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info, $"De systeemtaal wordt niet ondersteund. Taalcode: {currentLanguage}.");
                     currentLanguage = "en";
                 }
 
@@ -300,7 +301,7 @@ namespace NorvaTro.Gfp
                     }
                 }
 
-                Shared.SetSKPaintTypefaceAsync();
+                Hmi.Controls.Shared.SetSKPaintTypefaceAsync();
 
                 // On the first launch of this build, the WiFi adapter authorization popup is triggered.
                 if (VersionTracking.IsFirstLaunchForCurrentBuild)
@@ -331,7 +332,7 @@ namespace NorvaTro.Gfp
                     // No favorites are known.
                     else
                     {
-                        ReplaceView<Fireplaces>();
+                        ReplaceView<Hmi.Views.Fireplaces>();
                         // No known fireplaces available.
                         if (!FpScan.KnownFireplaces.Any())
                         {
@@ -438,10 +439,10 @@ namespace NorvaTro.Gfp
             // resetting data.
             switch (e)
             {
-                case ResetFlags.FireplaceModeR:
+                case ResetFlags.FireplaceMode:
                     Gfp.Fireplace.FireplaceMode.Value = FireplaceMode.Off;
                     break;
-                case ResetFlags.GfpR:
+                case ResetFlags.Itc:
                     Gfp.FenveDex.ResetGfp();
                     break;
                 default:
@@ -456,11 +457,11 @@ namespace NorvaTro.Gfp
         internal static void Resume()
         {
             // State must be Sleep, else corrupt or redundant data exchange.
-            if (AppState != State.Asleep)
+            if (AppState != Controllers.State.Sleeping)
                 return;
 
             // Change app state.
-            AppState = State.Active;
+            AppState = Controllers.State.Running;
 
             // Start scanning.
             FpScan.OnResume();
@@ -475,7 +476,7 @@ namespace NorvaTro.Gfp
             {
                 // Same rule as Initialize: Pairing is offered only while the fireplace list is on
                 // top and nothing is known.
-                if (IsLastView<Fireplaces>() && !FpScan.KnownFireplaces.Any())
+                if (IsLastView<Hmi.Views.Fireplaces>() && !FpScan.KnownFireplaces.Any())
                 {
                     ShowView<Pairing>();
                 }
@@ -534,7 +535,7 @@ namespace NorvaTro.Gfp
             if (NorvaTro.Gfp.Controllers.Gfp.Instance != null)
             {
                 // The current view is a Fireplaces instance: the maintenance icon must not be shown.
-                if (view is Fireplaces)
+                if (view is Hmi.Views.Fireplaces)
                 {
                     view.ToolbarItems[TOOLBAR_ICON_INDEX_MAINTENANCE].IconImageSource = null;
                     return -1;
@@ -588,21 +589,21 @@ namespace NorvaTro.Gfp
                 case AccessLevel.Dealer:
                     accessLevelIcon = "iconAccessLevelDealer.png";
                     break;
-                case AccessLevel.Expert:
+                case AccessLevel.DealerPlus:
                     accessLevelIcon = "iconAccessLevelExpert.png";
                     break;
-                case AccessLevel.Manufacturer:
+                case AccessLevel.Oem:
                     accessLevelIcon = "iconAccessLevelOEM.png";
                     break;
-                case AccessLevel.SuperManufacturer:
+                case AccessLevel.Odm:
                     accessLevelIcon = "iconAccessLevelODM.png";
                     break;
-                case AccessLevel.NotSet:
+                case AccessLevel.User:
                     break;
                 default:
                     {
                         string message = $"{nameof(GfpStorage.Settings.AccessLevel)} is {GfpStorage.Settings.AccessLevel}.";
-                        Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Clean, message);
+                        Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_2, message);
 
                         return -1;
                     }
@@ -660,11 +661,11 @@ namespace NorvaTro.Gfp
         internal static void Sleep()
         {
             // State must be Active, else corrupt or redundant data exchange.
-            if (AppState != State.Active)
+            if (AppState != Controllers.State.Running)
                 return;
 
             // Change application state.
-            AppState = State.Asleep;
+            AppState = Controllers.State.Sleeping;
             Gfp?.PauseConnection();
             FpScan.OnSleep();
 
@@ -721,7 +722,7 @@ namespace NorvaTro.Gfp
         {
             // Runs on every transition to Established, so the clock is synced after each
             // reconnect.
-            if (Gfp?.GfpState == GfpState.Established)
+            if (Gfp?.GfpState == GfpState.Connected)
             {
                 Gfp.FenveDex.SyncRealtimeClock();
             }
@@ -741,7 +742,7 @@ namespace NorvaTro.Gfp
 
             if (Middleware.CleanUp() < 0)
             {
-                Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Clean, "De middleware kan niet opgeruimd worden.");
+                Logging.Log(string.Empty, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_2, "De middleware kan niet opgeruimd worden.");
             }
 
             Gfp = null;
@@ -760,26 +761,26 @@ namespace NorvaTro.Gfp
         {
             switch (e.ErrorCode)
             {
-                case Controllers.ErrorCode.InvalidAccessLevel:
-                    ReplaceView<Fireplaces>();
+                case Controllers.ErrorCode.AccessLevelMismatch:
+                    ReplaceView<Hmi.Views.Fireplaces>();
                     break;
-                case Controllers.ErrorCode.InvalidField:
+                case Controllers.ErrorCode.WriteBeforeRead:
                     Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Critical, e.Message);
                     break;
-                case Controllers.ErrorCode.NotFound:
-                    ReplaceView<Fireplaces>();
-                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Clean, e.Message);
+                case Controllers.ErrorCode.ShowFireplaces:
+                    ReplaceView<Hmi.Views.Fireplaces>();
+                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_2, e.Message);
                     break;
                 case Controllers.ErrorCode.InvalidInput:
                     ShowPopup(Translations.InvalidInput);
                     break;
-                case Controllers.ErrorCode.UnavailableFireplace:
+                case Controllers.ErrorCode.FireplaceControlDisabled:
                     ShowPopup(Translations.UnavailableFireplace, Translations.Info);
                     break;
                 case Controllers.ErrorCode.UnreachableHost:
                     ReplaceView<PairingDisconnected>();
                     break;
-                case Controllers.ErrorCode.FactoryReset:
+                case Controllers.ErrorCode.ResetDataComplete:
                     // Relies on AccessLevel declaring every level above Dealer with a larger
                     // value.
                     bool isDealerOrHigher = GfpStorage.Settings.AccessLevel >= AccessLevel.Dealer;
@@ -787,18 +788,18 @@ namespace NorvaTro.Gfp
                     Gfp.FenveDex.UpdateConfigurationRequest(isDealerOrHigher);
                     ShowPopup(Translations.Successful, Translations.Reset);
                     break;
-                case Controllers.ErrorCode.FireplaceBusy:
-                    ReplaceView<Fireplaces>();
+                case Controllers.ErrorCode.NotPaired:
+                    ReplaceView<Hmi.Views.Fireplaces>();
                     break;
-                case Controllers.ErrorCode.ClockOutOfSync:
+                case Controllers.ErrorCode.RtcNotSynchronized:
                     // The time is formatted with the "g" short date and time pattern of the UI
                     // culture.
-                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Run, string.Format(Translations.ClockUpdateMessage, DateTime.Now.ToString("g", Language)));
+                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info, string.Format(Translations.ClockUpdateMessage, DateTime.Now.ToString("g", Language)));
                     break;
-                case Controllers.ErrorCode.ThermostatProgramCorrupt:
+                case Controllers.ErrorCode.ThermostatProgramCorrupted:
                     ShowPopup(Translations.ThermostatProgramCorruptMessage, Translations.ThermostatProgramCorruptTitle);
                     break;
-                case Controllers.ErrorCode.DeviceNotConnected:
+                case Controllers.ErrorCode.BluetoothException:
                     Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Critical, e.Message);
                     break;
                 default:
@@ -819,10 +820,10 @@ namespace NorvaTro.Gfp
                     Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Critical, $"{e.ErrorCode}: {e.Message}");
                     break;
                 case Services.ErrorCode.FileEmpty:
-                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Clean, $"{e.ErrorCode}: {e.Message}");
+                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_2, $"{e.ErrorCode}: {e.Message}");
                     break;
                 default:
-                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Clean, e.Message);
+                    Logging.Log(sender, 2u, 0u, $"{Component.Onbekend}", LogLevel.Info_2, e.Message);
                     break;
             }
         }

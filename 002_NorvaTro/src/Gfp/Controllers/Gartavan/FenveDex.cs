@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 using NorvaTro.Gfp.Controllers;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 
 using Device = Xamarin.Forms.Device;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Interfaces;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 using NorvaTro.Gfp.Services;

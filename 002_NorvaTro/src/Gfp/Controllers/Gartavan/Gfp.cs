@@ -9,7 +9,7 @@ using NorvaTro.NetworkDrivers.WiFiIpAdapter;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 
 using WiFiConnectionState = NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts.ConnectionState;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 
 namespace NorvaTro.Gfp.Controllers.Gartavan
 {
@@ -291,6 +291,9 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
                 {
                     GfpState = GfpState.Disconnected;
                     GfpDisconnect();
+                    // No reply within the time-out: the host cannot be reached.
+                    if (result == IOTCM_ERRORCODES.IOTCMERR_MESSAGETIMEOUT)
+                        InvokeOnError(new ControllersErrorCodeEventArgs(ErrorCode.UnreachableHost));
                 }
             }
 

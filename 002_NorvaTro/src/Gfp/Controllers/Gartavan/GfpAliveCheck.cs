@@ -3,7 +3,7 @@ using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 using System.Threading.Tasks;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers.Gartavan

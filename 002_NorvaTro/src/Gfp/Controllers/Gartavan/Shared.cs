@@ -56,7 +56,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             {
                 // NotSupportedException is reported as a write before read; other exceptions are
                 // not caught.
-                controller.SetError(new EventArgs.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
+                controller.SetError(new EventArguments.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
             }
             finally
             {
@@ -85,7 +85,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             }
             catch (NotSupportedException ex)
             {
-                controller.SetError(new EventArgs.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
+                controller.SetError(new EventArguments.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
             }
             finally
             {
@@ -116,7 +116,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             }
             catch (NotSupportedException ex)
             {
-                controller.SetError(new EventArgs.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
+                controller.SetError(new EventArguments.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
             }
             finally
             {
@@ -145,7 +145,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
             }
             catch (NotSupportedException ex)
             {
-                controller.SetError(new EventArgs.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
+                controller.SetError(new EventArguments.ControllersErrorCodeEventArgs(ErrorCode.WriteBeforeRead, ex.Message));
             }
             finally
             {

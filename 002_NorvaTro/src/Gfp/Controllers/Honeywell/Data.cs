@@ -1,6 +1,6 @@
 using System;
 using Newtonsoft.Json;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 
 namespace NorvaTro.Gfp.Controllers.Honeywell

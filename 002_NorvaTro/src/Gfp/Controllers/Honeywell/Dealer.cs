@@ -1,4 +1,4 @@
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.NetworkDrivers.BleAdapter;
 using NorvaTro.Valbetra.Controllers.Honeywell;
 

@@ -17,6 +17,8 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Enable = new GfpProperty<bool?>(nameof(Enable), WriteRequest, UpdateRequest, 0, 0, AccessLevel.User, false, true);
             MoodId = new GfpProperty<int>(nameof(MoodId), WriteRequest, UpdateRequest, 0, 0, AccessLevel.User, false, true);
             MoodIntensity = new GfpProperty<int?>(nameof(MoodIntensity), WriteRequest, UpdateRequest, 0, 100, AccessLevel.User, false, true);
+            // Control writes it into the long mood record and logs it.
+            Middleware.Interfaces.Effect.MyMoodName = new GfpProperty<string>(nameof(Middleware.Interfaces.Effect.MyMoodName));
             AddDisposableProperties();
             controlDrv = new Control(GattTable.EffectService, GattTable.EffectControl, () => Shared.ScheduledAction(ControlUpdated));
             AddDisposables(controlDrv);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 using NorvaTro.Valbetra.Controllers.Honeywell;
 
@@ -178,13 +178,34 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                     }, rtcDrv.WritePrio, 50000, name);
                     break;
                 case "UpdatePowerDiagnostics":
-                    var frame = (CommandId.CMD_CTRL_POWER_DIAGNOSE, (IEnumerable<byte>)Array.Empty<byte>());
-                    NetworkScheduler.RequestCallback((s, id) => VirtualCommChannelRequest(id, frame), virtualCommChannelDrv.ReadPrio, 50000, name);
+                    CommChannelRequest(name, CommandId.CMD_CTRL_POWER_DIAGNOSE, Array.Empty<byte>());
+                    break;
+                case nameof(ResetData):
+                    CommChannelRequest(name, CommandId.CMD_CTRL_RESET_DATA, Conversions.GetResetFlags(requestedResetFlags));
+                    break;
+                case nameof(ResetGfp):
+                    CommChannelRequest(name, CommandId.SYSBC_RESET, Array.Empty<byte>());
+                    break;
+                case nameof(ClearDiagnosticData):
+                    // The device as product id plus sub id (big-endian), then what to reset.
+                    CommChannelRequest(name, CommandId.SYS_DATARESET, new[] { (byte)(requestedDiagnosticDevice >> 8), (byte)requestedDiagnosticDevice, (byte)SysDataresetFlags.DiagnosticReset });
+                    break;
+                case nameof(UpdatePairedDevices):
+                    CommChannelRequest(name, CommandId.CTRL_COMM_PAIRED, Array.Empty<byte>());
                     break;
                 default:
                     Logging.Log(this, Component.Onbekend, LogLevel.Error, "name = " + name);
                     break;
             }
+        }
+
+        /// <summary>
+        /// Queues one comm channel command; its reply or time-out completes the scheduler entry.
+        /// </summary>
+        void CommChannelRequest(string name, CommandId command, byte[] data)
+        {
+            var frame = (command, (IEnumerable<byte>)data);
+            NetworkScheduler.RequestCallback((s, id) => VirtualCommChannelRequest(id, frame), virtualCommChannelDrv.ReadPrio, 50000, name);
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using NorvaTro.Gfp.Design;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.BleAdapter;
 using NorvaTro.NetworkDrivers.BleAdapter.Contracts;

@@ -1,5 +1,5 @@
 using NorvaTro.Gfp.Controllers.Honeywell;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 using NorvaTro.Valbetra.Controllers.Honeywell;
 

@@ -58,6 +58,12 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
 #region methods
 
+        protected override void StartController()
+        {
+            base.StartController();
+            StartUpdateStatisticData();
+        }
+
         internal override void RequestActiveFlue()
         {
             (CommandId commandId, IEnumerable<byte> args) activeFlueMaintenance = (CommandId.CMD_CTRL_ACTIVEFLUE_MAINTENANCE, Array.Empty<byte>());
@@ -172,7 +178,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                         break;
                 }
             }
-            if (isSucceeded)
+            if (isSucceeded || State != State.Running)
             {
                 Services.NetworkScheduler.Complete(id);
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Schema;
 using NorvaTro.Valbetra.Controllers;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Interfaces;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;

@@ -1,5 +1,5 @@
 using System;
-using NorvaTro.Gfp.EventArgs;
+using NorvaTro.Gfp.EventArguments;
 using NorvaTro.Gfp.Services;
 using NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts;
 

@@ -68,7 +68,7 @@ namespace NorvaTro.Gfp.Hmi.Converters.Weather.VisualCrossing
             // ! check of de value van het type string is
             if (!(value is string))
             {
-                Logging.Log(this, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+                Logging.Log(this, Project.ID, (uint)Component.Onbekend,
                     $"{Component.Onbekend}",
                     LogLevel.Error, "De value dient String te zijn.");
                 return string.Empty;
@@ -79,7 +79,7 @@ namespace NorvaTro.Gfp.Hmi.Converters.Weather.VisualCrossing
             {
                 // An empty icon string cannot yield a file name, so it is rejected before building
                 // one.
-                Logging.Log(string.Empty, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+                Logging.Log(string.Empty, Project.ID, (uint)Component.Onbekend,
                     $"{Component.Onbekend}",
                     LogLevel.Error, "De value is leeg.");
                 return string.Empty;
@@ -105,7 +105,7 @@ namespace NorvaTro.Gfp.Hmi.Converters.Weather.VisualCrossing
             // Linear search over 22 entries, ordinal and case-sensitive.
             if (!Filename.Contains(filenameStr))
             {
-                Logging.Log(string.Empty, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+                Logging.Log(string.Empty, Project.ID, (uint)Component.Onbekend,
                     $"{Component.Onbekend}",
                     LogLevel.Error, $"De filename {filenameStr} wordt niet ondersteund.");
                 return string.Empty;
@@ -133,7 +133,7 @@ namespace NorvaTro.Gfp.Hmi.Converters.Weather.VisualCrossing
                                   /* IN */     object       parameter,
                                   /* IN */     CultureInfo  culture)
         {
-            Logging.Log(this, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+            Logging.Log(this, Project.ID, (uint)Component.Onbekend,
                 $"{Component.Onbekend}",
                 LogLevel.Error, "De functie ConvertBack wordt niet ondersteund.");
 
@@ -170,7 +170,7 @@ namespace NorvaTro.Gfp.Hmi.Converters.Weather.VisualCrossing
             // ! check of de value van het type double is
             if (!(value is double))
             {
-                Logging.Log(this, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+                Logging.Log(this, Project.ID, (uint)Component.Onbekend,
                     $"{Component.Onbekend}",
                     LogLevel.Error, "De value dient Double te zijn.");
                 return string.Empty;
@@ -179,7 +179,7 @@ namespace NorvaTro.Gfp.Hmi.Converters.Weather.VisualCrossing
             // ! check of de value tussen de 0.0 tot 1.0 zit
             if ((double)value < 0.0 || (double)value > 1.0)
             {
-                Logging.Log(this, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+                Logging.Log(this, Project.ID, (uint)Component.Onbekend,
                     $"{Component.Onbekend}",
                     LogLevel.Error, $"De {nameof(value)} {value} wordt niet ondersteund.");
                 return string.Empty;
@@ -244,7 +244,7 @@ namespace NorvaTro.Gfp.Hmi.Converters.Weather.VisualCrossing
                                   /* IN */     object       parameter,
                                   /* IN */     CultureInfo  culture)
         {
-            Logging.Log(this, (uint)Area.HMI_CONVERT, (uint)Component.HMI,
+            Logging.Log(this, Project.ID, (uint)Component.Onbekend,
                 $"{Component.Onbekend}",
                 LogLevel.Error, "De functie ConvertBack wordt niet ondersteund.");
 

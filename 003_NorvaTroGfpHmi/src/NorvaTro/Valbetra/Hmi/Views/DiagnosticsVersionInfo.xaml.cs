@@ -2,19 +2,17 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorvaTro.Valbetra.Hmi;
-using NorvaTro.Valbetra.Hmi.ViewModels;
-using NorvaTro.Valbetra.Languages;
+using NorvaTro.Gfp.Languages;
 using NorvaTro.Valbetra.Controllers;
 
-namespace NorvaTro.Valbetra.Hmi.Views
+namespace NorvaTro.Gfp.Hmi.Views
 {
     public partial class DiagnosticsVersionInfo : ContentPage
     {
         private const string ImageConverterKey = "CreateImageReferenceFromResourceName";
         private const string UppercaseConverterKey = "TextUppercase";
 
-        private static object Controller => global::NorvaTro.Valbetra.Controllers.Valbetra.Instance;
+        private static object Controller => global::NorvaTro.Gfp.Controllers.Gfp.Instance;
 
         private void InitializeComponent()
         {
@@ -56,8 +54,8 @@ namespace NorvaTro.Valbetra.Hmi.Views
             };
 
             var layout = new RelativeLayout();
-            layout.Children.Add(scrollView);
-            layout.Children.Add(footer);
+            layout.Children.Add(scrollView, (Constraint)null);
+            layout.Children.Add(footer, (Constraint)null);
 
             Content = layout;
         }
@@ -66,7 +64,7 @@ namespace NorvaTro.Valbetra.Hmi.Views
         {
             // Throws if the key is missing from application resources or the resource is not a
             // value converter.
-            return (IValueConverter)Application.Current.Resources[key];
+            return (IValueConverter)Xamarin.Forms.Application.Current.Resources[key];
         }
 
         private StackLayout CreateRow(EventHandler tapped, string visiblePath, string iconName, Label label)

@@ -1,10 +1,10 @@
 using NorvaTro.Valbetra.Design;
-using NorvaTro.Valbetra.Languages;
+using NorvaTro.Gfp.Languages;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace NorvaTro.Valbetra.Hmi.Views
+namespace NorvaTro.Gfp.Hmi.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItcAppStore : ContentPage

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace NorvaTro.Valbetra.Hmi.Views
+namespace NorvaTro.Gfp.Hmi.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PairRemoteBluetooth : ContentPage

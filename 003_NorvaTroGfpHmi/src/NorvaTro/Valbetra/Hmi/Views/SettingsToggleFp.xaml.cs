@@ -4,9 +4,9 @@ using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms.Xaml;
 using NorvaTro.Valbetra.Controllers;
-using NorvaTro.Valbetra.Hmi.Controls;
+using NorvaTro.Gfp.Hmi.Controls;
 
-namespace NorvaTro.Valbetra.Hmi.Views
+namespace NorvaTro.Gfp.Hmi.Views
 {
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -2,7 +2,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorvaTro.Valbetra.Languages;
-namespace NorvaTro.Valbetra.Hmi.Views
+namespace NorvaTro.Gfp.Hmi.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Warning : ContentPage

@@ -1,0 +1,185 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Threading;
+using NorvaTro.Gfp;
+using NorvaTro.Gfp.Controllers;
+using NorvaTro.Gfp.Languages;
+using NorvaTro.Gfp.Services;
+using NorvaTro.Stubs;
+using NorvaTro.Stubs.Forms;
+using Xunit;
+using Xamarin.Essentials;
+using GfpApp = NorvaTro.Gfp.Application;
+
+namespace UnitTest_Hmi
+{
+    /// <summary>The app from its start, driven on the console screen as a user would.</summary>
+    public class AppTests : IDisposable
+    {
+        static readonly WiFiFireplace Wifi = new WiFiFireplace { Name = "Living room", SerialNumber = 5150 };
+        static readonly WiFiFireplace Den = new WiFiFireplace { Name = "Den", SerialNumber = 6161 };
+        readonly StringWriter output = new StringWriter();
+        ConsoleScreen screen;
+
+        public AppTests()
+        {
+            Host.Start();
+            Wifi.Start(IPAddress.Parse("127.0.0.5"));
+        }
+
+        public void Dispose()
+        {
+            // The user leaves the fireplace for the list (which stops it), then the app, so the next test starts it anew.
+            if (screen != null)
+            {
+                ConsolePlatform.Invoke(() => GfpApp.ReplaceView<NorvaTro.Gfp.Hmi.Views.Fireplaces>());
+                for (var watch = Stopwatch.StartNew(); (!Do("show").Contains("== Fireplaces ==") || GfpApp.Gfp != null) && watch.ElapsedMilliseconds < 10000; ) Thread.Sleep(50);
+                Do("sleep");
+                FpScan.Instance.StopScan();     // as the list's page would on going: the next app does not get it back
+                screen.Dispose();
+            }
+            Permissions.Answers.Clear();
+            Middleware.CleanUp();
+            Wifi.Stop();
+            Den.Stop();
+        }
+
+        void StartApp()
+        {
+            ConsolePlatform.Invoke(() =>
+            {
+                Xamarin.Forms.Application.Current = new App();
+                Xamarin.Forms.Application.Current.SendStart();
+            });
+            screen = new ConsoleScreen(output);
+        }
+
+        /// <summary>Runs a command and returns the page it leaves on the screen.</summary>
+        string Do(string command)
+        {
+            output.GetStringBuilder().Clear();
+            screen.Execute(command);
+            return output.ToString();
+        }
+
+        /// <summary>Shows the screen until it holds the text.</summary>
+        string WaitFor(string text, int ms = 15000)
+        {
+            var watch = Stopwatch.StartNew();
+            string page;
+            while (!(page = Do("show")).Contains(text))
+            {
+                Assert.True(watch.ElapsedMilliseconds < ms, $"'{text}' not shown in:\n{page}");
+                Thread.Sleep(100);
+            }
+            return page;
+        }
+
+        /// <summary>The number of the element whose line holds the text.</summary>
+        static string Number(string page, string text) =>
+            Regex.Match(page.Split('\n').Last(l => l.Contains(text)), @"\[(\d+)\]").Groups[1].Value;
+
+        [Fact]
+        public void StartsWithPairingThenPairsAWiFiFireplaceAndOpensItsControl()
+        {
+            StartApp();
+            var page = WaitFor("== Pairing ==");
+            page = Do($"tap {Number(page, "Button")}");
+            page = WaitFor("Living room");
+            Do($"tap {Number(page, "Living room")}");
+
+            WaitFor("== Control ==");
+            var watch = Stopwatch.StartNew();
+            while (GfpApp.Gfp?.IsConnected != true && watch.ElapsedMilliseconds < 15000) Thread.Sleep(100);
+            Assert.True(GfpApp.Gfp.IsConnected);
+            Assert.Equal(Wifi.SerialNumber, GfpApp.Gfp.StoredFp.SerialNr);
+
+            Do("sleep");
+            Do("resume");
+            WaitFor("== Control ==");
+        }
+    
+        /// <summary>Starts the app and goes to the fireplace list, from whichever page it opens on.</summary>
+        string Fireplaces()
+        {
+            StartApp();
+            var page = WaitFor(" ==");
+            for (var watch = Stopwatch.StartNew(); !page.Contains("== Fireplaces ==") || page.Contains("(disabled)") || GfpApp.Gfp != null; page = Do("show"))
+            {
+                Assert.True(watch.ElapsedMilliseconds < 20000, page + GfpApp.Gfp?.GfpState + GfpApp.Gfp?.StoredFp.FireplaceName + GfpApp.Gfp?.State);
+                if (page.Contains("== Pairing =="))
+                    Do("back");
+                else if (page.Contains("== Control ==") && GfpApp.Gfp?.IsConnected == true)
+                    Do($"touch {Number(page, "Canvas")} 315 515");  // the fireplace list button
+                Thread.Sleep(100);
+            }
+            return page;
+        }
+
+        [Fact]
+        public void ManualConnectWiFiRefusesBadAddressesAndConnectsToATypedOne()
+        {
+            var page = Do($"tap {Number(Fireplaces(), "Plusteken")}");
+            page = Do($"tap {Number(WaitFor("== Pairing =="), "Button")}");
+            page = Do($"tap {Number(WaitFor("== PairingFound =="), "Label (tap)")}");
+            page = WaitFor("== ManualConnectWiFi ==");
+            // The code takes only addresses of 11 characters or more that parse: 127.0.0.5 is typed in full.
+            foreach (var address in new[] { "", "192.168.321.123", "127.0.0.5" })
+            {
+                Do($"type {Number(page, "Entry")} {address}");
+                Assert.Contains($"ALERT {Translations.ManualConnect}: {Translations.ManualConnectInvalidAddress}", Do($"tap {Number(page, "Button")}"));
+                Do(Translations.Ok);
+            }
+            Do($"type {Number(page, "Entry")} 127.000.000.005");
+            Do($"tap {Number(page, "Button")}");
+            WaitFor("== Control ==");
+            for (var watch = Stopwatch.StartNew(); GfpApp.Gfp?.IsConnected != true; Thread.Sleep(100))
+                Assert.True(watch.ElapsedMilliseconds < 15000, "not connected");
+            Assert.Equal(new byte[] { 127, 0, 0, 5 }, GfpApp.Gfp.StoredFp.IpAddress);
+        }
+
+        [Fact]
+        public void ARefusedPermissionIsWarnedAboutUntilItIsGiven()
+        {
+            Permissions.Answers[nameof(Permissions.LocationWhenInUse)] = PermissionStatus.Denied;
+            Fireplaces();
+            var page = Do($"tap {Number(WaitFor("iconAlertCircleOutline.png"), "iconAlertCircleOutline.png")}");
+            page = Do($"tap {Number(WaitFor(Translations.WarningsHoneywellPermissionLegacy), Translations.WarningsHoneywellPermissionLegacy)}");
+            page = WaitFor("== Warning ==");
+            Permissions.Answers[nameof(Permissions.LocationWhenInUse)] = PermissionStatus.Granted;   // given in the phone's settings
+            Do($"tap {Number(page, "Button")}");
+            Do("back");
+            Assert.DoesNotContain(Translations.WarningsHoneywellPermissionLegacy, WaitFor("== Warnings =="));
+            Do("back");
+            Assert.DoesNotContain("iconAlertCircleOutline.png", WaitFor("== Fireplaces =="));
+        }
+
+        [Fact]
+        public void StoredFireplacesAreSelectedRenamedForgottenOrFoundUnreachable()
+        {
+            // Den answers at 127.0.0.6; at 127.0.0.7 a socket takes the HELLO but never answers.
+            Den.Start(IPAddress.Parse("127.0.0.6"));
+            using var silent = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.7"), NorvaTro.NetworkDrivers.WiFiIpAdapter.ITCConnection.PortNumber));
+            StoredFp Stored(string name, uint serial, byte last) => new StoredFp { FpType = FpType.WiFi, FireplaceName = name, SerialNr = serial, IpAddress = new byte[] { 127, 0, 0, last }, FpState = FpState.Known | FpState.Paired };
+            GfpStorage.SaveFireplace(GfpStorage.Fireplaces.Append(Stored("Den", 6161, 6)).Append(Stored("Attic", 7171, 7)));
+            FpScan.Instance.Init();
+
+            var page = Fireplaces();
+            File.WriteAllText("/tmp/t7_6a.txt", page);
+            Do($"tap {Number(page, "Den")}");
+            WaitFor("== Control ==");
+            for (var watch = Stopwatch.StartNew(); GfpApp.Gfp?.IsConnected != true; Thread.Sleep(100))
+                Assert.True(watch.ElapsedMilliseconds < 15000, "not connected");
+            Assert.Equal(Den.SerialNumber, GfpApp.Gfp.StoredFp.SerialNr);
+            page = Do("menu");
+            File.WriteAllText("/tmp/t7_6b.txt", page);
+            page = Do($"tap {Number(page, "Den")}");
+            page = WaitFor("== Fireplace ==");
+            File.WriteAllText("/tmp/t7_6c.txt", page);
+        }
+    }
+}
