@@ -79,6 +79,12 @@ namespace UnitTest_Hmi
             return page;
         }
 
+        static void Until(Func<bool> done, string what, int ms = 15000)
+        {
+            for (var watch = Stopwatch.StartNew(); !done(); Thread.Sleep(100))
+                Assert.True(watch.ElapsedMilliseconds < ms, what);
+        }
+
         /// <summary>The number of the element whose line holds the text.</summary>
         static string Number(string page, string text) =>
             Regex.Match(page.Split('\n').Last(l => l.Contains(text)), @"\[(\d+)\]").Groups[1].Value;
@@ -107,10 +113,15 @@ namespace UnitTest_Hmi
         string Fireplaces()
         {
             StartApp();
-            var page = WaitFor(" ==");
+            return List(WaitFor(" =="));
+        }
+
+        /// <summary>Goes to the fireplace list from Pairing or a connected Control, and waits until its items can be tapped.</summary>
+        string List(string page)
+        {
             for (var watch = Stopwatch.StartNew(); !page.Contains("== Fireplaces ==") || page.Contains("(disabled)") || GfpApp.Gfp != null; page = Do("show"))
             {
-                Assert.True(watch.ElapsedMilliseconds < 20000, page + GfpApp.Gfp?.GfpState + GfpApp.Gfp?.StoredFp.FireplaceName + GfpApp.Gfp?.State);
+                Assert.True(watch.ElapsedMilliseconds < 20000, page);
                 if (page.Contains("== Pairing =="))
                     Do("back");
                 else if (page.Contains("== Control ==") && GfpApp.Gfp?.IsConnected == true)
@@ -137,8 +148,7 @@ namespace UnitTest_Hmi
             Do($"type {Number(page, "Entry")} 127.000.000.005");
             Do($"tap {Number(page, "Button")}");
             WaitFor("== Control ==");
-            for (var watch = Stopwatch.StartNew(); GfpApp.Gfp?.IsConnected != true; Thread.Sleep(100))
-                Assert.True(watch.ElapsedMilliseconds < 15000, "not connected");
+            Until(() => GfpApp.Gfp?.IsConnected == true, "not connected");
             Assert.Equal(new byte[] { 127, 0, 0, 5 }, GfpApp.Gfp.StoredFp.IpAddress);
         }
 
@@ -169,17 +179,22 @@ namespace UnitTest_Hmi
             FpScan.Instance.Init();
 
             var page = Fireplaces();
-            File.WriteAllText("/tmp/t7_6a.txt", page);
             Do($"tap {Number(page, "Den")}");
             WaitFor("== Control ==");
-            for (var watch = Stopwatch.StartNew(); GfpApp.Gfp?.IsConnected != true; Thread.Sleep(100))
-                Assert.True(watch.ElapsedMilliseconds < 15000, "not connected");
+            Until(() => GfpApp.Gfp?.IsConnected == true, "not connected");
             Assert.Equal(Den.SerialNumber, GfpApp.Gfp.StoredFp.SerialNr);
-            page = Do("menu");
-            File.WriteAllText("/tmp/t7_6b.txt", page);
-            page = Do($"tap {Number(page, "Den")}");
-            page = WaitFor("== Fireplace ==");
-            File.WriteAllText("/tmp/t7_6c.txt", page);
+
+            page = Do($"tap {Number(Do("menu"), "Den")}");
+            page = Do($"tap {Number(WaitFor("== Fireplace =="), "Den")}");
+            page = WaitFor("== SettingsTextFireplaceName ==");
+            Do($"type {Number(page, "Entry")} Den corner");
+            Until(() => GfpStorage.Fireplaces.Any(f => f.SerialNr == Den.SerialNumber && f.FireplaceName == "Den corner"), "not renamed");
+            Do("back");
+            page = List(Do("back"));
+            page = Do($"tap {int.Parse(Number(page, "Den corner")) + 1}");     // its Delete action
+            Until(() => !(page = Do("show")).Contains("Den") && !GfpStorage.Fireplaces.Any(f => f.SerialNr == Den.SerialNumber), "not forgotten");
+            Do($"tap {Number(page, "Attic")}");
+            WaitFor("== PairingDisconnected ==");
         }
     }
 }
