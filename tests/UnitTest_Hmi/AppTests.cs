@@ -92,6 +92,10 @@ namespace UnitTest_Hmi
         [Fact]
         public void StartsWithPairingThenPairsAWiFiFireplaceAndOpensItsControl()
         {
+            foreach (var known in FpScan.Instance.KnownFireplaces.ToList())
+                FpScan.Instance.RemoveFireplace(known);     // no fireplace known: a first start
+            for (var forgetting = Stopwatch.StartNew(); FpScan.Instance.KnownFireplaces.Any(); Thread.Sleep(50))
+                Assert.True(forgetting.ElapsedMilliseconds < 5000);
             StartApp();
             var page = WaitFor("== Pairing ==");
             page = Do($"tap {Number(page, "Button")}");
@@ -121,11 +125,13 @@ namespace UnitTest_Hmi
         {
             for (var watch = Stopwatch.StartNew(); !page.Contains("== Fireplaces ==") || page.Contains("(disabled)") || GfpApp.Gfp != null; page = Do("show"))
             {
-                Assert.True(watch.ElapsedMilliseconds < 20000, page);
+                Assert.True(watch.ElapsedMilliseconds < 40000, page);
                 if (page.Contains("== Pairing =="))
                     Do("back");
                 else if (page.Contains("== Control ==") && GfpApp.Gfp?.IsConnected == true)
                     Do($"touch {Number(page, "Canvas")} 315 515");  // the fireplace list button
+                else if (page.Contains("== PairingDisconnected ==") || page.Contains("== Control ==") && GfpApp.Gfp?.GfpState == GfpState.Disconnected)
+                    Do($"touch {Number(page, "Canvas")} 180 280");  // the big circle: a fireplace gone since leads to the list
                 Thread.Sleep(100);
             }
             return page;

@@ -82,6 +82,7 @@ namespace UnitTest_Hmi
         /// <summary>Stops the connection as the app does, then lets the controller go.</summary>
         static void Close()
         {
+            Host.Idle();
             var gfp = Gfp.Instance;
             if (gfp?.State == NorvaTro.Gfp.Controllers.State.Running)
             {

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit.Abstractions;
 using System.IO;
 using NorvaTro.Gfp.Services;
 using System.Threading.Tasks;
@@ -13,6 +16,7 @@ using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("UnitTest_Hmi.AppTestsLast", "UnitTest_Hmi")]
 
 namespace UnitTest_Hmi
 {
@@ -38,6 +42,19 @@ namespace UnitTest_Hmi
             DependencyService.RegisterSingleton<IBleDriver>(new RadioDriver());
         }
 
+        /// <summary>
+        /// Waits (a few seconds at most) until the network scheduler runs no task, so that a test
+        /// does not release the fireplace under a request still in flight.
+        /// </summary>
+        internal static void Idle()
+        {
+            const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            var current = typeof(NetworkScheduler).GetField("currentCallback", Static);
+            var queue = (System.Collections.ICollection)typeof(NetworkScheduler).GetField("scheduler", Static).GetValue(null);
+            for (var watch = System.Diagnostics.Stopwatch.StartNew(); (current.GetValue(null) != null || queue.Count > 0) && watch.ElapsedMilliseconds < 5000; )
+                System.Threading.Thread.Sleep(20);
+        }
+
         class LocalAdapter : AdapterBase
         {
             public override void OpenSettings() { }
@@ -59,5 +76,15 @@ namespace UnitTest_Hmi
 
             public Task<bool> RequestEnableAdapter() => BluetoothLE.Adapter.SetBtAdapterState(true);
         }
+    }
+
+    /// <summary>
+    /// The app's tests run after the controllers' own: once the app has started, it owns every
+    /// fireplace controller that stops, as on a phone.
+    /// </summary>
+    public class AppTestsLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections) =>
+            testCollections.OrderBy(collection => collection.DisplayName.Contains(nameof(AppTests)));
     }
 }

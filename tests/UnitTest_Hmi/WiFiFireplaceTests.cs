@@ -61,6 +61,7 @@ namespace UnitTest_Hmi
 
         public void Dispose()
         {
+            Host.Idle();
             Middleware.CleanUp();
             Fp.Stop();
             (Fp.DiscoveryAddress, Fp.ErrorFlags, Fp.WarningFlags, Fp.Mode) = (IPAddress.Loopback, 0, 0, FireMode.Off);
