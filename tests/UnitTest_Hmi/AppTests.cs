@@ -138,6 +138,27 @@ namespace UnitTest_Hmi
         }
 
         [Fact]
+        public void PairsABluetoothFireplaceAndOpensItsControl()
+        {
+            var ble = new BleFireplace("Garden room");
+            lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Add(ble);
+            try
+            {
+                var page = Do($"tap {Number(Fireplaces(), "Plusteken")}");
+                page = Do($"tap {Number(WaitFor("== Pairing =="), "Button")}");
+                Do($"tap {Number(WaitFor("Garden room"), "Garden room")}");
+                WaitFor("== Control ==");
+                Until(() => GfpApp.Gfp?.IsConnected == true, "not connected");
+                Assert.IsType<NorvaTro.Gfp.Controllers.Honeywell.Gfp>(GfpApp.Gfp);
+                Assert.NotEmpty(ble.Paired);
+            }
+            finally
+            {
+                lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Remove(ble);
+            }
+        }
+
+        [Fact]
         public void ManualConnectWiFiRefusesBadAddressesAndConnectsToATypedOne()
         {
             var page = Do($"tap {Number(Fireplaces(), "Plusteken")}");
