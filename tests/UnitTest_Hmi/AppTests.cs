@@ -223,5 +223,49 @@ namespace UnitTest_Hmi
             Do($"tap {Number(page, "Attic")}");
             WaitFor("== PairingDisconnected ==");
         }
+
+        /// <summary>Opens the WiFi fireplace's Control from the list, pairing it first when it is not known.</summary>
+        string Control()
+        {
+            var page = Fireplaces();
+            if (page.Contains("Living room"))
+                Do($"tap {Number(page, "Living room")}");
+            else
+            {
+                page = Do($"tap {Number(page, "Plusteken")}");
+                Do($"tap {Number(WaitFor("== Pairing =="), "Button")}");
+                Do($"tap {Number(WaitFor("Living room"), "Living room")}");
+            }
+            page = WaitFor("== Control ==");
+            Until(() => GfpApp.Gfp?.IsConnected == true && GfpApp.Gfp.Fireplace.FireplaceMode.HasValue && GfpApp.Gfp.Fireplace.FlameState.HasValue, "not connected");
+            return page;
+        }
+
+        [Fact]
+        public void ControlSwitchesTheFireTurnsItsHeightAndSetsTheThermostat()
+        {
+            // The canvas is 360x640: the dial is a ring about (180, 280), the footer's Off, Manual and Thermostat buttons sit at y 600.
+            (Wifi.Mode, Wifi.FlameHeight, Wifi.Setpoint, Wifi.RoomTemperature) = (FireMode.Off, 100, 21, 18.5);
+            var canvas = Number(Control(), "Canvas");
+            var fireplace = GfpApp.Gfp.Fireplace;
+            Until(() => GfpApp.Gfp.Room.Temperature.Value == 18.5, "the room temperature is not shown");
+
+            Do($"touch {canvas} 45 600");       // Off while off switches on
+            Until(() => Wifi.Mode == FireMode.Manual && fireplace.FlameState.Value == FlameState.On, "not switched on", 25000);     // a command holds the status back 16 s
+            foreach (var action in new[] { "pressed", "moved", "released" })
+                Do($"touch {canvas} 36 280 {action}");      // the dial's left: a fifth of the flame, in quarter steps
+            Until(() => Wifi.FlameHeight == 25, "flame height not turned");
+
+            Do($"touch {canvas} 315 600");
+            Until(() => Wifi.Mode == FireMode.Thermostat && fireplace.FireplaceMode.Value == FireplaceMode.Thermostat, "thermostat not chosen", 25000);
+            foreach (var action in new[] { "pressed", "moved", "released" })
+                Do($"touch {canvas} 324 280 {action}");     // the dial's right: 22.5 of 5..27 degrees
+            Until(() => Wifi.Setpoint == 22.5, "setpoint not turned");
+
+            Wifi.RoomTemperature = 20.5;
+            Until(() => GfpApp.Gfp.Room.Temperature.Value == 20.5, "the room temperature does not follow", 25000);
+            Do($"touch {canvas} 45 600");
+            Until(() => Wifi.Mode == FireMode.Off, "not switched off");
+        }
     }
 }

@@ -157,6 +157,18 @@ namespace UnitTest_Hmi
         }
 
         [Fact]
+        public void StatisticsOfTheWeekAreRead()
+        {
+            (Fp.FlameHeight, Fp.Mode) = (100, FireMode.Manual);
+            Fp.Advance(TimeSpan.FromHours(5));
+            Fp.Mode = FireMode.Off;
+            Connected();
+            var fenveDex = Middleware.Interfaces.FenveDex;
+            fenveDex.RequestStatisticsData(NorvaTro.Gfp.Interfaces.StatisticsDetailLevel.Week, NorvaTro.Gfp.Interfaces.StatisticsDataElement.EnergyConsumption, DateTime.Today);
+            Until(() => fenveDex.StatisticsLoadingState == NorvaTro.Gfp.Interfaces.LoadingState.Loaded && fenveDex.StatisticsData[0].Sum(day => day.Usage) > 0);
+        }
+
+        [Fact]
         public void DealerEndUserAndCountersAreRead()
         {
             Fp.Texts[ITCCFG_DEALERNAME] = "Hearth & Co";
