@@ -96,8 +96,11 @@ namespace UnitTest_Hmi
                 FpScan.Instance.RemoveFireplace(known);     // no fireplace known: a first start
             for (var forgetting = Stopwatch.StartNew(); FpScan.Instance.KnownFireplaces.Any(); Thread.Sleep(50))
                 Assert.True(forgetting.ElapsedMilliseconds < 5000);
+            GfpStorage.Settings.Language = "nl";
             StartApp();
             var page = WaitFor("== Pairing ==");
+            Assert.Equal("nl", Translations.Culture.Name);
+            GfpStorage.Settings.Language = "en";
             page = Do($"tap {Number(page, "Button")}");
             page = WaitFor("Living room");
             Do($"tap {Number(page, "Living room")}");
