@@ -34,18 +34,22 @@ namespace UnitTest_Hmi
         public void Dispose()
         {
             // The user leaves the fireplace for the list (which stops it), then the app, so the next test starts it anew.
-            if (screen != null)
-            {
-                ConsolePlatform.Invoke(() => GfpApp.ReplaceView<NorvaTro.Gfp.Hmi.Views.Fireplaces>());
-                for (var watch = Stopwatch.StartNew(); (!Do("show").Contains("== Fireplaces ==") || GfpApp.Gfp != null) && watch.ElapsedMilliseconds < 10000; ) Thread.Sleep(50);
-                Do("sleep");
-                FpScan.Instance.StopScan();     // as the list's page would on going: the next app does not get it back
-                screen.Dispose();
-            }
+            Leave();
             Permissions.Answers.Clear();
             Middleware.CleanUp();
             Wifi.Stop();
             Den.Stop();
+        }
+
+        void Leave()
+        {
+            if (screen == null) return;
+            ConsolePlatform.Invoke(() => GfpApp.ReplaceView<NorvaTro.Gfp.Hmi.Views.Fireplaces>());
+            for (var watch = Stopwatch.StartNew(); (!Do("show").Contains("== Fireplaces ==") || GfpApp.Gfp != null) && watch.ElapsedMilliseconds < 10000; ) Thread.Sleep(50);
+            Do("sleep");
+            FpScan.Instance.StopScan();     // as the list's page would on going: the next app does not get it back
+            screen.Dispose();
+            screen = null;
         }
 
         void StartApp()
@@ -114,6 +118,11 @@ namespace UnitTest_Hmi
             Do("sleep");
             Do("resume");
             WaitFor("== Control ==");
+
+            Leave();    // the next start opens the favourite
+            StartApp();
+            WaitFor("== Control ==");
+            Until(() => GfpApp.Gfp?.IsConnected == true && GfpApp.Gfp.StoredFp.SerialNr == Wifi.SerialNumber, "favourite not connected");
         }
     
         /// <summary>Starts the app and goes to the fireplace list, from whichever page it opens on.</summary>
