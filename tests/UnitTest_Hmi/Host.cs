@@ -21,7 +21,7 @@ using Xunit;
 namespace UnitTest_Hmi
 {
     /// <summary>
-    /// The host's part for the tests: the platform stand-in, this machine's drivers, and a data
+    /// The example's host set-up (the platform stand-in, this machine's drivers), with a data
     /// folder of the tests' own.
     /// </summary>
     internal static class Host
@@ -29,17 +29,14 @@ namespace UnitTest_Hmi
         static bool started;
 
         /// <summary>This machine's Bluetooth LE stack: the stand-in radio, with no fireplace in reach until a test puts one there.</summary>
-        internal static readonly BleRadio Radio = new BleRadio();
+        internal static BleRadio Radio => NorvaTro.Example.Host.Radio;
 
         internal static void Start()
         {
             if (started) return;
             started = true;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory("gfp").FullName);
-            ConsolePlatform.Init();
-            DependencyService.RegisterSingleton<IWiFiDriver>(new LocalWiFiDriver());
-            CrossBluetoothLE.Current = Radio;
-            DependencyService.RegisterSingleton<IBleDriver>(new RadioDriver());
+            NorvaTro.Example.Host.Start();
         }
 
         /// <summary>
@@ -53,28 +50,6 @@ namespace UnitTest_Hmi
             var queue = (System.Collections.ICollection)typeof(NetworkScheduler).GetField("scheduler", Static).GetValue(null);
             for (var watch = System.Diagnostics.Stopwatch.StartNew(); (current.GetValue(null) != null || queue.Count > 0) && watch.ElapsedMilliseconds < 5000; )
                 System.Threading.Thread.Sleep(20);
-        }
-
-        class LocalAdapter : AdapterBase
-        {
-            public override void OpenSettings() { }
-        }
-
-        class LocalWiFiDriver : IWiFiDriver
-        {
-            public IAdapter Adapter { get; } = new LocalAdapter();
-
-            public bool RequestEnableAdapter() => Adapter.Start() == 0;
-        }
-
-        /// <summary>The platform's IBleDriver: the stack that CrossBluetoothLE hands out, here the stand-in radio.</summary>
-        class RadioDriver : IBleDriver
-        {
-            public IBluetoothLE BluetoothLE { get; } = CrossBluetoothLE.Current;
-
-            public void OpenSettings() { }
-
-            public Task<bool> RequestEnableAdapter() => BluetoothLE.Adapter.SetBtAdapterState(true);
         }
     }
 
