@@ -51,14 +51,20 @@ namespace NorvaTro.Stubs
         public readonly Dictionary<Guid, byte[]> Values = new();
         /// <summary>Data of the comm channel commands, by command and the first two bytes of the request.</summary>
         internal readonly Dictionary<(CommandId, int), byte[]> Records = new();
+        /// <summary>Test mode outputs switched by the app, by unit and byte of the EH diagnostic frame.</summary>
+        public readonly Dictionary<(byte unit, int index), byte> TestOutputs = new();
         /// <summary>Paired phones: device name and control secret.</summary>
         public readonly Dictionary<string, byte[]> Paired = new();
+        /// <summary>The comm channel commands received, in order.</summary>
+        internal readonly System.Collections.Concurrent.ConcurrentQueue<CommandId> Commands = new();
 
         /// <summary>The clock's distance from this machine's.</summary>
         public TimeSpan ClockOffset;
         readonly object gate = new();
         /// <summary>The sub mode and volume or setpoint (control bytes 1 to 5) last set in each mode.</summary>
         readonly Dictionary<byte, byte[]> modeSettings = new();
+        /// <summary>The room sensor's readings kept for each hour that passed (hours since year 1).</summary>
+        readonly Dictionary<long, byte[]> roomHistory = new();
         byte[] sessionKey;
         Link link;
 
@@ -93,6 +99,8 @@ namespace NorvaTro.Stubs
             Records[(CommandId.CMD_CTRL_POWER_DIAGNOSE, 0)] = Bytes(30, (2, 2500, 2), (4, 24000, 2), (6, 6000, 2), (8, 5000, 2), (10, 3300, 2), (12, 12, 2), (14, 12000, 2),
                 (16, 24000, 2), (18, 5000, 2), (20, 1500, 2), (22, 1400, 2), (24, 1000, 2), (26, 2000, 2), (28, 300, 2));
             Records[(CommandId.GATEWAY_DEVICES_STATE, 0)] = new DateTime(2024, 1, 1).DateTimeToByte();
+            // The room sensor's readings: temperature, humidity, pressure, air quality, accuracy 3 | relative index, CO2, VOC, light, detections.
+            Records[(CommandId.ROOMSENSOR_ACTUALDATA, 0)] = Bytes(32, (2, 2050, 2), (4, 4500, 2), (6, 10130, 2), (8, 50, 2), (10, 0xC064, 2), (12, 4200, 2), (14, 600, 2), (16, 1500, 2), (18, 3, 2));
         }
 
         public string Name
@@ -123,9 +131,13 @@ namespace NorvaTro.Stubs
                     Add(totals, 8, burning ? 0 : hours, 4);
                     Add(totals, 12, hours, 4);
                 }
+                for (long hour = (Clock - elapsed).Ticks / TimeSpan.TicksPerHour; hour <= Clock.Ticks / TimeSpan.TicksPerHour; hour++)
+                    roomHistory[hour] = Records[(CommandId.ROOMSENSOR_ACTUALDATA, 0)].ToArray();
                 var month = Record(CommandId.CMD_CTRL_STATISTICS_MONTH, Clock.Year % 100 << 8 | Clock.Month, 124);
                 Add(month, (Clock.Day - 1) * 4, energy, 2);
                 Add(month, (Clock.Day - 1) * 4 + 2, burning ? hours : 0, 2);
+                if ((Values[G.FirePlaceConfig][2] & 0x80) != 0)     // an active flue (config byte 2, bit 7): its fan runs while the fire burns
+                    Add(Record(CommandId.CMD_CTRL_ACTIVEFLUE_MAINTENANCE, 0, 16), 2, burning ? hours : 0, 4);
             }
         }
 
@@ -273,11 +285,13 @@ namespace NorvaTro.Stubs
 
         /// <summary>
         /// A comm channel request: [command id (2), arguments]. Commands below 0xFF get no reply;
-        /// the others leave [command id + 1, arguments, record] to be read and notify it.
+        /// the others leave [command id + 1, arguments, record] (room sensor statistics: [command id
+        /// + 1, history]) to be read and notify it.
         /// </summary>
         void Command(byte[] request, List<Guid> changed)
         {
             var command = (CommandId)request.GetInt16(0);
+            Commands.Enqueue(command);
             var args = request.Skip(2).ToArray();
             switch (command)
             {
@@ -295,13 +309,35 @@ namespace NorvaTro.Stubs
                 case CommandId.SYS_DATARESET:
                     Reset(statistics: (args.GetByte(2) & 0x04) != 0, diagnostics: (args.GetByte(2) & 0x02) != 0, changed);
                     break;
+                case CommandId.EH_DIAGNOSTIC:     // test mode: unit, then the outputs' bytes, a group marked 0x80 set to its bits
+                    for (int i = 1; i < args.Length; i++)
+                        if ((args[i] & 0x80) != 0) TestOutputs[(args[0], i)] = (byte)(args[i] & 0x7F);
+                    break;
             }
             if ((ushort)command < 0xFF)
                 return;
             var reply = new byte[2];
             Put(reply, 0, (ushort)command + 1, 2);
-            Values[G.VirtualCommChannel] = reply.Concat(args).Concat(Records.GetValueOrDefault((command, (int)args.GetUint16(0))) ?? Array.Empty<byte>()).ToArray();
+            Values[G.VirtualCommChannel] = command == CommandId.ROOMSENSOR_STATISTICS ? reply.Concat(RoomHistory(args.GetUint16(2))).ToArray()
+                : reply.Concat(args).Concat(Records.GetValueOrDefault((command, (int)args.GetUint16(0))) ?? Array.Empty<byte>()).ToArray();
             changed.Add(G.VirtualCommChannel);
+        }
+
+        /// <summary>
+        /// A 2-byte header and six hours of the room sensor's history from hoursBack on, each as its
+        /// readings led by its hours back: the hour in progress as read now, a past one as kept.
+        /// </summary>
+        byte[] RoomHistory(uint hoursBack)
+        {
+            var data = new byte[2 + 6 * 32];
+            long now = Clock.Ticks / TimeSpan.TicksPerHour;
+            for (int i = 0; i < 6; i++)
+            {
+                long hour = now - hoursBack - i;
+                (hour == now ? Records[(CommandId.ROOMSENSOR_ACTUALDATA, 0)] : roomHistory.GetValueOrDefault(hour))?.CopyTo(data, 2 + 32 * i);
+                Put(data, 2 + 32 * i, hoursBack + i, 2);
+            }
+            return data;
         }
 
         void Reset(bool statistics, bool diagnostics, List<Guid> changed)

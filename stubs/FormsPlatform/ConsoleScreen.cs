@@ -15,6 +15,7 @@ namespace NorvaTro.Stubs.Forms
 	/// <summary>
 	/// A console screen for Application.Current. Commands: tap N, touch N X Y [pressed|moved|released], type N TEXT,
 	/// slide N VALUE, back, menu, snap N FILE.png, sleep, resume, show, quit. A pending alert or action sheet takes the next line as its answer.
+	/// A date picker (a view with a settable DateTime Date) shows as "Date" and takes `type N yyyy-MM-dd`.
 	/// A canvas view (SKCanvasView) is touched through its public bool SendTouch(SKTouchAction, SKPoint) and drawn to a file through its public Snap(string file).
 	/// </summary>
 	public sealed class ConsoleScreen : IDisposable
@@ -104,6 +105,8 @@ namespace NorvaTro.Stubs.Forms
 				Tap(numbered[n - 1].target, numbered[n - 1].index, n);
 			else if (verb == "type" && numbered[n - 1].target is InputView input)
 				Type(input, words.Length > 2 ? words[2] : "");
+			else if (verb == "type" && DateOf(numbered[n - 1].target) is PropertyInfo date && words.Length > 2 && DateTime.TryParse(words[2], CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime day))
+				date.SetValue(numbered[n - 1].target, day);     // a date picker's wheels turned to that day
 			else if (verb == "slide" && numbered[n - 1].target is Slider slider && words.Length > 2 && double.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
 			{
 				((ISliderController)slider).SendDragStarted();
@@ -186,11 +189,14 @@ namespace NorvaTro.Stubs.Forms
 			}
 		}
 
+		/// <summary>As a finger does: the field takes the focus, gets the text and its return key, then gives the focus up (Focused, Completed, Unfocused).</summary>
 		static void Type(InputView input, string text)
 		{
-			input.Text = text;
+			input.SetValue(VisualElement.IsFocusedPropertyKey, true);
+			((IElementController)input).SetValueFromRenderer(InputView.TextProperty, text);     // as a renderer does: a one-way binding stays
 			(input as Entry)?.SendCompleted();
 			(input as Editor)?.SendCompleted();
+			input.SetValue(VisualElement.IsFocusedPropertyKey, false);
 		}
 
 		/// <summary>Touches the canvas through its public bool SendTouch(SKTouchAction, SKPoint); X Y are in the canvas's
@@ -390,6 +396,11 @@ namespace NorvaTro.Stubs.Forms
 					}
 					return;
 			}
+			if (DateOf(element) != null)
+			{
+				Add(element, -1, "Date" + tap, $"{DateOf(element).GetValue(element):yyyy-MM-dd}");
+				return;
+			}
 			if (IsCanvas(element.GetType()))
 				Add(element, -1, "Canvas" + tap, FormattableString.Invariant($"{((View)element).Width:0}x{((View)element).Height:0}"));
 			else if (tappable)
@@ -397,6 +408,10 @@ namespace NorvaTro.Stubs.Forms
 			foreach (var child in ((IElementController)element).LogicalChildren.ToList())
 				Walk(child, quiet || tappable);
 		}
+
+		/// <summary>The date a date picker (a view with a settable DateTime Date) shows, or null.</summary>
+		static PropertyInfo DateOf(object view) =>
+			view is View && view.GetType().GetProperty("Date") is PropertyInfo date && date.PropertyType == typeof(DateTime) && date.CanWrite ? date : null;
 
 		static bool IsCanvas(Type type) => type != null && (type.Name == "SKCanvasView" || IsCanvas(type.BaseType));
 

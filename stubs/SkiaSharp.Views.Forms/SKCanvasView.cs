@@ -52,6 +52,10 @@ namespace SkiaSharp.Views.Forms
 			{
 				return false;
 			}
+			if (!drawn)
+			{
+				InvalidateSurface();	// a finger touches what the screen shows: a canvas on screen has been drawn
+			}
 			var e = new SKTouchEventArgs(action, SKTouchDeviceType.Touch, location);
 			OnTouch(e);
 			return e.Handled;
@@ -61,8 +65,11 @@ namespace SkiaSharp.Views.Forms
 
 		protected virtual void OnTouch(SKTouchEventArgs e) => Touch?.Invoke(this, e);
 
+		bool drawn;
+
 		SKSurface Draw()
 		{
+			drawn = true;
 			var info = new SKImageInfo(Pixels(Width, WidthRequest, DefaultWidth), Pixels(Height, HeightRequest, DefaultHeight));
 			var surface = SKSurface.Create(info);
 			OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));

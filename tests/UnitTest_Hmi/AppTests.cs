@@ -18,7 +18,7 @@ using GfpApp = NorvaTro.Gfp.Application;
 namespace UnitTest_Hmi
 {
     /// <summary>The app from its start, driven on the console screen as a user would.</summary>
-    public class AppTests : IDisposable
+    public partial class AppTests : IDisposable
     {
         static readonly WiFiFireplace Wifi = new WiFiFireplace { Name = "Living room", SerialNumber = 5150 };
         static readonly WiFiFireplace Den = new WiFiFireplace { Name = "Den", SerialNumber = 6161 };
@@ -146,6 +146,18 @@ namespace UnitTest_Hmi
                     Do($"touch {Number(page, "Canvas")} 180 280");  // the big circle: a fireplace gone since leads to the list
                 Thread.Sleep(100);
             }
+            return page;
+        }
+
+        /// <summary>Puts the Bluetooth fireplace in reach, pairs it from the fireplace list (started when not given) and returns its connected Control page.</summary>
+        string BleControl(BleFireplace ble, string list = null)
+        {
+            lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Add(ble);
+            Do($"tap {Number(list ?? Fireplaces(), "Plusteken")}");
+            Do($"tap {Number(WaitFor("== Pairing =="), "Button")}");
+            Do($"tap {Number(WaitFor(ble.Name), ble.Name)}");
+            var page = WaitFor("== Control ==");
+            Until(() => GfpApp.Gfp?.IsConnected == true && GfpApp.Gfp.Fireplace.FireplaceMode.HasValue, "not connected");
             return page;
         }
 

@@ -6,9 +6,9 @@ namespace NorvaTro.Gfp.Hmi.Controls
     internal class ToggleButton : Button
     {
         /// <summary>
-        /// Nullable and two-way bound; null counts as not toggled.
+        /// Nullable and one-way bound; null counts as not toggled.
         /// </summary>
-        public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(ToggleButton.IsToggled), typeof(bool?), typeof(ToggleButton), null, BindingMode.TwoWay);
+        public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(ToggleButton.IsToggled), typeof(bool?), typeof(ToggleButton), null, BindingMode.OneWay);
 
         public bool? IsToggled
         {

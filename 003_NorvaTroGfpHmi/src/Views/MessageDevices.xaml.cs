@@ -16,7 +16,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         /// The fire unit alone has its own page type, opened through the generic overload rather
         /// than a MessageDevice built from a product id.
         /// </summary>
-        private void ShowErrorMessagesEFire(object sender, System.EventArgs e) => Application.ShowView<MessageDeviceEFire>(null);
+        private void ShowErrorMessagesEFire(object sender, System.EventArgs e) => Application.ShowView<MessageDeviceEFire>();
         /// <summary>
         /// Each tap builds a new page instance. Handler names must match the XAML.
         /// </summary>

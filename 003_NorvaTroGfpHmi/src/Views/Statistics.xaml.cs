@@ -19,7 +19,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // DateTime.Today is the local date at midnight, and every period is requested from it.
             Middleware.Interfaces.FenveDex.RequestStatisticsData(
-                Gfp.Interfaces.StatisticsDetailLevel.Day, Gfp.Interfaces.StatisticsDataElement.Volume,
+                Gfp.Interfaces.StatisticsDetailLevel.Day, Gfp.Interfaces.StatisticsDataElement.EnergyConsumption,
                 DateTime.Today);
 
             Application.ShowView<Hmi.Views.StatisticsChart>(null, null, null, null);
@@ -31,7 +31,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         void ShowViewStatisticsChartWeek(object sender, EventArgs e)
         {
             Middleware.Interfaces.FenveDex.RequestStatisticsData(
-                Gfp.Interfaces.StatisticsDetailLevel.Week, Gfp.Interfaces.StatisticsDataElement.Volume,
+                Gfp.Interfaces.StatisticsDetailLevel.Week, Gfp.Interfaces.StatisticsDataElement.EnergyConsumption,
                 DateTime.Today);
 
             Application.ShowView<Hmi.Views.StatisticsChart>(null, null, null, null);
@@ -40,7 +40,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         void ShowViewStatisticsChartMonth(object sender, EventArgs e)
         {
             Middleware.Interfaces.FenveDex.RequestStatisticsData(
-                Gfp.Interfaces.StatisticsDetailLevel.Month, Gfp.Interfaces.StatisticsDataElement.Volume,
+                Gfp.Interfaces.StatisticsDetailLevel.Month, Gfp.Interfaces.StatisticsDataElement.EnergyConsumption,
                 DateTime.Today);
 
             Application.ShowView<Hmi.Views.StatisticsChart>(null, null, null, null);
@@ -49,7 +49,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         void ShowViewStatisticsChartYear(object sender, EventArgs e)
         {
             Middleware.Interfaces.FenveDex.RequestStatisticsData(
-                Gfp.Interfaces.StatisticsDetailLevel.Year, Gfp.Interfaces.StatisticsDataElement.Volume,
+                Gfp.Interfaces.StatisticsDetailLevel.Year, Gfp.Interfaces.StatisticsDataElement.EnergyConsumption,
                 DateTime.Today);
 
             Application.ShowView<Hmi.Views.StatisticsChart>(null, null, null, null);
@@ -59,7 +59,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         {
             // The decade row maps to the AllInOneGraph detail level.
             Middleware.Interfaces.FenveDex.RequestStatisticsData(
-                Gfp.Interfaces.StatisticsDetailLevel.AllInOneGraph, Gfp.Interfaces.StatisticsDataElement.Volume,
+                Gfp.Interfaces.StatisticsDetailLevel.AllInOneGraph, Gfp.Interfaces.StatisticsDataElement.EnergyConsumption,
                 DateTime.Today);
 
             Application.ShowView<Hmi.Views.StatisticsChart>(null, null, null, null);

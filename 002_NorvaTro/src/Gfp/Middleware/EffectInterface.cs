@@ -134,7 +134,7 @@ namespace NorvaTro.Gfp.Interfaces
         {
             MyMood mood = MyMood[Effect.MoodId.Value - Controllers.Gfp.Instance.MyMoodIdBase];
 
-            Apply(MyMoodName, mood.Name);
+            Apply(MyMoodName, mood.Name ?? string.Empty);
             Apply(MoodEditTopTransition, mood.MoodEditTopTransition);
             Apply(MoodEditTopPixel, ToColors(mood.MoodEditTopPixel));
             Apply(Middleware.Interfaces.Fire.FlameLedTransition, mood.FlameLedTransition);

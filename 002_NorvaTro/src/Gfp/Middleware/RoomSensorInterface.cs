@@ -24,7 +24,11 @@ namespace NorvaTro.Gfp.Interfaces
         public GfpProperty<uint> DetectionCounter { get; internal set => Set(ref field, value); }
         public bool IsCalibrating { get; internal set => Set(ref field, value); }
 
-        public bool IsAvailable => AbsTemperature?.Enabled ?? false;
+        /// <summary>
+        /// The room service's climate readings, read on connecting, tell whether a room sensor is
+        /// there; its own readings (AbsTemperature, ...) are only polled while its page is shown.
+        /// </summary>
+        public bool IsAvailable => Room?.Temperature?.Enabled ?? false;
 
         public bool IsSensorDiagnoseAutoUpdate
         {
@@ -80,7 +84,7 @@ namespace NorvaTro.Gfp.Interfaces
         {
             base.NotifyProperty(propertyName);
 
-            // IsAvailable follows the temperature's Enabled.
+            // IsAvailable is read again with the room sensor's own readings.
             if (propertyName == nameof(AbsTemperature))
             {
                 base.NotifyProperty(nameof(IsAvailable));

@@ -39,6 +39,5 @@ namespace NorvaTro.Gfp.Interfaces
     {
         EnergyConsumption,
         RunningHours,
-        Volume,
     }
 }

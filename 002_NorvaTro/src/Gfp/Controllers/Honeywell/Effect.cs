@@ -18,7 +18,11 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             MoodId = new GfpProperty<int>(nameof(MoodId), WriteRequest, UpdateRequest, 0, 0, AccessLevel.User, false, true);
             MoodIntensity = new GfpProperty<int?>(nameof(MoodIntensity), WriteRequest, UpdateRequest, 0, 100, AccessLevel.User, false, true);
             // Control writes it into the long mood record and logs it.
-            Middleware.Interfaces.Effect.MyMoodName = new GfpProperty<string>(nameof(Middleware.Interfaces.Effect.MyMoodName));
+            Middleware.Interfaces.Effect.MyMoodName = new GfpProperty<string>(nameof(Middleware.Interfaces.Effect.MyMoodName), max: 20);
+            // Set by the mood pages; no characteristic of this controller carries them.
+            Middleware.Interfaces.Effect.IsBelevingEdit = new GfpProperty<bool>(nameof(Middleware.Interfaces.Effect.IsBelevingEdit));
+            Middleware.Interfaces.Effect.SpotBasicIntensity = new GfpProperty<uint>(nameof(Middleware.Interfaces.Effect.SpotBasicIntensity), min: 0, max: 100);
+            Middleware.Interfaces.Effect.BedBasicIntensity = new GfpProperty<uint>(nameof(Middleware.Interfaces.Effect.BedBasicIntensity), min: 0, max: 100);
             AddDisposableProperties();
             controlDrv = new Control(GattTable.EffectService, GattTable.EffectControl, () => Shared.ScheduledAction(ControlUpdated));
             AddDisposables(controlDrv);
@@ -63,12 +67,22 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         {
             var detected = controlDrv.GetDetectedEffects();
             IsGlowledModuleConnected = detected.HasFlag(DetectedEffects.GlowLedMaster);
+            var effects = Middleware.Interfaces.Effect;
+            effects.IsBedBasicConnected = detected.HasFlag(DetectedEffects.BelevingBedBasic);
+            effects.IsSpotBasicConnected = detected.HasFlag(DetectedEffects.BelevingSpotBasic);
+            effects.IsStrip1Connected = detected.HasFlag(DetectedEffects.BelevingStrip1);
+            effects.IsStrip2Connected = detected.HasFlag(DetectedEffects.BelevingStrip2);
+            effects.IsStrip3Connected = detected.HasFlag(DetectedEffects.BelevingStrip3);
+            effects.IsStrip4Connected = detected.HasFlag(DetectedEffects.BelevingStrip4);
+            effects.IsAudioConnected = detected.HasFlag(DetectedEffects.BelevingAudio);
+            effects.IsFireLedRgbConnected = detected.HasFlag(DetectedEffects.FireLedRgb);
             // Only the light strips take a colour pattern; the glow LEDs and spots do not.
             LightPatternAdjustable = (detected & (DetectedEffects.BelevingStrip1 | DetectedEffects.BelevingStrip2 | DetectedEffects.BelevingStrip3 | DetectedEffects.BelevingStrip4)) != DetectedEffects.None;
             Enable.SetReceivedValue(controlDrv.GetMoodEnabled());
             MoodId.SetReceivedValue(controlDrv.GetMoodId());
             MoodIntensity.SetReceivedValue(controlDrv.GetMoodIntensity());
             AutoStart.SetReceivedValue(controlDrv.GetAutoStartEnabled());
+            Middleware.Interfaces.Effect.MyMoodName.SetReceivedValue(controlDrv.GetMoodName());
         }
     }
 }

@@ -193,10 +193,30 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 case nameof(UpdatePairedDevices):
                     CommChannelRequest(name, CommandId.CTRL_COMM_PAIRED, Array.Empty<byte>());
                     break;
+                case string test when DiagnosticEFireByte(test) > 0:
+                    // A test mode output: its unit, and 0x80 on the byte of its group, into which
+                    // VirtualCommChannelRequest ORs the group's settings.
+                    var frame = new byte[14];
+                    frame[0] = (byte)(test.EndsWith("Slave") ? EhFpconfigTransducerSubId.Slave : EhFpconfigTransducerSubId.Master);
+                    frame[DiagnosticEFireByte(test)] = 0x80;
+                    CommChannelRequest(name, CommandId.EH_DIAGNOSTIC, frame);
+                    break;
                 default:
                     Logging.Log(this, Component.Onbekend, LogLevel.Error, "name = " + name);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The EH diagnostic byte of a test mode output's group (0 for other names), as
+        /// VirtualCommChannelRequest reads them: a Slave's strips 3 and 4 have a byte of their own.
+        /// </summary>
+        static int DiagnosticEFireByte(string name)
+        {
+            if (!name.StartsWith("IsDiagnosticEFire") && !name.StartsWith("DiagnosticEFireExtFan")) return 0;
+            if (name.Contains("Strip")) return name.EndsWith("Slave") && (name.Contains("Strip3") || name.Contains("Strip4")) ? 13 : 12;
+            var groups = new[] { ("Transducer", 2), ("Fuelbed", 3), ("Solenoid", 4), ("Fan1", 5), ("FlameLed", 6), ("Amp", 7), ("Rel1", 10), ("Rel", 8), ("ExtFan", COMMAND_GLOWLED_DIAGNOSE_RSP_LENGTH) };
+            return groups.FirstOrDefault(g => name.Contains(g.Item1)).Item2;
         }
 
         /// <summary>
@@ -233,6 +253,11 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                     case CommandId.CMD_CTRL_BELEVING_DIAGMEAS_RSP:
                         Shared.ScheduledAction(BelevingDiagmeasDataUpdated);
                         break;
+                    case CommandId.EH_DIAGNOSTIC_RSP:
+                        // The test mode outputs read for the frame (Get marks them in progress) take the next edit.
+                        foreach (var output in Middleware.Interfaces.FenveDex.GetType().GetProperties().Where(p => p.Name.StartsWith("IsDiagnosticEFire") && p.PropertyType == typeof(GfpProperty<bool>)))
+                            ((GfpProperty<bool>)output.GetValue(Middleware.Interfaces.FenveDex))?.UpdateRequestComplete();
+                        break;
                     default:
                         Log(Component.Onbekend, LogLevel.Warn, $"Data = {BitConverter.ToString(virtualCommChannelDrv.Frame.data.ToArray())}, {nameof(CommandId)} = 0x{(ushort)virtualCommChannelDrv.Frame.command:X4} wordt niet ondersteund.");
                         break;
@@ -254,13 +279,14 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
         /// <summary>
         /// A changed counter means the controller's configuration changed, so every data
-        /// controller reads its configuration again.
+        /// controller reads its configuration again; the first counter read after connecting
+        /// counts as a change, so a controller that reads only then (Dealer) gets its first read.
         /// </summary>
         void ConfigurationUpdateCounterUpdated()
         {
             superUser = gfpConfigStatusDrv.GetSuperUser();
             int counter = gfpConfigStatusDrv.GetCounter();
-            bool changed = configurationUpdateCounter >= 0 && counter != configurationUpdateCounter;
+            bool changed = counter != configurationUpdateCounter;
             configurationUpdateCounter = counter;
             if (changed)
             {

@@ -86,6 +86,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             HeatingSwitchOffTime = new GfpProperty<uint>(nameof(HeatingSwitchOffTime), WriteRequest, UpdateRequest, 0, 63, AccessLevel.User, false, true);
             Middleware.Interfaces.Fire.StepValue = new GfpProperty<uint>(nameof(Middleware.Interfaces.Fire.StepValue), WriteRequest, UpdateRequest, 0, 100, AccessLevel.User, false, true);
             Middleware.Interfaces.Fire.RunningMode = new GfpProperty<RunningMode>(nameof(Middleware.Interfaces.Fire.RunningMode)) { ReadOnly = true };
+            Middleware.Interfaces.Fire.IsActiveFlueConnected = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsActiveFlueConnected)) { ReadOnly = true };
             AddDisposableProperties();
             FireplaceName.SetReceivedValue(storedFp.FireplaceName);
 
@@ -232,6 +233,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         {
             BurnerType.SetReceivedValue(configDrv.GetFpBurnerType());
             NominalPower.SetReceivedValue(configDrv.GetNominalPower());
+            Middleware.Interfaces.Fire.IsActiveFlueConnected.SetReceivedValue(configDrv.GetActiveFlueConnected());
             ValveMinPowerTable = configDrv.GetValveMinPowerTable.ToArray();
             ValveMaxPowerTable = configDrv.GetValveMaxPowerTable.ToArray();
             GasType.SetReceivedValue(configDrv.GetgasType());
