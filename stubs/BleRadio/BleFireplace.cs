@@ -53,6 +53,8 @@ namespace NorvaTro.Stubs
         internal readonly Dictionary<(CommandId, int), byte[]> Records = new();
         /// <summary>Test mode outputs switched by the app, by unit and byte of the EH diagnostic frame.</summary>
         public readonly Dictionary<(byte unit, int index), byte> TestOutputs = new();
+        /// <summary>E-Fire units behind the gateway, by sub id (0 the first unit, 1 the second): reported connected, each with its live readings.</summary>
+        public readonly Dictionary<byte, EFireUnit> EFire = new();
         /// <summary>Paired phones: device name and control secret.</summary>
         public readonly Dictionary<string, byte[]> Paired = new();
         /// <summary>The comm channel commands received, in order.</summary>
@@ -319,6 +321,8 @@ namespace NorvaTro.Stubs
             var reply = new byte[2];
             Put(reply, 0, (ushort)command + 1, 2);
             Values[G.VirtualCommChannel] = command == CommandId.ROOMSENSOR_STATISTICS ? reply.Concat(RoomHistory(args.GetUint16(2))).ToArray()
+                : command == CommandId.GATEWAY_DEVICES_STATE ? reply.Concat(Records[(command, 0)]).Concat(EFire.Keys.SelectMany(unit => new byte[] { (int)SysDiagnoseProductId.EFire >> 8, unit, 1, 0 })).ToArray()
+                : command == CommandId.CMD_CTRL_EH_DIAGNOSE_LIVE ? reply.Concat(EFireLive(args.GetByte(0))).ToArray()
                 : reply.Concat(args).Concat(Records.GetValueOrDefault((command, (int)args.GetUint16(0))) ?? Array.Empty<byte>()).ToArray();
             changed.Add(G.VirtualCommChannel);
         }
@@ -338,6 +342,19 @@ namespace NorvaTro.Stubs
                 Put(data, 2 + 32 * i, hoursBack + i, 2);
             }
             return data;
+        }
+
+        /// <summary>
+        /// The EH diagnose live reply of a unit: sub id, Vcc, Vprot (mV), V5 at 9, temperature at 11,
+        /// water level at 12, fan rpm at 13, Vlin and Vled (mV) at 15 and 17; the rest zero. A unit
+        /// that is not there answers with its sub id alone.
+        /// </summary>
+        byte[] EFireLive(byte unit)
+        {
+            if (!EFire.TryGetValue(unit, out var e))
+                return new[] { unit };
+            long mV(double volts) => (long)Math.Round(volts * 1000);
+            return Bytes(39, (0, unit, 1), (1, mV(e.Vcc), 2), (3, mV(e.Vprot), 2), (9, mV(e.V5), 2), (11, e.Temperature, 1), (12, e.WaterLevel, 1), (13, e.FanRpm, 2), (15, mV(e.Vlin), 2), (17, mV(e.Vled), 2));
         }
 
         void Reset(bool statistics, bool diagnostics, List<Guid> changed)
@@ -383,5 +400,13 @@ namespace NorvaTro.Stubs
             Encoding.UTF8.GetBytes(text).Take(length).ToArray().CopyTo(data, 0);
             return data;
         }
+    }
+
+    /// <summary>An E-Fire unit behind the fire controller's gateway, with the readings its live diagnose reply carries.</summary>
+    public class EFireUnit
+    {
+        public double Vcc = 24, Vprot = 24, V5 = 5, Vlin = 12, Vled = 12;
+        public byte Temperature = 30, WaterLevel;
+        public ushort FanRpm;
     }
 }

@@ -80,6 +80,31 @@ namespace UnitTest_Hmi
         }
 
         [Fact]
+        public void MonitoringShowsTheEFiresLiveValuesOverBluetooth()
+        {
+            var ble = new NorvaTro.Stubs.BleFireplace("Water wall", FireplaceType.WaterManagementFireplace);
+            ble.EFire[0] = new NorvaTro.Stubs.EFireUnit { FanRpm = 1200 };
+            GfpStorage.Settings.Code = GfpApp.DealerCode;
+            try
+            {
+                BleControl(ble);
+                Do($"tap {Number(Do("menu"), Translations.MenuDiagnostics)}");
+                Do($"tap {Number(WaitFor(Translations.MenuMonitor), Translations.MenuMonitor)}");
+                WaitFor("== DiagnosticsMonitoring ==");
+                Do($"tap {Number(WaitFor(Translations.Water), Translations.Water)}");     // shown while the fireplace reports its E-Fire connected
+                Do($"tap {Number(WaitFor("== DiagnosticsMonitoringEFire =="), " 1")}");
+                WaitFor("Label: 1200", 25000);      // the unit's fan, read from the fireplace's live data
+                ble.EFire[0].FanRpm = 1500;
+                WaitFor("Label: 1500", 25000);
+            }
+            finally
+            {
+                GfpStorage.Settings.Code = "";
+                lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Remove(ble);
+            }
+        }
+
+        [Fact]
         public void VersionInfoShowsTheControllersIds()
         {
             Wifi.HardwareId = 42;

@@ -100,6 +100,7 @@ namespace UnitTest_Hmi
             ble.Values[G.FirePlaceConfig][2] |= 0x80;       // it has an active flue,
             ble.Values[G.FireplaceControl][0] = (byte)FireplaceMode.Manual;
             ble.Advance(TimeSpan.FromHours(7));             // whose fan ran 7 hours with the fire
+            ble.Values[G.FlameStatus][1] = 0x08;            // and whose maintenance is due
             GfpStorage.Settings.Code = GfpApp.DealerCode;     // the schedule is a dealer's
             try
             {
@@ -120,8 +121,6 @@ namespace UnitTest_Hmi
                 Until(() => ble.Values[G.MaintenanceDateRunninghours].AsSpan().SequenceEqual(Expect(day, 2500)), "schedule not set");
                 Assert.Contains("Entry: 2500", Do("show"));
 
-                // Nothing in the code sets IsMaintenanceExpired: it is set here; the next page shown has its icon.
-                ConsolePlatform.Invoke(() => Middleware.Interfaces.FenveDex.IsMaintenanceExpired = true);
                 Do("back");
                 MaintenanceOpen(Translations.ActiveFlue, "MaintenanceActiveFlue");
                 WaitFor($"Label: 7{Environment.NewLine}");
@@ -129,7 +128,6 @@ namespace UnitTest_Hmi
             }
             finally
             {
-                ConsolePlatform.Invoke(() => Middleware.Interfaces.FenveDex.IsMaintenanceExpired = false);
                 lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Remove(ble);
                 GfpStorage.Settings.Code = string.Empty;
             }

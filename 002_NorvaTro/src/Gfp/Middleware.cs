@@ -3,17 +3,25 @@ using NorvaTro.Gfp.Interfaces;
 namespace NorvaTro.Gfp
 {
     /// <summary>
-    /// Entry point between the screens and the controllers: Init creates the interface set the
+    /// Entry point between the screens and the controllers: Init clears the interface set the
     /// controllers fill and the screens bind to, Start starts the produced Gfp instance, CleanUp
     /// releases it. The methods return 0 on success and -1 otherwise.
     /// </summary>
     public static class Middleware
     {
-        public static MiddlewareInterfaces Interfaces { get; private set; } = new MiddlewareInterfaces();
+        public static MiddlewareInterfaces Interfaces { get; } = new MiddlewareInterfaces();
 
+        /// <summary>
+        /// The screens subscribe to the interfaces once (Application's maintenance icon), so the
+        /// set stays for the app's life and only its values start anew.
+        /// </summary>
         public static int Init()
         {
-            Interfaces = new MiddlewareInterfaces();
+            foreach (InterfaceBase face in new InterfaceBase[] { Interfaces.Effect, Interfaces.Fire, Interfaces.FenveDex, Interfaces.RoomSensor })
+            {
+                face.Reset();
+            }
+
             return 0;
         }
 

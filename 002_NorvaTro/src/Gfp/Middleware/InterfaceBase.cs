@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace NorvaTro.Gfp.Interfaces
@@ -39,6 +41,25 @@ namespace NorvaTro.Gfp.Interfaces
             }
 
             NotifyProperty(propertyName);
+        }
+
+        /// <summary>
+        /// Gives every value back the start value a new instance has and lets go of the values the
+        /// last controllers handed in; the subscribers stay.
+        /// </summary>
+        internal void Reset()
+        {
+            foreach (var value in forwarded.Keys)
+            {
+                value.PropertyChanged -= OnValueChanged;
+            }
+
+            forwarded.Clear();
+            var fresh = Activator.CreateInstance(GetType());
+            foreach (var field in GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                field.SetValue(this, field.GetValue(fresh));
+            }
         }
 
         void OnValueChanged(object sender, PropertyChangedEventArgs e) => NotifyProperty(forwarded[(INotifyPropertyChanged)sender]);

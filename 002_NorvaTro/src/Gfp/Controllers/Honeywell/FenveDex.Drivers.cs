@@ -43,6 +43,13 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         /// </summary>
         int configurationUpdateCounter = -1;
 
+        /// <summary>
+        /// While a diagnostics page keeps DiagnosticAutoUpdate set, its data is asked for again every
+        /// 5 s, as Room polls the room sensor.
+        /// </summary>
+        const int DiagnosticAutoUpdateInterval = 5000;
+        System.Threading.Timer diagnosticAutoUpdateTimer;
+
         ICollection<GfpError> deviceMessages = new List<GfpError>();
         readonly List<GfpError> appMessages = new List<GfpError>();
 
@@ -112,10 +119,12 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             }
             // The comm channel only notifies; its replies are read per command.
             Shared.RequestNetworkTransmission(this, virtualCommChannelDrv, TransmissionType.Register);
+            (diagnosticAutoUpdateTimer ??= new System.Threading.Timer(_ => Shared.ScheduledAction(RefreshController))).Change(DiagnosticAutoUpdateInterval, DiagnosticAutoUpdateInterval);
         }
 
         internal override int OnDisconnected()
         {
+            diagnosticAutoUpdateTimer?.Change(-1, -1);
             foreach (var driver in CharacteristicDrivers.Append(virtualCommChannelDrv))
             {
                 Shared.CharacteristicDriverUnsubscribe(driver);
@@ -179,6 +188,14 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                     break;
                 case "UpdatePowerDiagnostics":
                     CommChannelRequest(name, CommandId.CMD_CTRL_POWER_DIAGNOSE, Array.Empty<byte>());
+                    // An open E-Fire unit page: that unit's live data, asked with its sub id in the
+                    // EH diagnose live frame.
+                    foreach (var (open, unit) in new[] { (Middleware.Interfaces.FenveDex.IsDiagnoseEFireAutoUpdateMaster, EhFpconfigTransducerSubId.Master), (Middleware.Interfaces.FenveDex.IsDiagnoseEFireAutoUpdateSlave, EhFpconfigTransducerSubId.Slave) })
+                    {
+                        var live = new byte[EhDiagnoseLive.Length];
+                        live[EhDiagnoseLive.IndexSubId] = (byte)unit;
+                        if (open) CommChannelRequest(name, CommandId.CMD_CTRL_EH_DIAGNOSE_LIVE, live);
+                    }
                     break;
                 case nameof(ResetData):
                     CommChannelRequest(name, CommandId.CMD_CTRL_RESET_DATA, Conversions.GetResetFlags(requestedResetFlags));

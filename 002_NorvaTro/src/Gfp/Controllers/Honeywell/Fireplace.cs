@@ -225,6 +225,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Warning.SetReceivedValue((flags & 0x02) != 0);
             Error.SetReceivedValue((flags & 0x04) != 0);
             Maintenance.SetReceivedValue((flags & 0x08) != 0);
+            Middleware.Interfaces.FenveDex.IsMaintenanceExpired = Maintenance.Value == true;
             NoStartWarning.SetReceivedValue((flags & 0x10) != 0);
             UpdateAvailableModes();
         }

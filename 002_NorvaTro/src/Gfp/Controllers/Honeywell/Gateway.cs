@@ -71,15 +71,18 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 return;
             }
             ResetErrorHistoryDate = reply.GetDateTime();
-            bool unit2 = false;
+            bool unit1 = false, unit2 = false;
             for (int i = ResetDateLength; i + EntryLength <= reply.Length; i += EntryLength)
             {
                 if (reply.GetUint16(i) == (uint)(SysDiagnoseProductId.EFire + (int)SysDiagnoseSubId.Slave1) && reply.GetByte(i + 2) != 0)
                 {
                     unit2 = true;
                 }
+                // The E-Fire's first unit (sub id Master) is the one the monitoring pages show.
+                unit1 |= reply.GetUint16(i) == (uint)(SysDiagnoseProductId.EFire + (int)SysDiagnoseSubId.Master) && reply.GetByte(i + 2) != 0;
             }
             IsEFireUnit2Connected = unit2;
+            Middleware.Interfaces.FenveDex.IsEFireConnected = unit1;
         }
     }
 }
