@@ -131,6 +131,12 @@ namespace UnitTest_Hmi
                 var effect = GfpApp.Gfp.Effect;
                 Until(() => ble.Values[GattTable.EffectControl][11] == 1 && effect.MoodIntensity.Value > 50 && ble.Values[GattTable.EffectControl][9] == effect.MoodIntensity.Value, "auto start or intensity not written");
                 var intensity = effect.MoodIntensity.Value;
+                Do("back");     // rows this fireplace doesn't have: no crash, nothing to enable or write
+                Do($"tap {Number(SettingsTap(list, Translations.BottomLighting, "SettingsToggleStrip1"), $"Button: {Translations.ActionSheetTrue}")}");
+                Assert.Contains("== SettingsToggleStrip1 ==", WaitFor(" =="));
+                Assert.False(NorvaTro.Gfp.Middleware.Interfaces.Fire.IsStrip1Used.Available);
+                Do("back");
+                Assert.Contains($"{Translations.HighPower} (disabled)", SettingsTap(list, Translations.RcHeat, "SettingsToggleRcHeat"));
 
                 Leave();    // the next start reads them back from the fireplace
                 StartApp();
