@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using NorvaTro.Gfp;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Languages;
@@ -15,8 +16,14 @@ namespace UnitTest_Hmi
     /// <summary>Calibration, resets and maintenance, from the menu of a connected fireplace.</summary>
     public partial class AppTests
     {
-        /// <summary>Taps the row holding the text and waits for the page it opens.</summary>
-        string MaintenanceOpen(string row, string page) { Do($"tap {Number(WaitFor(row), row)}"); return WaitFor($"== {page} =="); }
+        /// <summary>Taps the row holding the text, once it is enabled, and waits for the page it opens.</summary>
+        string MaintenanceOpen(string row, string page)
+        {
+            string shown = null;
+            Until(() => (shown = Do("show")).Split('\n').Any(line => line.Contains(row) && !line.Contains("(disabled)")), $"'{row}' not enabled");
+            Do($"tap {Number(shown, row)}");
+            return WaitFor($"== {page} ==");
+        }
 
         /// <summary>Waits, sending no command (which would answer it), for an alert or a choice to show.</summary>
         void MaintenanceAwait(string text) =>
