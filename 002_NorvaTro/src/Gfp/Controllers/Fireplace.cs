@@ -302,10 +302,9 @@ namespace NorvaTro.Gfp.Controllers
 
         public void CalibrateVolume()
         {
-            // The calibration time request is queued first; the local state below is preset only
-            // when the device reports the running flag as available.
-            Shared.ScheduledAction(() => UpdateRequest(nameof(VolumeCalibrationTime)));
-
+            // The local state is preset only when the device reports the running flag as
+            // available, and before the calibration time request is queued, so a quick reply is
+            // not overwritten by it.
             if (VolumeCalibrationRunning.Available)
             {
                 // The previous result is cleared and the elapsed time zeroed so that stale values
@@ -314,6 +313,8 @@ namespace NorvaTro.Gfp.Controllers
                 VolumeCalibrationTime.SetReceivedValue(0d, true);
                 VolumeCalibrationRunning.SetReceivedValue(true, true);
             }
+
+            Shared.ScheduledAction(() => UpdateRequest(nameof(VolumeCalibrationTime)));
         }
 
         internal void UpdateAvailableModes()
