@@ -53,8 +53,8 @@ namespace UnitTest_Hmi
             SafetyTurn(180, 110);     // 67, about the middle of 50..85
             Until(() => SafetyBle(ble, G.GfpConfig, 0, 2) == 6700, "max controller temperature not set");
             Do("back");
-            page = Do($"tap {Number(WaitFor("Max controller temperature 67"), "Thermostat full power enabled")}");
-            Do($"tap {Number(page, "Off")}");
+            Do($"tap {Number(WaitFor("Max controller temperature 67"), "Thermostat full power enabled")}");
+            Do($"tap {Number(WaitFor("== SettingsTogglePower =="), "Off")}");
             Until(() => SafetyBle(ble, G.GfpConfig, 2) == 8, "full power not switched off");
             Do("back");
             page = WaitFor("Thermostat full power enabled Off");

@@ -157,7 +157,7 @@ namespace UnitTest_Hmi
             Do($"tap {Number(WaitFor("== Pairing =="), "Button")}");
             Do($"tap {Number(WaitFor(ble.Name), ble.Name)}");
             var page = WaitFor("== Control ==");
-            Until(() => GfpApp.Gfp?.IsConnected == true && GfpApp.Gfp.Fireplace.FireplaceMode.HasValue, "not connected");
+            Until(() => GfpApp.Gfp?.IsConnected == true && GfpApp.Gfp.Fireplace.FireplaceMode.HasValue && GfpApp.Gfp.Fireplace.NoStartWarning.HasValue, "not connected");    // the footer's modes take a touch
             return page;
         }
 
