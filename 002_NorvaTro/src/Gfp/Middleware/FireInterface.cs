@@ -8,6 +8,8 @@ namespace NorvaTro.Gfp.Interfaces
     /// </summary>
     public class FireInterface : InterfaceBase, IFire
     {
+        // The settings below that are given a name only start unavailable, whichever fireplace
+        // is connected; a controller that carries one replaces it.
         public GfpProperty<RunningMode> RunningMode { get; internal set => Set(ref field, value); }
         public GfpProperty<uint> StepValue { get; internal set => Set(ref field, value); }
         /// <summary>
@@ -18,26 +20,26 @@ namespace NorvaTro.Gfp.Interfaces
         public StepType StepType => stepType;
         public uint PatternIdIgnoreNullCounter { get; set; }
         public GfpProperty<MoodEditTransition> FlameLedTransition { get; internal set => Set(ref field, value); }
-        public GfpProperty<uint> FanSpeed { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsRcHeatMax { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsTransducersMax { get; internal set => Set(ref field, value); }
-        public GfpProperty<int> TransducerCalibration { get; internal set => Set(ref field, value); }
-        public GfpProperty<ActiveTransducer> TransducerUsedMaster { get; internal set => Set(ref field, value); }
-        public GfpProperty<ActiveTransducer> TransducerUsedSlave { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsStrip1Used { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsStrip2Used { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsStrip3Used { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsStrip4Used { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsAudioUsed { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsHeatingFlameFollowingMax { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsFpType800 { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsFpType1050 { get; internal set => Set(ref field, value); }
-        public GfpProperty<bool> IsFpType1300 { get; internal set => Set(ref field, value); }
+        public GfpProperty<uint> FanSpeed { get; internal set => Set(ref field, value); } = new GfpProperty<uint>(nameof(FanSpeed));
+        public GfpProperty<bool> IsRcHeatMax { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsRcHeatMax));
+        public GfpProperty<bool> IsTransducersMax { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsTransducersMax));
+        public GfpProperty<int> TransducerCalibration { get; internal set => Set(ref field, value); } = new GfpProperty<int>(nameof(TransducerCalibration));
+        public GfpProperty<ActiveTransducer> TransducerUsedMaster { get; internal set => Set(ref field, value); } = new GfpProperty<ActiveTransducer>(nameof(TransducerUsedMaster));
+        public GfpProperty<ActiveTransducer> TransducerUsedSlave { get; internal set => Set(ref field, value); } = new GfpProperty<ActiveTransducer>(nameof(TransducerUsedSlave));
+        public GfpProperty<bool> IsStrip1Used { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsStrip1Used));
+        public GfpProperty<bool> IsStrip2Used { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsStrip2Used));
+        public GfpProperty<bool> IsStrip3Used { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsStrip3Used));
+        public GfpProperty<bool> IsStrip4Used { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsStrip4Used));
+        public GfpProperty<bool> IsAudioUsed { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsAudioUsed));
+        public GfpProperty<bool> IsHeatingFlameFollowingMax { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsHeatingFlameFollowingMax));
+        public GfpProperty<bool> IsFpType800 { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsFpType800));
+        public GfpProperty<bool> IsFpType1050 { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsFpType1050));
+        public GfpProperty<bool> IsFpType1300 { get; internal set => Set(ref field, value); } = new GfpProperty<bool>(nameof(IsFpType1300));
         public GfpProperty<bool> IsActiveFlueConnected { get; internal set => Set(ref field, value); }
         public GfpProperty<uint> ActiveFlueRestrictor { get; internal set => Set(ref field, value); }
         public GfpProperty<double> ActiveFlueCO2 { get; internal set => Set(ref field, value); }
-        public GfpProperty<uint> ActiveFluePressureRunning { get; internal set => Set(ref field, value); }
-        public GfpProperty<uint> ActiveFlueMinPressureRunning { get; internal set => Set(ref field, value); }
+        public GfpProperty<uint> ActiveFluePressureRunning { get; internal set => Set(ref field, value); } = new GfpProperty<uint>(nameof(ActiveFluePressureRunning));
+        public GfpProperty<uint> ActiveFlueMinPressureRunning { get; internal set => Set(ref field, value); } = new GfpProperty<uint>(nameof(ActiveFlueMinPressureRunning));
         public GfpProperty<bool> IsActiveFlueFitnessProgramActive { get; internal set => Set(ref field, value); }
         public GfpProperty<int> ActiveFluePressureOffset { get; internal set => Set(ref field, value); }
         public bool IsActiveFlueMeasureDataActual { get; internal set => Set(ref field, value); }

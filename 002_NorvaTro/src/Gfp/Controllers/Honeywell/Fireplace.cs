@@ -87,20 +87,6 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.Fire.StepValue = new GfpProperty<uint>(nameof(Middleware.Interfaces.Fire.StepValue), WriteRequest, UpdateRequest, 0, 100, AccessLevel.User, false, true);
             Middleware.Interfaces.Fire.RunningMode = new GfpProperty<RunningMode>(nameof(Middleware.Interfaces.Fire.RunningMode)) { ReadOnly = true };
             Middleware.Interfaces.Fire.IsActiveFlueConnected = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsActiveFlueConnected)) { ReadOnly = true };
-            // The effect settings pages read these; no characteristic of this controller carries them, so they stay unavailable.
-            Middleware.Interfaces.Fire.FanSpeed = new GfpProperty<uint>(nameof(Middleware.Interfaces.Fire.FanSpeed));
-            Middleware.Interfaces.Fire.IsRcHeatMax = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsRcHeatMax));
-            Middleware.Interfaces.Fire.IsTransducersMax = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsTransducersMax));
-            Middleware.Interfaces.Fire.TransducerCalibration = new GfpProperty<int>(nameof(Middleware.Interfaces.Fire.TransducerCalibration));
-            Middleware.Interfaces.Fire.IsStrip1Used = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsStrip1Used));
-            Middleware.Interfaces.Fire.IsStrip2Used = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsStrip2Used));
-            Middleware.Interfaces.Fire.IsStrip3Used = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsStrip3Used));
-            Middleware.Interfaces.Fire.IsStrip4Used = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsStrip4Used));
-            Middleware.Interfaces.Fire.IsAudioUsed = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsAudioUsed));
-            Middleware.Interfaces.Fire.IsFpType800 = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsFpType800));
-            Middleware.Interfaces.Fire.IsFpType1050 = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsFpType1050));
-            Middleware.Interfaces.Fire.IsFpType1300 = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsFpType1300));
-            Middleware.Interfaces.Fire.IsHeatingFlameFollowingMax = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsHeatingFlameFollowingMax));
             AddDisposableProperties();
             FireplaceName.SetReceivedValue(storedFp.FireplaceName);
 
