@@ -44,8 +44,10 @@ namespace UnitTest_Hmi
         void Leave()
         {
             if (screen == null) return;
+            if (Do("show").Contains("== Menu =="))
+                Do("menu");     // a menu left open is closed first
             ConsolePlatform.Invoke(() => GfpApp.ReplaceView<NorvaTro.Gfp.Hmi.Views.Fireplaces>());
-            for (var watch = Stopwatch.StartNew(); (!Do("show").Contains("== Fireplaces ==") || GfpApp.Gfp != null) && watch.ElapsedMilliseconds < 10000; ) Thread.Sleep(50);
+            for (var watch = Stopwatch.StartNew(); (!Do("show").Contains("== Fireplaces ==") || GfpApp.Gfp != null) && watch.ElapsedMilliseconds < 30000; ) Thread.Sleep(50);
             Do("sleep");
             FpScan.Instance.StopScan();     // as the list's page would on going: the next app does not get it back
             screen.Dispose();
