@@ -1,4 +1,7 @@
 using System;
+using System.Globalization;
+using System.IO;
+using NorvaTro.Gfp.Services;
 using NorvaTro.Gfp;
 using NorvaTro.Stubs;
 using NorvaTro.Stubs.Forms;
@@ -7,14 +10,14 @@ namespace NorvaTro.Example
 {
     /// <summary>
     /// Starts the app as a phone would, with a Bluetooth fireplace in reach of the stand-in radio
-    /// (its name from BLE_FIREPLACE), and hands the screen to the console.
+    /// (its name from BLE_FIREPLACE, and its settings below), and hands the screen to the console.
     /// </summary>
     public static class Program
     {
         public static void Main()
         {
             Host.Start();
-            Host.Radio.Fireplaces.Add(new BleFireplace(Environment.GetEnvironmentVariable("BLE_FIREPLACE") ?? "Bluetooth fireplace"));
+            Host.Radio.Fireplaces.Add(Fireplace());
             ConsolePlatform.Invoke(() =>
             {
                 Xamarin.Forms.Application.Current = new App();
@@ -22,6 +25,28 @@ namespace NorvaTro.Example
             });
             using var screen = new ConsoleScreen(Console.Out);
             screen.Run(Console.In);
+        }
+
+        /// <summary>
+        /// The Bluetooth fireplace from the settings beside BLE_FIREPLACE: its type (an electric or
+        /// water fireplace has an E-Fire unit), flame width steps, active error (hex error list
+        /// word) and maintenance date. It keeps the phones paired with it in the data folder.
+        /// </summary>
+        static BleFireplace Fireplace()
+        {
+            static string Setting(string name) => Environment.GetEnvironmentVariable("BLE_FIREPLACE" + name);
+            var type = Enum.TryParse(Setting("_TYPE"), true, out FireplaceType kind) ? kind : FireplaceType.Gas;
+            var fireplace = new BleFireplace(Setting("") ?? "Bluetooth fireplace", type);
+            fireplace.PairedFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), $"{fireplace.Id}.paired");
+            if (type == FireplaceType.Electric || type == FireplaceType.WaterManagementFireplace)
+                fireplace.EFire[0] = new EFireUnit();
+            if (byte.TryParse(Setting("_STEPS"), out byte steps))
+                fireplace.SetWidthSteps(steps);
+            if (ushort.TryParse(Setting("_ERROR"), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ushort error))
+                fireplace.SetActiveError(error);
+            if (DateTime.TryParse(Setting("_MAINTENANCE"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
+                fireplace.SetMaintenanceDate(date);
+            return fireplace;
         }
     }
 }

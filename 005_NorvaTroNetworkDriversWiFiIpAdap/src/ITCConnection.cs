@@ -117,8 +117,9 @@ namespace NorvaTro.NetworkDrivers.WiFiIpAdapter
                         return (IOTCM_ERRORCODES)reply.CommandData1;
                     }
                 }
-                catch (OperationCanceledException)
+                catch (Exception ex) when (ex is OperationCanceledException || ex is SocketException { SocketErrorCode: SocketError.ConnectionRefused or SocketError.ConnectionReset })
                 {
+                    // A host whose link is closed refuses at once: as unreachable as a silent one.
                     Failed(IOTCM_ERRORCODES.IOTCMERR_MESSAGETIMEOUT, $"No reply to {message.CommandId:X} within {TimeOutReceive} ms", ItcError.E6);
                     return IOTCM_ERRORCODES.IOTCMERR_MESSAGETIMEOUT;
                 }

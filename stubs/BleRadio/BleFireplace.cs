@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -42,7 +43,8 @@ namespace NorvaTro.Stubs
         /// <summary>Writes that change no configuration, so they leave the configuration counter alone.</summary>
         static readonly Guid[] Operation = { G.FireplaceControl, G.EffectControl, G.EffectMoodSettings, G.Rtc, G.ActiveAndHistoryErrors };
 
-        public readonly Guid Id = Guid.NewGuid();
+        /// <summary>The fireplace's own id, which follows from its name.</summary>
+        public readonly Guid Id;
         public int Rssi = -60;
         public bool Pairing = true;
         /// <summary>Interference: the next frame sent on this characteristic arrives with a wrong checksum.</summary>
@@ -57,6 +59,7 @@ namespace NorvaTro.Stubs
         public readonly Dictionary<byte, EFireUnit> EFire = new();
         /// <summary>Paired phones: device name and control secret.</summary>
         public readonly Dictionary<string, byte[]> Paired = new();
+        string pairedFile;
         /// <summary>The comm channel commands received, in order.</summary>
         internal readonly System.Collections.Concurrent.ConcurrentQueue<CommandId> Commands = new();
 
@@ -72,13 +75,14 @@ namespace NorvaTro.Stubs
 
         public BleFireplace(string name, FireplaceType type = FireplaceType.Gas, byte interfaceId = 1)
         {
+            Id = new Guid(MD5.HashData(Encoding.UTF8.GetBytes(name)));
             Values[G.Id] = new byte[16];
             Values[G.Id][0] = (byte)((int)type << 4 | interfaceId);
             Values[G.Encryption] = new byte[30];
             Values[G.DeviceName] = Text(24, name);
             Values[G.OemName] = Text(32, "Stand-in Fireplaces");
             Values[G.ProductionInstallDates] = new DateTime(2023, 4, 5).DateTimeToByte().Concat(new DateTime(2023, 9, 1).DateTimeToByte()).ToArray();
-            Values[G.DeviceInfo1] = Text(128, "BLE-1");
+            Values[G.DeviceInfo1] = Text(128, "BLE-1".PadRight(32, '\0') + "31415");     // model and serial number
             Values[G.DeviceInfo2] = new byte[128];
             Values[G.Identification] = Bytes(29, (1, 0x0102, 2), (3, 3, 2), (5, 0x27, 2), (7, interfaceId, 1), (9, 31415, 4));
             Values[G.ConfigStatus] = new byte[2];
@@ -91,6 +95,8 @@ namespace NorvaTro.Stubs
             Values[G.StartFlushConfig] = Bytes(9, (0, 50, 1), (1, 0xFF, 1), (3, 20, 1), (4, 0xFF, 1), (7, 60, 2));
             Values[G.EnergySavingSettings] = Bytes(6, (1, 4, 1), (3, 100, 2), (5, 10, 1));
             Values[G.FireplaceControl] = Bytes(22, (1, 0xFF, 4), (16, 4, 1));
+            modeSettings[(byte)FireplaceMode.Manual] = new byte[] { 0, 0, 0, 0, 100 };          // the lowest step, full flame
+            modeSettings[(byte)FireplaceMode.Thermostat] = new byte[] { 0, 0, 0, 0x07, 0xD0 };  // no clock program, 20 degrees
             Values[G.FlameStatus] = new byte[2];
             Values[G.ClimateStruct] = Bytes(9, (0, 0x0F, 1), (1, 2050, 2), (3, 4500, 2), (5, 10130, 2), (7, 50, 2));
             Values[G.ClimateCalibration] = new byte[8];
@@ -118,6 +124,19 @@ namespace NorvaTro.Stubs
 
         public DateTime Clock => DateTime.Now + ClockOffset;
 
+        /// <summary>The file that keeps the paired phones between runs (none when null): set, it gives back those it holds.</summary>
+        public string PairedFile
+        {
+            get => pairedFile;
+            set
+            {
+                pairedFile = value;
+                lock (gate)
+                    foreach (var line in File.Exists(value) ? File.ReadAllLines(value) : Array.Empty<string>())
+                        Paired[line.Split('\t')[0]] = Convert.FromBase64String(line.Split('\t')[1]);
+            }
+        }
+
         /// <summary>Lets time pass: the fire burns at its nominal power while it is on, and the counters and this month's table grow.</summary>
         public void Advance(TimeSpan elapsed)
         {
@@ -140,6 +159,28 @@ namespace NorvaTro.Stubs
                 Add(month, (Clock.Day - 1) * 4 + 2, burning ? hours : 0, 2);
                 if ((Values[G.FirePlaceConfig][2] & 0x80) != 0)     // an active flue (config byte 2, bit 7): its fan runs while the fire burns
                     Add(Record(CommandId.CMD_CTRL_ACTIVEFLUE_MAINTENANCE, 0, 16), 2, burning ? hours : 0, 4);
+            }
+        }
+
+        /// <summary>The burner's flame width steps: 0 none, 1 a single and 2 a duo step base.</summary>
+        public void SetWidthSteps(byte steps)
+        {
+            lock (gate) Values[G.FireplaceControl][17] = steps;
+        }
+
+        /// <summary>Makes an error list word (level and code: 0xC047 is error 71) the active message.</summary>
+        public void SetActiveError(ushort word)
+        {
+            lock (gate) Put(Values[G.ActiveAndHistoryErrors], 122, word, 2);
+        }
+
+        /// <summary>Sets the date the next maintenance is due.</summary>
+        public void SetMaintenanceDate(DateTime date)
+        {
+            lock (gate)
+            {
+                Put(Values[G.MaintenanceDateRunninghours], 0, date.Year, 2);
+                (Values[G.MaintenanceDateRunninghours][2], Values[G.MaintenanceDateRunninghours][3]) = ((byte)date.Month, (byte)date.Day);
             }
         }
 
@@ -166,6 +207,9 @@ namespace NorvaTro.Stubs
             {
                 if (characteristic == G.Rtc)
                     Values[G.Rtc] = Clock.DateTimeToByte();
+                var maintenance = Values[G.MaintenanceDateRunninghours];
+                if (characteristic == G.FlameStatus && maintenance[2] != 0 && new DateTime(maintenance.GetInt16(0), maintenance[2], maintenance[3]) <= Clock)
+                    Values[G.FlameStatus][1] |= 0x08;       // a maintenance date that has passed: maintenance is due
                 var value = Values[characteristic];
                 if (characteristic == G.Id)
                     return value.ToArray();
@@ -233,6 +277,8 @@ namespace NorvaTro.Stubs
             {
                 var secret = RandomNumberGenerator.GetBytes(16);
                 Paired[Encoding.UTF8.GetString(rest)] = secret;
+                if (PairedFile != null)
+                    File.WriteAllLines(PairedFile, Paired.Select(p => $"{p.Key}\t{Convert.ToBase64String(p.Value)}"));
                 challenge[9] = 1;
                 Put(challenge, 10, (long)EncryptionVersion.Version1, 4);
                 secret.CopyTo(challenge, 14);
@@ -276,6 +322,8 @@ namespace NorvaTro.Stubs
                 data[0] = old[0];
             else if (characteristic == G.Rtc)
                 ClockOffset = data.GetDateTime() - DateTime.Now;
+            else if (characteristic == G.MaintenanceDateRunninghours)
+                changed.Add(G.FlameStatus);
             Values[characteristic] = data;
             changed.Add(characteristic);
             if (!Operation.Contains(characteristic))

@@ -16,6 +16,7 @@ namespace NorvaTro.Stubs.Forms
 	/// A console screen for Application.Current. Commands: tap N, touch N X Y [pressed|moved|released], type N TEXT,
 	/// slide N VALUE, back, menu, snap N FILE.png, sleep, resume, show, quit. A pending alert or action sheet takes the next line as its answer.
 	/// A date picker (a view with a settable DateTime Date) shows as "Date" and takes `type N yyyy-MM-dd`.
+	/// A chart (a view with Series) prints each visible series' points.
 	/// A canvas view (SKCanvasView) is touched through its public bool SendTouch(SKTouchAction, SKPoint) and drawn to a file through its public Snap(string file).
 	/// </summary>
 	public sealed class ConsoleScreen : IDisposable
@@ -401,6 +402,18 @@ namespace NorvaTro.Stubs.Forms
 				Add(element, -1, "Date" + tap, $"{DateOf(element).GetValue(element):yyyy-MM-dd}");
 				return;
 			}
+			if (element.GetType().GetProperty("Series")?.GetValue(element) is IEnumerable series)
+			{
+				// A chart: each visible series as its points, the x label and the value, a line each.
+				foreach (object line in series)
+					if (Read(line, "IsVisible") is true)
+					{
+						output.WriteLine($"Series: {Read(line, "Label")}");
+						foreach (object point in Read(line, "ItemsSource") as IEnumerable ?? new object[0])
+							output.WriteLine(FormattableString.Invariant($"  {Read(point, (string)Read(line, "XBindingPath"))}: {Read(point, (string)Read(line, "YBindingPath"))}"));
+					}
+				return;
+			}
 			if (IsCanvas(element.GetType()))
 				Add(element, -1, "Canvas" + tap, FormattableString.Invariant($"{((View)element).Width:0}x{((View)element).Height:0}"));
 			else if (tappable)
@@ -408,6 +421,8 @@ namespace NorvaTro.Stubs.Forms
 			foreach (var child in ((IElementController)element).LogicalChildren.ToList())
 				Walk(child, quiet || tappable);
 		}
+
+		static object Read(object source, string property) => source?.GetType().GetProperty(property ?? "")?.GetValue(source);
 
 		/// <summary>The date a date picker (a view with a settable DateTime Date) shows, or null.</summary>
 		static PropertyInfo DateOf(object view) =>

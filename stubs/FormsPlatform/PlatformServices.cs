@@ -147,7 +147,7 @@ namespace NorvaTro.Stubs.Forms
 	/// <summary>The app's private storage: a folder in this user's local application data.</summary>
 	sealed class FolderStorage : IIsolatedStorageFile
 	{
-		static readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+		static readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
 			Assembly.GetEntryAssembly()?.GetName().Name ?? "app");
 
 		static string Full(string path) => Path.Combine(root, path);

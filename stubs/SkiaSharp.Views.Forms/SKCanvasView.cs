@@ -67,6 +67,13 @@ namespace SkiaSharp.Views.Forms
 
 		bool drawn;
 
+		/// <summary>A new size shows anew: the next touch first draws the canvas at that size.</summary>
+		protected override void OnSizeAllocated(double width, double height)
+		{
+			base.OnSizeAllocated(width, height);
+			drawn = false;
+		}
+
 		SKSurface Draw()
 		{
 			drawn = true;

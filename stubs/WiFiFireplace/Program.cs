@@ -10,7 +10,8 @@ namespace NorvaTro.Stubs
     /// Starts a WiFiFireplace and runs until killed. Settings, each an option or else an
     /// environment variable: --name/FIREPLACE_NAME, --serial/FIREPLACE_SERIAL,
     /// --address/FIREPLACE_ADDRESS (announced and answered on), --discovery/FIREPLACE_DISCOVERY
-    /// (where announcements go), --room/FIREPLACE_ROOM (room temperature, °C).
+    /// (where announcements go), --room/FIREPLACE_ROOM (room temperature, °C), --burned/FIREPLACE_BURNED
+    /// (hours it burned at full flame before, up to now, which its counters and statistics hold).
     /// </summary>
     static class Program
     {
@@ -27,6 +28,13 @@ namespace NorvaTro.Stubs
             fireplace.SerialNumber = uint.Parse(Setting("--serial", "FIREPLACE_SERIAL", fireplace.SerialNumber));
             fireplace.DiscoveryAddress = IPAddress.Parse(Setting("--discovery", "FIREPLACE_DISCOVERY", fireplace.DiscoveryAddress));
             fireplace.RoomTemperature = double.Parse(Setting("--room", "FIREPLACE_ROOM", fireplace.RoomTemperature), CultureInfo.InvariantCulture);
+            var burned = double.Parse(Setting("--burned", "FIREPLACE_BURNED", 0), CultureInfo.InvariantCulture);
+            if (burned > 0)
+            {
+                (fireplace.Mode, fireplace.FlameHeight) = (FireMode.Manual, 100);
+                fireplace.Advance(TimeSpan.FromHours(burned));
+                fireplace.Mode = FireMode.Off;
+            }
             fireplace.Start(IPAddress.Parse(Setting("--address", "FIREPLACE_ADDRESS", IPAddress.Loopback)));
             Console.WriteLine($"{fireplace.Name} ({fireplace.SerialNumber}) answers on {fireplace.Address}:{ITCConnection.PortNumber}, announces to {fireplace.DiscoveryAddress}:{WiFiFireplace.DiscoveryPort}");
             Thread.Sleep(Timeout.Infinite);

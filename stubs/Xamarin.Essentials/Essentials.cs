@@ -1,6 +1,6 @@
 // Stands in for Xamarin.Essentials: the served package throws for every platform call. This holds
 // only the members the app calls, each doing the plain work on this machine; what a launcher,
-// browser or mail client is handed is recorded in a public list a test can read.
+// browser or mail client is handed is recorded in a public list a test can read, and shown as a line on the console.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +38,7 @@ namespace Xamarin.Essentials
         public static Task OpenAsync(string uri)
         {
             Opened.Add(new Uri(uri).ToString());
+            Console.WriteLine($"OPENED {Opened.Last()}");     // shown on the console screen
             return Task.CompletedTask;
         }
     }
@@ -50,6 +51,7 @@ namespace Xamarin.Essentials
         public static Task OpenAsync(string uri)
         {
             Opened.Add(new Uri(uri).ToString());
+            Console.WriteLine($"OPENED {Opened.Last()}");     // shown on the console screen
             return Task.CompletedTask;
         }
     }
@@ -70,6 +72,7 @@ namespace Xamarin.Essentials
         public static Task ComposeAsync(string subject, string body, params string[] to)
         {
             Composed.Add(new EmailMessage { Subject = subject, Body = body, To = to?.ToList() ?? new List<string>() });
+            Console.WriteLine($"MAIL to {string.Join(", ", Composed.Last().To)}: {subject}");
             return Task.CompletedTask;
         }
     }
@@ -146,7 +149,7 @@ namespace Xamarin.Essentials
     /// <summary>The app's files: package files beside the program, data in the user's data folder.</summary>
     public static class FileSystem
     {
-        public static string AppDataDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppInfo.Name);
+        public static string AppDataDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), AppInfo.Name);
 
         public static Task<Stream> OpenAppPackageFileAsync(string filename) =>
             Task.FromResult<Stream>(File.OpenRead(Path.Combine(AppContext.BaseDirectory, filename)));

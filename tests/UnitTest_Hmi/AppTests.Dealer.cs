@@ -30,13 +30,13 @@ namespace UnitTest_Hmi
             return Do($"type {Number(WaitFor("== AboutMe =="), "Entry")} {code}");
         }
 
-        /// <summary>From the list: pairs "Garden room", connects; returns the Pairing page.</summary>
-        string DealerPair(string list)
+        /// <summary>From the list: pairs the Bluetooth fireplace, connects; returns the Pairing page.</summary>
+        string DealerPair(string list, BleFireplace ble)
         {
             Do($"tap {Number(List(list), "Plusteken")}");
             var page = WaitFor("== Pairing ==");
             Do($"tap {Number(page, "Button")}");
-            Do($"tap {Number(WaitFor("Garden room"), "Garden room")}");
+            Do($"tap {Number(WaitFor(ble.Name), ble.Name)}");
             Until(() => GfpApp.Gfp?.IsConnected == true && GfpApp.Gfp.FenveDex.SoftwareId.Value > 0, "not connected");
             return page;
         }
@@ -50,7 +50,7 @@ namespace UnitTest_Hmi
         [Fact]
         public void DealerShowsTheFireplacesDealerAndSetsTheOneInTheSettings()
         {
-            var ble = new BleFireplace("Garden room");
+            var ble = new BleFireplace("Study");
             var record = ble.Values[G.DealerContact];
             foreach (var (text, i) in new[] { "Haard & Co", "+31201234567", "info@haard.example", "www.haard.example" }.Select((t, i) => (t, i)))
                 Encoding.UTF8.GetBytes(text).CopyTo(record, DealerSlots[i]);
@@ -62,7 +62,7 @@ namespace UnitTest_Hmi
                 foreach (var (field, text) in new[] { ("(Name)", "Me"), ("(Phone)", "020-7654321"), ("(Email)", "me@example.org") })
                     Do($"type {Number(page, field)} {text}");
                 Do("back");
-                DealerPair(Do("show"));
+                DealerPair(Do("show"), ble);
                 Do($"tap {Number(Do("menu"), Translations.Dealer)}");
                 page = WaitFor("www.haard.example");
                 Assert.Contains("Haard & Co", page);
@@ -113,7 +113,7 @@ namespace UnitTest_Hmi
         [Fact]
         public void TheCodeOnAboutMeRaisesTheLevelTheMenusFollowAndUserManagementAsksTheFireplace()
         {
-            var ble = new BleFireplace("Garden room");
+            var ble = new BleFireplace("Library");
             lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Add(ble);
             try
             {
@@ -126,7 +126,7 @@ namespace UnitTest_Hmi
                 Do("back");
                 Assert.Contains(Translations.MenuDiagnostics, Do("menu"));
                 Do("menu");
-                Assert.Contains("iconAccessLevelExpert.png", DealerPair(Do("show")));       // the level's toolbar icon
+                Assert.Contains("iconAccessLevelExpert.png", DealerPair(Do("show"), ble));       // the level's toolbar icon
 
                 Do($"tap {Number(Do("menu"), Translations.MenuDiagnostics)}");
                 page = WaitFor(Translations.UserManagement);

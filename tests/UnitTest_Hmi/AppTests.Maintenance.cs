@@ -56,12 +56,12 @@ namespace UnitTest_Hmi
                 {
                     var canvas = Number(MaintenanceOpen(row, page), "Canvas");
                     foreach (var action in new[] { "pressed", "moved", "released" })
-                        Do($"touch {canvas} 324 243 {action}");     // the dial's right: 3 of -5..5 %, 1.5 of -3..3 degrees
+                        Do($"touch {canvas} 324 243 {action}");     // the dial's right: 3 of -5..5 %, 1.8 of -3..3 degrees
                     Do("back");
                 }
                 short Offset(int at) => (short)(ble.Values[G.ClimateCalibration][at] << 8 | ble.Values[G.ClimateCalibration][at + 1]);
-                Until(() => Offset(0) == 150 && Offset(2) == 300, "offsets not set");
-                Assert.Contains($"{Translations.RoomTemperatureOffset} 1.5", WaitFor($"{Translations.HumidityOffset} 3.0"));
+                Until(() => Offset(0) == 180 && Offset(2) == 300, "offsets not set");
+                Assert.Contains($"{Translations.RoomTemperatureOffset} 1.8", WaitFor($"{Translations.HumidityOffset} 3.0"));
             }
             finally
             {

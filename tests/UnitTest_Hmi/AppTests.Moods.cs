@@ -1,4 +1,6 @@
+using NorvaTro.Gfp;
 using NorvaTro.Gfp.Controllers;
+using NorvaTro.Gfp.Interfaces;
 using NorvaTro.Gfp.Languages;
 using NorvaTro.Stubs;
 using Xunit;
@@ -7,21 +9,30 @@ using GfpApp = NorvaTro.Gfp.Application;
 
 namespace UnitTest_Hmi
 {
-    /// <summary>Fire patterns and mood lighting, from Control, against a Bluetooth fireplace.</summary>
+    /// <summary>Flame steps, fire patterns and mood lighting, from Control, against a Bluetooth fireplace.</summary>
     public partial class AppTests
     {
         [Fact]
-        public void MoodsChooseAPatternAndSetTheIntensityOnTheFireplace()
+        public void StepsAndMoodsChooseAStepAPatternAndTheIntensityOnTheFireplace()
         {
-            // An electric fireplace with a top light; its controller (software 0019) takes the pattern in its control record.
+            // An electric fireplace with a duo step base and a top light; its controller (software 0019) takes the pattern in its control record.
             var ble = new BleFireplace("Lounge", NorvaTro.Gfp.Services.FireplaceType.Electric);
+            ble.SetWidthSteps(2);
             ble.Values[G.Identification][6] = 0x19;
             ble.Values[G.EffectControl][3] = (byte)DetectedEffects.BelevingSpotBasic;
             try
             {
                 var canvas = Number(BleControl(ble), "Canvas");
                 Do($"touch {canvas} 45 600");       // switched on, the big icon opens the fire patterns
-                Until(() => GfpApp.Gfp.Fireplace.FlameState.Value == FlameState.On, "not switched on");
+                UntilShown(() => GfpApp.Gfp.Fireplace.FlameState.Value == FlameState.On && GfpApp.Gfp.Fireplace.FireplaceMode.Value == FireplaceMode.Manual && Middleware.Interfaces.Fire.StepType == StepType.Duo, "not switched on");
+                Do($"touch {canvas} 180 135");      // the step icon over the dial
+                var steps = Number(WaitFor("== Steps =="), "Canvas: 329");
+                Do($"touch {steps} 165 55");        // the middle step, on top of the arc
+                Until(() => ble.Values[G.FireplaceControl][4] == 2 && Middleware.Interfaces.Fire.StepValue.Value == 1, "step 1 not received or not read back");
+                Do($"touch {steps} 225 255");       // the last step, bottom right
+                Until(() => ble.Values[G.FireplaceControl][4] == 253 && Middleware.Interfaces.Fire.StepValue.Value == 2, "step 2 not received or not read back");
+                Do("back");
+                WaitFor("== Control ==");
                 Do($"touch {canvas} 180 280");
 
                 var patterns = Number(WaitFor("== FirePattern =="), "Canvas");

@@ -95,7 +95,7 @@ namespace UnitTest_Hmi
         [Fact]
         public void ModelAndProductIdNumberReachTheBluetoothFireplace()
         {
-            var ble = new BleFireplace("Garden room");
+            var ble = new BleFireplace("Sunroom");
             GfpStorage.Settings.Code = GfpApp.DealerCode;
             try
             {
@@ -117,7 +117,7 @@ namespace UnitTest_Hmi
         [Fact]
         public void EffectSettingsReachTheBluetoothFireplaceAndReadBack()
         {
-            var ble = new BleFireplace("Garden room");
+            var ble = new BleFireplace("Conservatory");
             try
             {
                 BleControl(ble);

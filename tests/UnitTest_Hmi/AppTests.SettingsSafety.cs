@@ -14,11 +14,12 @@ namespace UnitTest_Hmi
     public partial class AppTests
     {
         /// <summary>Pairs a Bluetooth fireplace at the dealer's level and opens its Settings; the test runs with it in reach.</summary>
-        void SafetyOpenBle(Action<BleFireplace, string> test)
+        void SafetyOpenBle(string name, Action<BleFireplace, string> test, byte widthSteps = 0)
         {
             string code = GfpStorage.Settings.Code;
             GfpStorage.Settings.Code = GfpApp.DealerCode;     // as the code typed on AboutMe leaves it for the next start
-            var ble = new BleFireplace("Garden room");
+            var ble = new BleFireplace(name);
+            ble.SetWidthSteps(widthSteps);
             try
             {
                 BleControl(ble);
@@ -46,7 +47,7 @@ namespace UnitTest_Hmi
         }
 
         [Fact]
-        public void SafetySettingsReachTheFireplaceAndReadBack() => SafetyOpenBle((ble, page) =>
+        public void SafetySettingsReachTheFireplaceAndReadBack() => SafetyOpenBle("Bedroom", (ble, page) =>
         {
             page = Do($"tap {Number(page, "Safety")}");
             page = Do($"tap {Number(WaitFor("Max controller temperature 70"), "Max controller temperature")}");
@@ -67,7 +68,7 @@ namespace UnitTest_Hmi
         });
 
         [Fact]
-        public void EcoSettingsReachTheFireplaceAndReadBack() => SafetyOpenBle((ble, page) =>
+        public void EcoSettingsReachTheFireplaceAndReadBack() => SafetyOpenBle("Guest room", (ble, page) =>
         {
             var fireplace = GfpApp.Gfp.Fireplace;
             page = Do($"tap {Number(page, "Energy saving")}");
@@ -85,7 +86,7 @@ namespace UnitTest_Hmi
         });
 
         [Fact]
-        public void BurnerAndIgnitionSettingsReachTheFireplaceAndReadBack() => SafetyOpenBle((ble, page) =>
+        public void BurnerAndIgnitionSettingsReachTheFireplaceAndReadBack() => SafetyOpenBle("Kitchen", (ble, page) =>
         {
             var fireplace = GfpApp.Gfp.Fireplace;
             page = Do($"tap {Number(page, "Burner config")}");
@@ -103,11 +104,13 @@ namespace UnitTest_Hmi
             SafetyTurn(324, 243);     // 80 of 0..100
             Until(() => SafetyBle(ble, G.StartFlushConfig, 0) == 80 && fireplace.IgniteVolume.Value == 80, "start height not set");
             Do("back");
-            WaitFor("Start height 80");
-        });
+            Do($"tap {Number(WaitFor("Start height 80"), "Start width")}");     // a duo step base: the width is a step
+            Do($"touch {Number(WaitFor("== SettingsPickerIgnite =="), "Canvas: 329")} 225 255");
+            Until(() => SafetyBle(ble, G.StartFlushConfig, 1) == 0xFD && fireplace.IgniteWidth.Value == 2, "start width not set to step 2 or not read back");
+        }, widthSteps: 2);
 
         [Fact]
-        public void DisplaySettingsAreShownAndTheLanguageTakesEffectAtTheNextStart() => SafetyOpenBle((ble, page) =>
+        public void DisplaySettingsAreShownAndTheLanguageTakesEffectAtTheNextStart() => SafetyOpenBle("Hall", (ble, page) =>
         {
             try
             {

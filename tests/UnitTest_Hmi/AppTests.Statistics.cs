@@ -1,41 +1,27 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using NorvaTro.Gfp;
 using NorvaTro.Gfp.Languages;
 using NorvaTro.Gfp.Services;
 using NorvaTro.Stubs;
-using NorvaTro.Stubs.Forms;
-using Syncfusion.SfChart.XForms;
 using Xunit;
-using Xamarin.Forms;
 using GfpApp = NorvaTro.Gfp.Application;
 
 namespace UnitTest_Hmi
 {
     public partial class AppTests
     {
-        /// <summary>The values the shown page's chart plots in its first series (its y member of each item).</summary>
-        static List<double> StatisticsChartValues()
-        {
-            List<double> values = null;
-            ConsolePlatform.Invoke(() =>
-            {
-                var page = ((FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
-                var series = page.LogicalChildren.SelectMany(StatisticsDescendants).OfType<SfChart>().First().Series[0];
-                values = ((series.ItemsSource as System.Collections.IEnumerable) ?? new object[0]).Cast<object>()
-                    .Select(item => Convert.ToDouble(item.GetType().GetProperty(series.YBindingPath).GetValue(item))).ToList();
-            });
-            return values;
-        }
-
-        static IEnumerable<Element> StatisticsDescendants(Element element) =>
-            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(StatisticsDescendants));
+        /// <summary>The values the shown chart plots in its first series, as the screen prints them.</summary>
+        List<double> StatisticsChartValues() =>
+            (Do("show").Split("Series: ").Skip(1).FirstOrDefault() ?? "").Split('\n').Skip(1).TakeWhile(line => line.StartsWith("  "))
+                .Select(line => double.Parse(line[(line.LastIndexOf(": ") + 2)..], CultureInfo.InvariantCulture)).ToList();
 
         [Fact]
         public void TheErrorIndicatorShowsTheFireplacesMessagesAndTheirActionsOpenTheirSettings()
         {
-            var ble = new BleFireplace("Hearth");
+            var ble = new BleFireplace("Fireside");
             var alarms = ble.Values[NorvaTro.Gfp.Controllers.Honeywell.GattTable.ActiveAndHistoryErrors];
             (alarms[122], alarms[123], alarms[124], alarms[125]) = (0xC0, 71, 0xA0, 1);     // error 71 and warning 1 active
             GfpStorage.Settings.Code = GfpApp.DealerCode;
@@ -63,7 +49,7 @@ namespace UnitTest_Hmi
         }
 
         [Fact]
-        public void StatisticsChartsTheFireplacesEnergyByDayWeekAndYear()
+        public void StatisticsChartsTheFireplacesEnergyByDayWeekYearAndDecade()
         {
             GfpStorage.Settings.Power = Power.Energy;   // kWh, as the fireplace counts it
             (Wifi.FlameHeight, Wifi.Mode) = (100, FireMode.Manual);
@@ -73,7 +59,7 @@ namespace UnitTest_Hmi
             Do("menu");
             Do($"tap {Number(WaitFor(Translations.Statistics), Translations.Statistics)}");     // shown once the software version is read
             var page = WaitFor("== Statistics ==");
-            foreach (var period in new[] { Translations.StatisticsLast24Hours, Translations.StatisticsWeek, Translations.StatisticsOverviewYear })
+            foreach (var period in new[] { Translations.StatisticsLast24Hours, Translations.StatisticsWeek, Translations.StatisticsOverviewYear, Translations.StatisticsDecade })
             {
                 Do($"tap {Number(page, period)}");
                 WaitFor("== StatisticsChart ==");

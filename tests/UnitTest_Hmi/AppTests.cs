@@ -13,6 +13,7 @@ using NorvaTro.Stubs;
 using NorvaTro.Stubs.Forms;
 using Xunit;
 using Xamarin.Essentials;
+using G = NorvaTro.Gfp.Controllers.Honeywell.GattTable;
 using GfpApp = NorvaTro.Gfp.Application;
 
 namespace UnitTest_Hmi
@@ -89,6 +90,14 @@ namespace UnitTest_Hmi
         {
             for (var watch = Stopwatch.StartNew(); !done(); Thread.Sleep(100))
                 Assert.True(watch.ElapsedMilliseconds < ms, what);
+        }
+
+        /// <summary>Waits until the values hold, then until the screen has followed them: their change reaches it through the main thread after they are set.</summary>
+        static void UntilShown(Func<bool> done, string what)
+        {
+            Until(done, what);
+            Thread.Sleep(300);
+            ConsolePlatform.Invoke(() => { });
         }
 
         /// <summary>The number of the element whose line holds the text.</summary>
@@ -224,11 +233,11 @@ namespace UnitTest_Hmi
         [Fact]
         public void StoredFireplacesAreSelectedRenamedForgottenOrFoundUnreachable()
         {
-            // Den answers at 127.0.0.6; at 127.0.0.7 a socket takes the HELLO but never answers.
+            // Den answers at 127.0.0.6; at 127.0.0.7 a socket takes the HELLO but never answers; at 127.0.0.8 nothing listens, so the HELLO is refused.
             Den.Start(IPAddress.Parse("127.0.0.6"));
             using var silent = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.7"), NorvaTro.NetworkDrivers.WiFiIpAdapter.ITCConnection.PortNumber));
             StoredFp Stored(string name, uint serial, byte last) => new StoredFp { FpType = FpType.WiFi, FireplaceName = name, SerialNr = serial, IpAddress = new byte[] { 127, 0, 0, last }, FpState = FpState.Known | FpState.Paired };
-            GfpStorage.SaveFireplace(GfpStorage.Fireplaces.Append(Stored("Den", 6161, 6)).Append(Stored("Attic", 7171, 7)));
+            GfpStorage.SaveFireplace(GfpStorage.Fireplaces.Append(Stored("Den", 6161, 6)).Append(Stored("Attic", 7171, 7)).Append(Stored("Porch", 8181, 8)));
             FpScan.Instance.Init();
 
             var page = Fireplaces();
@@ -247,6 +256,8 @@ namespace UnitTest_Hmi
             page = Do($"tap {int.Parse(Number(page, "Den corner")) + 1}");     // its Delete action
             Until(() => !(page = Do("show")).Contains("Den") && !GfpStorage.Fireplaces.Any(f => f.SerialNr == Den.SerialNumber), "not forgotten");
             Do($"tap {Number(page, "Attic")}");
+            Do($"touch {Number(WaitFor("== PairingDisconnected =="), "Canvas")} 180 280");     // leads to the list and pairing
+            Do($"tap {Number(List(WaitFor("== Pairing ==")), "Porch")}");
             WaitFor("== PairingDisconnected ==");
         }
 
@@ -292,6 +303,39 @@ namespace UnitTest_Hmi
             Until(() => GfpApp.Gfp.Room.Temperature.Value == 20.5, "the room temperature does not follow", 25000);
             Do($"touch {canvas} 45 600");
             Until(() => Wifi.Mode == FireMode.Off, "not switched off");
+        }
+
+        [Fact]
+        public void ABluetoothFireplaceTakesTheThermostatOnlyWithItsRoomSensorOn()
+        {
+            var without = new BleFireplace("Snug");
+            without.Values[G.ClimateStruct][0] = 0x0E;     // no room temperature sensor
+            var with = new BleFireplace("Nook");
+            try
+            {
+                string SwitchedOn(BleFireplace ble, string list = null)
+                {
+                    var page = Number(BleControl(ble, list), "Canvas");
+                    Do($"touch {page} 45 600");     // the thermostat is chosen from a burning fire
+                    UntilShown(() => GfpApp.Gfp.Fireplace.FlameState.Value == FlameState.On && GfpApp.Gfp.Fireplace.FireplaceMode.Value == FireplaceMode.Manual, "not switched on");
+                    return page;
+                }
+                Do($"touch {SwitchedOn(without)} 315 600");
+                Until(() => output.ToString().Contains(Translations.ThermostatNotAvailable), "the thermostat not refused");     // the alert arrives after the touch
+                Do(Translations.ActionSheetCancel);
+
+                var canvas = SwitchedOn(with, List(Do("show")));
+                UntilShown(() => GfpApp.Gfp.Fireplace.ThermostatModeAvailable.Value, "thermostat not available");
+                Do($"touch {canvas} 315 600");
+                UntilShown(() => with.Values[G.FireplaceControl][0] == (byte)FireplaceMode.Thermostat && GfpApp.Gfp.Fireplace.FireplaceMode.Value == FireplaceMode.Thermostat, "thermostat not chosen");
+                foreach (var (x, y, action) in new[] { (36, 280, "pressed"), (300, 360, "moved"), (324, 280, "moved"), (324, 280, "released") })
+                    Do($"touch {canvas} {x} {y} {action}");     // dragged to the dial's right: 22.5 of 5..27 degrees
+                Until(() => with.Values[G.FireplaceControl].GetUint32(2) == 2250 && GfpApp.Gfp.Fireplace.ThermostatSetpoint.Value == 22.5, "setpoint not received or not read back");
+            }
+            finally
+            {
+                lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.RemoveAll(ble => ble == without || ble == with);
+            }
         }
     }
 }

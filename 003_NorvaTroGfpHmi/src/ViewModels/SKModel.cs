@@ -57,9 +57,6 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         internal void Paint(SKCanvas canvas)
         {
 
-            // Nothing is drawn until the model is started.
-            if (State != State.Started) return;
-
             if (background.IsVisible) background.Paint(canvas);
 
             foreach (SKControl control in controls)

@@ -29,7 +29,7 @@ namespace NorvaTro.Gfp.Interfaces
         Year,
         Decade,
         Detailed,
-        AllInOneGraph,
+        AllInOneGraph = Decade,
     }
 
     /// <summary>

@@ -1,21 +1,22 @@
 namespace NorvaTro.Gfp.Interfaces
 {
     /// <summary>
-    /// The flame step hardware (NoStep, SingleStepBase, DuoStepBase) and how the screens handle
-    /// steps (Step, StepLowHigh, StepOnOffPicker, Duo, Ignition; Toggle, Picker, Rotary settings).
+    /// The flame width steps of the fireplace (NoStep, SingleStepBase, DuoStepBase, as the control
+    /// record counts them) and the names the screens give the same kinds: no step (Step, Rotary),
+    /// low/high (StepLowHigh, Toggle) and the three-position picker (StepOnOffPicker, Picker, Duo).
     /// </summary>
     public enum StepType
     {
         NoStep,
         SingleStepBase,
         DuoStepBase,
-        Step,
-        StepLowHigh,
-        StepOnOffPicker,
-        Duo,
         Ignition,
-        Toggle,
-        Picker,
-        Rotary,
+        Step = NoStep,
+        Rotary = NoStep,
+        StepLowHigh = SingleStepBase,
+        Toggle = SingleStepBase,
+        StepOnOffPicker = DuoStepBase,
+        Picker = DuoStepBase,
+        Duo = DuoStepBase,
     }
 }

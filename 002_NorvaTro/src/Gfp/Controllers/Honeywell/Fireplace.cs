@@ -89,6 +89,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             Middleware.Interfaces.Fire.IsActiveFlueConnected = new GfpProperty<bool>(nameof(Middleware.Interfaces.Fire.IsActiveFlueConnected)) { ReadOnly = true };
             AddDisposableProperties();
             FireplaceName.SetReceivedValue(storedFp.FireplaceName);
+            // Thermostat mode is available as UpdateAvailableModes derives the intermediate: manual
+            // mode available and the room temperature sensor enabled.
+            ThermostatModeAvailableIntermediate.PropertyChanged += (sender, e) => Shared.ScheduledAction(() => ThermostatModeAvailable.SetReceivedValue(ThermostatModeAvailableIntermediate.Value == true));
 
             controlDrv = new FireplaceControl(GattTable.FireplaceService, GattTable.FireplaceControl, () => Shared.ScheduledAction(ControlUpdated), SchedulerPriority.Prio_20);
             flameStatusDrv = new FlameStatus(GattTable.FireplaceService, GattTable.FlameStatus, () => Shared.ScheduledAction(FlameStatusUpdated), SchedulerPriority.Prio_20);
@@ -192,13 +195,23 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
         private void ControlUpdated()
         {
+            // The flame width steps are the step kind the screens read; as on WiFi, notified on
+            // the main thread when it changes.
+            var stepType = (StepType)controlDrv.GetFlameWidthSteps();
+            if (Middleware.Interfaces.Fire.stepType != stepType)
+            {
+                Middleware.Interfaces.Fire.stepType = stepType;
+                Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() => Middleware.Interfaces.Fire.NotifyProperty(nameof(Middleware.Interfaces.Fire.StepType)));
+            }
             var mode = controlDrv.GetMode();
             var data = controlDrv.GetData();
             FireplaceMode.SetReceivedValue(mode);
             ControlDisabled.SetReceivedValue(controlDrv.GetControlDisabled());
             if (mode == NorvaTro.Gfp.Controllers.FireplaceMode.Manual)
             {
-                Middleware.Interfaces.Fire.StepValue.SetReceivedValue(data[2]);
+                // An electric fireplace's top step comes as 255, as FireplaceControl sends it.
+                bool electric = Gfp.Instance.FireplaceType == Services.FireplaceType.Electric;
+                Middleware.Interfaces.Fire.StepValue.SetReceivedValue(electric && data[2] == 255 ? (uint)Middleware.Interfaces.Fire.StepValue.Max : electric ? FromStepCode(data[2]) : data[2]);
                 Volume.SetReceivedValue(data[3]);
             }
             else if (mode == NorvaTro.Gfp.Controllers.FireplaceMode.Thermostat)
@@ -249,13 +262,24 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
         private void StartFlushUpdated()
         {
             IgniteVolume.SetReceivedValue(startFlushDrv.IgniteVolume);
-            IgniteWidth.SetReceivedValue(startFlushDrv.IgniteWidth);
+            IgniteWidth.SetReceivedValue(FromStepCode(startFlushDrv.IgniteWidth));
             IgniteShape.SetReceivedValue(startFlushDrv.IgniteShape);
             EndVolume.SetReceivedValue(startFlushDrv.EndVolume);
-            EndWidth.SetReceivedValue(startFlushDrv.EndWidth);
+            EndWidth.SetReceivedValue(FromStepCode(startFlushDrv.EndWidth));
             EndShape.SetReceivedValue(startFlushDrv.EndShape);
             FirechagnedMaxTime.SetReceivedValue(startFlushDrv.FirechagnedMaxTime);
             FlushTimeSetting.SetReceivedValue(startFlushDrv.FlushTimeSetting);
+        }
+
+        /// <summary>
+        /// A step as the device sends it back: on a duo step base 2 and 0xFD are steps 1 and 2
+        /// (the codes FireplaceControl and StartFlushConfig send for them).
+        /// </summary>
+        private static uint FromStepCode(uint code)
+        {
+            if (Middleware.Interfaces.Fire.stepType != StepType.DuoStepBase)
+                return code;
+            return code == 2 ? 1u : code == 0xFD ? 2u : code;
         }
 
         private void EnergySavingUpdated()
