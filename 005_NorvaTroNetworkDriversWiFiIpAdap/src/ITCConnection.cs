@@ -120,7 +120,7 @@ namespace NorvaTro.NetworkDrivers.WiFiIpAdapter
                 catch (Exception ex) when (ex is OperationCanceledException || ex is SocketException { SocketErrorCode: SocketError.ConnectionRefused or SocketError.ConnectionReset })
                 {
                     // A host whose link is closed refuses at once: as unreachable as a silent one.
-                    Failed(IOTCM_ERRORCODES.IOTCMERR_MESSAGETIMEOUT, $"No reply to {message.CommandId:X} within {TimeOutReceive} ms", ItcError.E6);
+                    Failed(IOTCM_ERRORCODES.IOTCMERR_MESSAGETIMEOUT, ex is SocketException ? ex.Message : $"No reply to {message.CommandId:X} within {TimeOutReceive} ms", ItcError.E6);
                     return IOTCM_ERRORCODES.IOTCMERR_MESSAGETIMEOUT;
                 }
                 catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException)

@@ -209,9 +209,11 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
             ControlDisabled.SetReceivedValue(controlDrv.GetControlDisabled());
             if (mode == NorvaTro.Gfp.Controllers.FireplaceMode.Manual)
             {
-                // An electric fireplace's top step comes as 255, as FireplaceControl sends it.
-                bool electric = Gfp.Instance.FireplaceType == Services.FireplaceType.Electric;
-                Middleware.Interfaces.Fire.StepValue.SetReceivedValue(electric && data[2] == 255 ? (uint)Middleware.Interfaces.Fire.StepValue.Max : electric ? FromStepCode(data[2]) : data[2]);
+                // An electric fireplace's step comes as FireplaceControl sends it: the top step as 255.
+                uint step = data[2];
+                if (Gfp.Instance.FireplaceType == Services.FireplaceType.Electric)
+                    step = step == 255 ? (uint)Middleware.Interfaces.Fire.StepValue.Max : FromStepCode(step);
+                Middleware.Interfaces.Fire.StepValue.SetReceivedValue(step);
                 Volume.SetReceivedValue(data[3]);
             }
             else if (mode == NorvaTro.Gfp.Controllers.FireplaceMode.Thermostat)
