@@ -30,7 +30,8 @@ namespace NorvaTro.Example
         /// <summary>
         /// The Bluetooth fireplace from the settings beside BLE_FIREPLACE: its type (an electric or
         /// water fireplace has an E-Fire unit), flame width steps, active error (hex error list
-        /// word) and maintenance date. It keeps the phones paired with it in the data folder.
+        /// word), maintenance date, controller software id and detected light outputs (both hex).
+        /// It keeps the phones paired with it in the data folder.
         /// </summary>
         static BleFireplace Fireplace()
         {
@@ -44,6 +45,10 @@ namespace NorvaTro.Example
                 fireplace.SetWidthSteps(steps);
             if (ushort.TryParse(Setting("_ERROR"), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ushort error))
                 fireplace.SetActiveError(error);
+            if (ushort.TryParse(Setting("_SOFTWARE"), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ushort software))
+                fireplace.SetSoftware(software);
+            if (ushort.TryParse(Setting("_LIGHTS"), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ushort lights))
+                fireplace.SetDetectedEffects(lights);
             if (DateTime.TryParse(Setting("_MAINTENANCE"), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
                 fireplace.SetMaintenanceDate(date);
             return fireplace;

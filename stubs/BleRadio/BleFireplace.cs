@@ -174,6 +174,18 @@ namespace NorvaTro.Stubs
             lock (gate) Put(Values[G.ActiveAndHistoryErrors], 122, word, 2);
         }
 
+        /// <summary>The controller software id the identification record reports (0x19 is 0019).</summary>
+        public void SetSoftware(ushort id)
+        {
+            lock (gate) Put(Values[G.Identification], 5, id, 2);
+        }
+
+        /// <summary>The light outputs the controller detected: the DetectedEffects word of the effect control.</summary>
+        public void SetDetectedEffects(ushort word)
+        {
+            lock (gate) Put(Values[G.EffectControl], 2, word, 2);
+        }
+
         /// <summary>Sets the date the next maintenance is due.</summary>
         public void SetMaintenanceDate(DateTime date)
         {

@@ -18,8 +18,8 @@ namespace UnitTest_Hmi
             // An electric fireplace with a duo step base and a top light; its controller (software 0019) takes the pattern in its control record.
             var ble = new BleFireplace("Lounge", NorvaTro.Gfp.Services.FireplaceType.Electric);
             ble.SetWidthSteps(2);
-            ble.Values[G.Identification][6] = 0x19;
-            ble.Values[G.EffectControl][3] = (byte)DetectedEffects.BelevingSpotBasic;
+            ble.SetSoftware(0x19);
+            ble.SetDetectedEffects((ushort)DetectedEffects.BelevingSpotBasic);
             try
             {
                 var canvas = Number(BleControl(ble), "Canvas");
