@@ -220,8 +220,9 @@ namespace NorvaTro.Stubs
                 if (characteristic == G.Rtc)
                     Values[G.Rtc] = Clock.DateTimeToByte();
                 var maintenance = Values[G.MaintenanceDateRunninghours];
-                if (characteristic == G.FlameStatus && maintenance[2] != 0 && new DateTime(maintenance.GetInt16(0), maintenance[2], maintenance[3]) <= Clock)
-                    Values[G.FlameStatus][1] |= 0x08;       // a maintenance date that has passed: maintenance is due
+                if (characteristic == G.FlameStatus)        // maintenance is due (bit 3) while its date has passed
+                    Values[G.FlameStatus][1] = (byte)(maintenance[2] != 0 && new DateTime(maintenance.GetInt16(0), maintenance[2], maintenance[3]) <= Clock
+                        ? Values[G.FlameStatus][1] | 0x08 : Values[G.FlameStatus][1] & ~0x08);
                 var value = Values[characteristic];
                 if (characteristic == G.Id)
                     return value.ToArray();

@@ -107,11 +107,14 @@ namespace UnitTest_Hmi
             ble.Values[G.FirePlaceConfig][2] |= 0x80;       // it has an active flue,
             ble.Values[G.FireplaceControl][0] = (byte)FireplaceMode.Manual;
             ble.Advance(TimeSpan.FromHours(7));             // whose fan ran 7 hours with the fire
-            ble.Values[G.FlameStatus][1] = 0x08;            // and whose maintenance is due
+            ble.SetMaintenanceDate(DateTime.Today.AddDays(-1));    // and whose maintenance is due
             GfpStorage.Settings.Code = GfpApp.DealerCode;     // the schedule is a dealer's
             try
             {
                 BleControl(ble, Fireplaces());
+                MaintenanceOpen("iconToolbarOnderhoud.png", "MaintenanceExpired");
+                Do("back");
+                WaitFor("== Control ==");
                 Do("menu");
                 MaintenanceOpen(Translations.MenuMaintenance, "Maintenance");
                 MaintenanceOpen(Translations.ScheduleMaintenance, "SettingsMaintenance");
@@ -131,7 +134,6 @@ namespace UnitTest_Hmi
                 Do("back");
                 MaintenanceOpen(Translations.ActiveFlue, "MaintenanceActiveFlue");
                 WaitFor($"Label: 7{Environment.NewLine}");
-                MaintenanceOpen("iconToolbarOnderhoud.png", "MaintenanceExpired");
             }
             finally
             {

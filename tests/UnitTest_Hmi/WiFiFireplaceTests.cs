@@ -144,6 +144,8 @@ namespace UnitTest_Hmi
         public async System.Threading.Tasks.Task MaintenanceIsWrittenAndTheClockSynchronised()
         {
             var fire = Connected().Fireplace;
+            // As on the maintenance page, set once the fireplace's schedule has been read (which sets Enabled too).
+            Until(() => fire.MaintenanceRemainingBurningHours.HasValue);
             fire.MaintenanceDate.Enabled = fire.MaintenanceBurningHours.Enabled = true;
             fire.MaintenanceDate.Value = new DateTime(2031, 5, 6);
             fire.MaintenanceBurningHours.Value = 1500;
