@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using NorvaTro.Gfp.Services;
 using NorvaTro.Gfp;
+using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
 using NorvaTro.Stubs;
 using NorvaTro.Stubs.Forms;
 
@@ -11,6 +12,7 @@ namespace NorvaTro.Example
     /// <summary>
     /// Starts the app as a phone would, with a Bluetooth fireplace in reach of the stand-in radio
     /// (its name from BLE_FIREPLACE, and its settings below), and hands the screen to the console.
+    /// BLE_RADIO switches the phone's Bluetooth off or leaves it not allowed.
     /// </summary>
     public static class Program
     {
@@ -18,6 +20,12 @@ namespace NorvaTro.Example
         {
             Host.Start();
             Host.Radio.Fireplaces.Add(Fireplace());
+            Host.Radio.State = Environment.GetEnvironmentVariable("BLE_RADIO")?.ToLowerInvariant() switch
+            {
+                "off" => BluetoothState.Off,
+                "unauthorized" => BluetoothState.Unauthorized,
+                _ => BluetoothState.On,
+            };
             ConsolePlatform.Invoke(() =>
             {
                 Xamarin.Forms.Application.Current = new App();

@@ -11,32 +11,52 @@ namespace NorvaTro.Stubs
 {
     /// <summary>
     /// Stands in for the phone's Bluetooth LE stack (the platform's IBluetoothLE that the host hands
-    /// out through CrossBluetoothLE.Current): an in-process radio, on and authorised, that hears the
-    /// advertisements of its simulated fireplaces while scanning and connects to them.
+    /// out through CrossBluetoothLE.Current): an in-process radio, on and allowed unless set otherwise,
+    /// that hears the advertisements of its simulated fireplaces while scanning and connects to them.
     /// </summary>
     public class BleRadio : IBluetoothLE, IAdapter
     {
         /// <summary>The fireplaces within reach.</summary>
         public readonly List<BleFireplace> Fireplaces = new();
         Timer scan;
+        BluetoothState state = BluetoothState.On;
 
-        public BluetoothState State => BluetoothState.On;
-        public bool IsAuthorized => true;
+        /// <summary>On, off or not allowed, as the phone's user set it; a change is reported as the phone's stack does.</summary>
+        public BluetoothState State
+        {
+            get => state;
+            set
+            {
+                if (state == value) return;
+                state = value;
+                if (!IsOn)
+                    StopScanningForDevicesAsync();     // a radio switched off hears nothing more
+                StateChanged?.Invoke(this, new BluetoothStateChanged(value));
+            }
+        }
+
+        public bool IsAuthorized => State != BluetoothState.Unauthorized;
         public IAdapter Adapter => this;
-        public bool IsOn => true;
+        public bool IsOn => State == BluetoothState.On;
         public string DeviceName { get; set; } = Environment.MachineName;
 
-#pragma warning disable CS0067 // the radio never changes state, fails or loses a link by itself
         public event EventHandler<BluetoothStateChanged> StateChanged;
+#pragma warning disable CS0067 // the radio never fails or loses a link by itself
         public event EventHandler<BleException> OnException;
         public event EventHandler<DeviceChanged> DeviceConnectionLost;
 #pragma warning restore CS0067
         public event EventHandler<DeviceChanged> DeviceAdvertised, DeviceConnected, DeviceDisconnected;
         public event Action<IDevice> OnDeviceCreated;
 
-        public Task<bool> RequestBluetoothOnAsync() => Task.FromResult(true);
+        /// <summary>Asks the user to switch the radio on, which the user accepts; a radio not allowed stays as it is.</summary>
+        public Task<bool> RequestBluetoothOnAsync()
+        {
+            if (State == BluetoothState.Off)
+                State = BluetoothState.On;
+            return Task.FromResult(IsOn);
+        }
 
-        public Task<bool> SetBtAdapterState(bool on) => Task.FromResult(on);
+        public Task<bool> SetBtAdapterState(bool on) => on ? RequestBluetoothOnAsync() : Task.FromResult(false);
 
         /// <summary>Hears every fireplace whose manufacturer data starts with the filter, ten times a second.</summary>
         public bool StartDeviceDiscovery(byte[] manufacturerDataFilter)

@@ -25,7 +25,11 @@ namespace Xamarin.Essentials
         /// <summary>How often the app's settings page was asked for.</summary>
         public static int SettingsUIShown { get; private set; }
 
-        public static void ShowSettingsUI() => SettingsUIShown++;
+        public static void ShowSettingsUI()
+        {
+            SettingsUIShown++;
+            Console.WriteLine("OPENED the app's settings");     // shown on the console screen
+        }
     }
 
     /// <summary>Opens URIs; here it records every URI it is handed.</summary>

@@ -9,6 +9,7 @@ using NorvaTro.Gfp;
 using NorvaTro.Gfp.Controllers;
 using NorvaTro.Gfp.Languages;
 using NorvaTro.Gfp.Services;
+using NorvaTro.NetworkDrivers.BleAdapter.Contracts;
 using NorvaTro.Stubs;
 using NorvaTro.Stubs.Forms;
 using Xunit;
@@ -228,6 +229,37 @@ namespace UnitTest_Hmi
             Assert.DoesNotContain(Translations.WarningsHoneywellPermissionLegacy, WaitFor("== Warnings =="));
             Do("back");
             Assert.DoesNotContain("iconAlertCircleOutline.png", WaitFor("== Fireplaces =="));
+        }
+
+        [Fact]
+        public void ABluetoothRadioSwitchedOffIsWarnedAboutAndAskedOn()
+        {
+            var ble = new BleFireplace("Conservatory");
+            lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Add(ble);
+            try
+            {
+                var list = Fireplaces();
+                Host.Radio.State = BluetoothState.Off;      // switched off once the app is up: a favourite's connection would ask it on
+                Do($"tap {Number(list, "Plusteken")}");
+                Do($"tap {Number(WaitFor("== Pairing =="), "Button")}");
+                const string Icon = "iconAlertCircleOutline.png";
+                Do($"tap {Number(WaitFor(Icon), Icon)}");
+                WaitFor(Translations.WarningHoneywellEnable);
+                Assert.DoesNotContain(ble.Name, Do("back"));
+                Do($"tap {Number(WaitFor(Icon), Icon)}");
+                Do($"tap {Number(WaitFor(Translations.WarningHoneywellEnable), Translations.WarningHoneywellEnable)}");
+                Do($"tap {Number(WaitFor("== Warning =="), "Button")}");
+                Do("back");
+                WaitFor("== Warnings ==");
+                Until(() => !Do("show").Contains(Translations.WarningHoneywellEnable), "still warned of");
+                Do("back");
+                WaitFor(ble.Name);
+            }
+            finally
+            {
+                Host.Radio.State = BluetoothState.On;
+                lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Remove(ble);
+            }
         }
 
         [Fact]
