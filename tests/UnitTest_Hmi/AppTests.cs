@@ -234,7 +234,7 @@ namespace UnitTest_Hmi
         [Fact]
         public void ABluetoothRadioSwitchedOffIsWarnedAboutAndAskedOn()
         {
-            var ble = new BleFireplace("Conservatory");
+            var ble = new BleFireplace("Veranda");
             lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Add(ble);
             try
             {
