@@ -849,10 +849,14 @@ namespace NorvaTro.Gfp.Controllers
         /// </summary>
         private async void StopBleScan()
         {
+            long id = schedulerId;
             bleAdapter.DeviceAdvertised -= BleDeviceAdvertised;
             await bleAdapter.StopScanningForDevicesAsync();
-            NetworkScheduler.Complete(schedulerId);
-            SetScanState(ScanState.Stopped);
+            NetworkScheduler.Complete(id);
+            if (scanState == ScanState.Stopping)
+            {
+                SetScanState(ScanState.Stopped);
+            }
         }
 
         private void WiFiIpBroadcastReceivedHandler(DiscoveryServiceMessage fp)
@@ -979,7 +983,7 @@ namespace NorvaTro.Gfp.Controllers
                 if (state)
                 {
                     // A start asked for while stopping moves straight to Starting; the running
-                    // StopBleScan later sets Stopped, which can override this.
+                    // StopBleScan then leaves the state as it is.
                     SetScanState(ScanState.Starting);
                 }
                 break;
