@@ -143,6 +143,8 @@ namespace UnitTest_Hmi
                 Until(() => ble.TestOutputs.TryGetValue((0, 4), out var on) && on == 1, "solenoid 1 of unit 1 not switched on\n" + Do("show"));
                 Do($"tap {Number(page, "Solenoid 1")}");
                 Until(() => ble.TestOutputs[(0, 4)] == 0, "solenoid 1 not switched off");
+                Do($"tap {Number(page, "Strip 3 R")}");       // strips 3 and 4 have a byte of their own
+                Until(() => ble.TestOutputs.TryGetValue((0, 13), out var on) && on == 1, "strip 3 of unit 1 not switched on");
             }
             finally
             {

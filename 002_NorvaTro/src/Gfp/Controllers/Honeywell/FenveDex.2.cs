@@ -92,6 +92,9 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                                 buffer[12] |= Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2RMaster.Get(false) ? (byte)0x08 : (byte)0x00;
                                 buffer[12] |= Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2GMaster.Get(false) ? (byte)0x10 : (byte)0x00;
                                 buffer[12] |= Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip2BMaster.Get(false) ? (byte)0x20 : (byte)0x00;
+                            }
+                            else if (buffer.GetByte(13) == 0x80) // Flame LED visual
+                            {
                                 buffer[13] |= Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3RMaster.Get(false) ? (byte)0x01 : (byte)0x00;
                                 buffer[13] |= Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3GMaster.Get(false) ? (byte)0x02 : (byte)0x00;
                                 buffer[13] |= Middleware.Interfaces.FenveDex.IsDiagnosticEFireStrip3BMaster.Get(false) ? (byte)0x04 : (byte)0x00;

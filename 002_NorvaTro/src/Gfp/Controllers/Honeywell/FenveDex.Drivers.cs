@@ -226,12 +226,12 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
         /// <summary>
         /// The EH diagnostic byte of a test mode output's group (0 for other names), as
-        /// VirtualCommChannelRequest reads them: a Slave's strips 3 and 4 have a byte of their own.
+        /// VirtualCommChannelRequest reads them: strips 3 and 4 have a byte of their own.
         /// </summary>
         static int DiagnosticEFireByte(string name)
         {
             if (!name.StartsWith("IsDiagnosticEFire") && !name.StartsWith("DiagnosticEFireExtFan")) return 0;
-            if (name.Contains("Strip")) return name.EndsWith("Slave") && (name.Contains("Strip3") || name.Contains("Strip4")) ? 13 : 12;
+            if (name.Contains("Strip")) return name.Contains("Strip3") || name.Contains("Strip4") ? 13 : 12;
             var groups = new[] { ("Transducer", 2), ("Fuelbed", 3), ("Solenoid", 4), ("Fan1", 5), ("FlameLed", 6), ("Amp", 7), ("Rel1", 10), ("Rel", 8), ("ExtFan", COMMAND_GLOWLED_DIAGNOSE_RSP_LENGTH) };
             return groups.FirstOrDefault(g => name.Contains(g.Item1)).Item2;
         }
