@@ -81,13 +81,12 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
     internal BurnerType GetFpBurnerType()
     {
-      return (BurnerType)Shared.GetByte(ReadBuffer, 2);
+      return (BurnerType)(Shared.GetByte(ReadBuffer, 2) & 0x7F);
     }
 
     internal bool GetActiveFlueConnected()
     {
-      // Bit 7 of byte 2 is shared with the burner type, so GetFpBurnerType returns it with that
-      // bit included.
+      // Bit 7 of byte 2 is shared with the burner type, so GetFpBurnerType masks that bit out.
       return (Shared.GetByte(ReadBuffer, 2) & (1 << 7)) > 0;
     }
 
