@@ -233,7 +233,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
     internal Int32 GetAppSharedValue()
     { 
-      return Shared.GetInt32(ReadBuffer, 19);
+      return Shared.GetInt32(ReadBuffer, 18);
     }
   }
 }
