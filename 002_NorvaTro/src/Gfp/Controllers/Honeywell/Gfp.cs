@@ -52,6 +52,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
 		private readonly IBluetoothLE bluetoothLE;
 		private Timer timeout;
+		private int connectPending;
 
 		internal Gfp(Services.IStoredFp fp) : base(fp)
 		{
@@ -340,6 +341,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 			{
 				// One-shot timer: fires once after timeOut milliseconds and never repeats, because
 				// the period is -1.
+				Interlocked.Exchange(ref connectPending, 1);
 				timeout = new Timer(_ => { DeviceConnectionTimeout(); });
 				timeout.Change(timeOut, -1);
 				ConnectionState = GfpState.Connecting;
@@ -347,12 +349,20 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 				Logging.Log(this, $"{Component.Onbekend}", LogLevel.Info_1, $"{nameof(DeviceConnect)}");
 				var result = false;
 				result = await bluetoothLE.Adapter.ConnectToDevice(StoredFp.Uuid);
+				var timedOut = Interlocked.Exchange(ref connectPending, 0) == 0;
 				if (!result)
 				{
 					Logging.Log(this, $"{Component.Onbekend}", LogLevel.Warn_1, $"{nameof(bluetoothLE.Adapter.ConnectToDevice)} = {result}, {nameof(StoredFp.Uuid)} = {StoredFp.Uuid}");
 				}
 
-				if (result && State == Controllers.State.Running)
+				if (timedOut)
+				{
+					if (result)
+					{
+						bluetoothLE.Adapter.CancelConnection(BleDevice);
+					}
+				}
+				else if (result && State == Controllers.State.Running)
 				{
 					ConnectionState = GfpState.Connected;
 					NetworkScheduler.RequestCallback(DiscoverServicesAsync, SchedulerPriority.Prio_0, 40000);
@@ -373,6 +383,10 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 		/// </summary>
 		private void DeviceConnectionTimeout()
 		{
+			if (Interlocked.Exchange(ref connectPending, 0) == 0)
+			{
+				return;
+			}
 			ConnectionState = GfpState.Disconnected;
 			bluetoothLE.Adapter.CancelConnection(BleDevice);
 			ConnectionError();
