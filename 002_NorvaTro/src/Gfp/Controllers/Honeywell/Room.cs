@@ -524,7 +524,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                 // Four requests of six hours each cover 24 hours back from the start hour. Each
                 // response holds six hourly blocks, so the step of 6 matches
                 // MSG_ROOMSENSOR_STATISTICS_BLOCKS.
-                for (ushort hours = (ushort)RequestedStartHour; hours < RequestedStartHour + 6 * 4; hours += 6)
+                for (int hours = RequestedStartHour; hours < RequestedStartHour + 6 * 4; hours += 6)
                 {
                     // Any start hour at or past 720 is not sent, because the device query and the
                     // local buffer only reach MSG_ROOMSENSOR_STATISTICS_MAX_QUERY_HOURS_BACK
@@ -532,7 +532,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
                     if (hours < MSG_ROOMSENSOR_STATISTICS_MAX_QUERY_HOURS_BACK)
                     {
                         var bytes = new byte[MSG_ROOMSENSOR_STATISTICS_LENGTH];
-                        Shared.SetUInt16(ref bytes, hours, MSG_ROOMSENSOR_STATISTICS_INDEX_QUERY_HOURS_BACK);
+                        Shared.SetUInt16(ref bytes, (ushort)hours, MSG_ROOMSENSOR_STATISTICS_INDEX_QUERY_HOURS_BACK);
                         var model = new ValueTuple<CommandId, IEnumerable<byte>>(CommandId.ROOMSENSOR_STATISTICS, bytes);
 
                         Action<long> sensorHistoryUpdate;
