@@ -35,7 +35,18 @@ namespace NorvaTro.Gfp.Controllers
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                if (Id != null)
+                {
+                    foreach (byte b in Id)
+                    {
+                        hash = hash * 31 + b;
+                    }
+                }
+                return hash;
+            }
         }
     }
 }
