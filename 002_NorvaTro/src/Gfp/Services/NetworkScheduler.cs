@@ -210,9 +210,10 @@ namespace NorvaTro.Gfp.Services
         {
             // The timer fires on a thread-pool thread, so the timeout is moved onto the same path
             // as every other queue change.
+            long timedOutId = waitForIndex;
             Shared.ScheduledAction(() =>
             {
-                if (currentCallback != null)
+                if (currentCallback != null && waitForIndex == timedOutId)
                 {
                     InvokeOnError(ErrorCode.N1, $"id: {waitForIndex}, Callback: {currentCallback.Target}-{currentCallback.Method} Message:{currentCallback.DebugMessage}");
                     // Handled as a normal completion, so the timed-out task is removed and the
