@@ -116,7 +116,7 @@ namespace NorvaTro.Gfp.Controllers.Gartavan
 
         /// <summary>
         /// Always completes the scheduler id, even when the controller has stopped, so the queue is
-        /// not blocked. A failing read throws past Complete, though.
+        /// not blocked. A failing read returns false, so Complete still runs.
         /// </summary>
         private async void ReadEndUser(object sender, long id)
         {
