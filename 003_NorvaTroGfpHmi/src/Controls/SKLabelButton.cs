@@ -54,9 +54,9 @@ namespace NorvaTro.Gfp.Hmi.Controls
                 paint.MeasureText(Text, ref bounds);
             }
 
-            // The hit area spans the measured text width on each side of the left edge and its
-            // height above and below the top edge; MeasureText reports Top as negative.
-            bounds = new SKRect(SKBounds.Left - bounds.Right, SKBounds.Top + bounds.Top, SKBounds.Left + bounds.Right, SKBounds.Top - bounds.Top);
+            // The hit area spans the measured text width on each side of the centre and its
+            // height above and below the centre; MeasureText reports Top as negative.
+            bounds = new SKRect(SKBounds.MidX - bounds.Right, SKBounds.MidY + bounds.Top, SKBounds.MidX + bounds.Right, SKBounds.MidY - bounds.Top);
             
             return Shared.InSquare(location, bounds);
         }
