@@ -234,11 +234,11 @@ namespace NorvaTro.Gfp.Hmi.Controls
             pX = pM / step * programWidth + programColumn;
             pT = (lT - miT) / (maxT - miT);
             pY = (Rows - pT * Rows) * dayHeight / Rows + 0.2;
-            // The tail covers the rest of the day after the last entry; the upper bound skips a
-            // width of a full day or more, which only happens when the day had no entries.
+            // The tail covers the rest of the day after the last entry; a full-day width is only
+            // skipped when the day had no entries.
             pW = (count - pP) / step;
             pW1 = pW * programWidth;
-            if (0 < pW1 && pW1 < programWidth * dayRows)
+            if (0 < pW1 && (0 < index || pW1 < programWidth * dayRows))
             {
                 line = new SKLine(SKRect.Create((float)pX, (float)pY, (float)pW1, 0));
                 lines.Add(line);
@@ -355,7 +355,7 @@ namespace NorvaTro.Gfp.Hmi.Controls
                 pY = (1 - pT) * programHeight + i * programHeight + RowMargin;
                 pW = (count - pP) / step;
                 pW1 = pW * programWidth;
-                if (0 < pW1 && pW1 < programWidth * dayRows)
+                if (0 < pW1 && (0 < index || pW1 < programWidth * dayRows))
                 {
                     line = new SKLine(SKRect.Create((float)pX, (float)pY, (float)pW1, 0));
                     lines.Add(line);
