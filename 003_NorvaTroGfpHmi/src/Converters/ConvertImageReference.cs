@@ -91,8 +91,8 @@ namespace NorvaTro.Gfp.Hmi.Converters
         {
             if (!(value is AccessLevel))
             {
-                // value.GetType() throws on null, so a null value does not reach the warning.
-                Logging.LogNotSupported($"De {nameof(value)} '{value.GetType()}' dient {nameof(AccessLevel)} te zijn.");
+                // A null value is logged with an empty type name.
+                Logging.LogNotSupported($"De {nameof(value)} '{value?.GetType()}' dient {nameof(AccessLevel)} te zijn.");
                 return string.Empty;
             }
 
