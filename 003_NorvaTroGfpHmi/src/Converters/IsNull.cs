@@ -14,7 +14,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
     public class IsNull : IValueConverter
     {
         /// <summary>
-        /// Null gives true; only an instance of System.Type gives false.
+        /// Null gives true; any initialized object gives false.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -27,10 +27,10 @@ namespace NorvaTro.Gfp.Hmi.Converters
                 return false;
             }
 
-            // Any other non-null object is logged and treated as null, giving true.
+            // Any other non-null object is logged and treated as initialized, giving false.
             Logging.Log(this, 2, 0, $"{Design.Component.Onbekend}", LogLevel.Error, "De value dient Type te zijn.");
 
-            return true;
+            return false;
         }
 
         /// <summary>
