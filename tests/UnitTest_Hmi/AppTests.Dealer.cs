@@ -52,7 +52,7 @@ namespace UnitTest_Hmi
         {
             var ble = new BleFireplace("Study");
             var record = ble.Values[G.DealerContact];
-            foreach (var (text, i) in new[] { "Haard & Co", "+31201234567", "info@haard.example", "www.haard.example" }.Select((t, i) => (t, i)))
+            foreach (var (text, i) in new[] { "Haard & Co", "+31201234567", "Info@Haard.example", "www.haard.example" }.Select((t, i) => (t, i)))
                 Encoding.UTF8.GetBytes(text).CopyTo(record, DealerSlots[i]);
             lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Add(ble);
             try
@@ -69,7 +69,7 @@ namespace UnitTest_Hmi
                 Launcher.Opened.Clear();
                 foreach (var row in new[] { "Tel.", Translations.EmailAddress, Translations.Website })
                     Do($"tap {Number(page, row)}");
-                Assert.Equal(new[] { "tel:+31201234567", "mailto:info@haard.example", "http://www.haard.example/" }, Launcher.Opened);
+                Assert.Equal(new[] { "tel:+31201234567", "mailto:Info@haard.example", "http://www.haard.example/" }, Launcher.Opened);
 
                 Do($"tap {Number(page, Translations.SetMeAsDealer)}");
                 Until(() => DealerFields(ble.Values[G.DealerContact]).SequenceEqual(new[] { "Me", "020-7654321", "me@example.org", "" }), "not set");

@@ -23,7 +23,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
         private const string MailPattern = @"^(?("")("".+?(?<!\\)""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-0-9a-z]*[0-9a-z]*\.)+[a-z0-9][\-a-z0-9]{0,22}[a-z0-9]))$";
 
         /// <summary>
-        /// Regex.Match without options is case-sensitive and uses the pattern as written.
+        /// Regex.Match is called with IgnoreCase, so upper and lower case letters are both accepted.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -43,7 +43,7 @@ namespace NorvaTro.Gfp.Hmi.Converters
             }
 
             // Regex.Match caches the parsed pattern, so repeated calls do not rebuild it.
-            return Regex.Match((string)value, MailPattern).Success;
+            return Regex.Match((string)value, MailPattern, RegexOptions.IgnoreCase).Success;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
