@@ -629,7 +629,7 @@ namespace NorvaTro.Gfp
 
             InvokeOnUiThread(async (s, e) =>
             {
-                await Navigation?.PushAsync(view, false);
+                await (Navigation?.PushAsync(view, false) ?? Task.CompletedTask);
             });
         }
         /// <summary>
