@@ -201,14 +201,14 @@ namespace UnitTest_Hmi
             page = Do($"tap {Number(WaitFor("== Pairing =="), "Button")}");
             page = Do($"tap {Number(WaitFor("== PairingFound =="), "Label (tap)")}");
             page = WaitFor("== ManualConnectWiFi ==");
-            // The code takes only addresses of 11 characters or more that parse: 127.0.0.5 is typed in full.
-            foreach (var address in new[] { "", "192.168.321.123", "127.0.0.5" })
+            // A shortened form such as 127.5 parses, but only an address of four parts is taken.
+            foreach (var address in new[] { "", "192.168.321.123", "127.5" })
             {
                 Do($"type {Number(page, "Entry")} {address}");
                 Assert.Contains($"ALERT {Translations.ManualConnect}: {Translations.ManualConnectInvalidAddress}", Do($"tap {Number(page, "Button")}"));
                 Do(Translations.Ok);
             }
-            Do($"type {Number(page, "Entry")} 127.000.000.005");
+            Do($"type {Number(page, "Entry")} 127.0.0.5");
             Do($"tap {Number(page, "Button")}");
             WaitFor("== Control ==");
             Until(() => GfpApp.Gfp?.IsConnected == true, "not connected");

@@ -34,9 +34,9 @@ namespace NorvaTro.Gfp.Hmi.Views
 		{
 			IPAddress fpIPAddress;
 
-			// TryParse also accepts shortened forms such as "10.1", so input under 11 characters
-			// is rejected before parsing.
-			if (FireplaceIpAddress.Length >= 11 && IPAddress.TryParse(FireplaceIpAddress, out fpIPAddress))
+			// TryParse also accepts shortened forms such as "10.1", so an IPv4 address that is not
+			// written as four dot-separated parts is rejected.
+			if (IPAddress.TryParse(FireplaceIpAddress, out fpIPAddress) && (fpIPAddress.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork || FireplaceIpAddress.Split('.').Length == 4))
 			{
 				StoredFp storedFp = new StoredFp()
 				{
