@@ -69,7 +69,9 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         private void SKCanvasView_Touch(object sender, SkiaSharp.Views.Forms.SKTouchEventArgs e)
         {
-            if(rotary.Click(e.Location))
+            if(rotary.Click(e.Location)
+                || e.ActionType == SkiaSharp.Views.Forms.SKTouchAction.Released
+                || e.ActionType == SkiaSharp.Views.Forms.SKTouchAction.Cancelled)
             {
                 var canvasView = (SkiaSharp.Views.Forms.SKCanvasView)sender;
                 switch(e.ActionType)
