@@ -117,18 +117,17 @@ namespace UnitTest_Hmi
                 WaitFor("== Control ==");
                 Do("menu");
                 MaintenanceOpen(Translations.MenuMaintenance, "Maintenance");
-                MaintenanceOpen(Translations.ScheduleMaintenance, "SettingsMaintenance");
-                // Opening the schedule sets it anew: a year from today and 1000 burning hours.
+                var page = MaintenanceOpen(Translations.ScheduleMaintenance, "SettingsMaintenance");
                 byte[] Expect(DateTime day, int hours) => new[] { (byte)(day.Year >> 8), (byte)day.Year, (byte)day.Month, (byte)day.Day, (byte)(hours >> 8), (byte)hours };
-                Until(() => ble.Values[G.MaintenanceDateRunninghours].AsSpan().SequenceEqual(Expect(DateTime.UtcNow.AddYears(1), 1000)), "not scheduled");
-                MaintenanceOpen(Translations.MaintenanceIndicator, "SettingsToggleMaintenance");
-                Do("back");
-
-                var page = WaitFor("== SettingsMaintenance ==");
                 var day = DateTime.UtcNow.Date.AddMonths(18);
                 Do($"type {Number(page, "Date:")} {day:yyyy-MM-dd}");
                 Do($"type {Number(page, "Entry:")} 9999");      // past the range: 2500
                 Until(() => ble.Values[G.MaintenanceDateRunninghours].AsSpan().SequenceEqual(Expect(day, 2500)), "schedule not set");
+                Assert.Contains("Entry: 2500", Do("show"));
+                // The schedule stays as it was set when the page shows again.
+                MaintenanceOpen(Translations.MaintenanceIndicator, "SettingsToggleMaintenance");
+                Do("back");
+                WaitFor("== SettingsMaintenance ==");
                 Assert.Contains("Entry: 2500", Do("show"));
 
                 Do("back");

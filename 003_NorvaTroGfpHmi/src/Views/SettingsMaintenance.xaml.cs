@@ -62,10 +62,9 @@ namespace NorvaTro.Gfp.Hmi.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Each time the page appears, both reminders are enabled and reset to one year from
-            // now and 1000 hours.
-            _ = SetMaintenanceDate(DateTime.UtcNow.AddYears(1));
-            _ = SetMaintenanceHours(DEFAULT_MAINTENANCE_HOURS);
+            // Each time the page appears, the enabled flag is refreshed from the controller; the
+            // saved reminders are kept as they are.
+            IsMaintenanceEnabled = Controllers.Gfp.Instance.Fireplace.MaintenanceDate.Enabled;
         }
 
         private int SetMaintenanceDate(DateTime date)
