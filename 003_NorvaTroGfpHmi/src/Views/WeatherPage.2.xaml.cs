@@ -89,7 +89,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             var login = SharedData.User;
             tabItem1.Content = new SFChart { Title = RoomName }.WeatherUpdates(RoomName, login.CountryId, conditionPicker.SelectedItem.ToString());
             tabItem2.Content = new SFChart { Title = RoomName }.WeatherUpdates(RoomName, login.CountryId, conditionPicker.SelectedItem.ToString(), DateTime.Now.AddDays(-1), DateTime.Now);
-            TempCarousel.ItemsSource = TempCarouselItems.LatestWeatherItems(conditionPicker.SelectedItem.ToString(), login.CountryId, RoomName);
+            TempCarousel.ItemsSource = await TempCarouselItems.LatestWeatherItems(conditionPicker.SelectedItem.ToString(), login.CountryId, RoomName);
             windSpeed.Points = WeatherHistorical.WindSpeedList(RoomName, login.CountryId);
             windGust.Points = WeatherHistorical.WindGustList(RoomName, login.CountryId);
         }
@@ -108,7 +108,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             // The second tab covers the day before the chosen date through the chosen date.
             tabItem2.Content = new SFChart { Title = RoomName }.WeatherUpdates(RoomName, login.CountryId, conditionPicker.SelectedItem.ToString(), dateTime.AddDays(-1), dateTime);
             if (dateTime.Date.Equals(DateTime.Now.Date))
-                TempCarousel.ItemsSource = TempCarouselItems.LatestWeatherItems(conditionPicker.SelectedItem.ToString(), login.CountryId, RoomName);
+                TempCarousel.ItemsSource = TempCarouselItems.LatestWeatherItems(conditionPicker.SelectedItem.ToString(), login.CountryId, RoomName).Result;
             else
                 TempCarousel.ItemsSource = TempCarouselItems.WeatherItems(conditionPicker.SelectedItem.ToString(), RoomName, dateTime, login.CountryId);
             windSpeed.Points = WeatherHistorical.WindSpeedList(RoomName, login.CountryId, dateTime, dateTime.AddDays(-1));
