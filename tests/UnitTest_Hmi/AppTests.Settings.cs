@@ -43,6 +43,9 @@ namespace UnitTest_Hmi
                 foreach (var action in new[] { "pressed", "moved", "released" })
                     Do($"touch {Number(page, "Canvas")} 180 100 {action}");   // the top of the arc: the middle of 1..18 kW
                 Until(() => Wifi.NominalPower == 95, "nominal power not written");
+                // A press that ends away from the dial ends there: a later slide over it changes nothing.
+                foreach (var (x, y, action) in new[] { (180, 100, "pressed"), (5, 5, "released"), (324, 243, "moved") })
+                    Do($"touch {Number(page, "Canvas")} {x} {y} {action}");
                 Do("back");
                 SettingsType(list, Translations.FamilyCode, "SettingsTextFamilyCode", "AB1");
                 SettingsType(list, Translations.SerialNumber, "SettingsTextSerialNumber", "777");

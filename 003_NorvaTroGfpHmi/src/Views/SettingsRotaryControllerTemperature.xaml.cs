@@ -59,8 +59,8 @@ namespace NorvaTro.Gfp.Hmi.Views
 		/// <param name="e">The event arguments.</param>
 		private void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
 		{
-			// Touches outside the dial are ignored.
-			if (rotary.Click(e.Location))
+			// Touches outside the dial are ignored, but for the end of a touch.
+			if (rotary.Click(e.Location) || e.ActionType == SkiaSharp.Views.Forms.SKTouchAction.Released || e.ActionType == SkiaSharp.Views.Forms.SKTouchAction.Cancelled)
 			{
 				var s = (SKCanvasView)sender;
 

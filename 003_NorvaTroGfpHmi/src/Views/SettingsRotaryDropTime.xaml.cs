@@ -75,7 +75,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         private void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
             // Only touches the dial reports as hits change its state or the value.
-            if (rotary.Click(e.Location))
+            if (rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 SKCanvasView canvasView = sender as SKCanvasView;
 

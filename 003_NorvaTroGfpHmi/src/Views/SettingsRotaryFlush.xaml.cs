@@ -47,7 +47,7 @@ namespace NorvaTro.Gfp.Hmi.Views {
 
         private void SKCanvasView_Touch(object sender, SKTouchEventArgs e) {
             //check if touch is in to rotary control area
-            if (this.rotary.Click(e.Location)) {
+            if (this.rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled) {
                 SKCanvasView canvasView = (SKCanvasView)sender;
 
                 switch (e.ActionType) {

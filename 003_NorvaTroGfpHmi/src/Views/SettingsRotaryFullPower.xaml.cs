@@ -40,7 +40,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         private void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
-            if (this.rotary.Click(e.Location))
+            if (this.rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 var canvasView = (SKCanvasView)sender;
                 switch (e.ActionType)

@@ -40,7 +40,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         private void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
             // Only touches that the rotary accepts change focus or value.
-            if (rotary.Click(e.Location))
+            if (rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 var sKCanvasView = (SKCanvasView)sender;
 

@@ -39,7 +39,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
-            if (rotary.Click(e.Location))
+            if (rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 SKCanvasView canvasView = (SKCanvasView)sender;
                 switch (e.ActionType)

@@ -59,7 +59,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         private void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
-            if(rotary.Click(e.Location))
+            if(rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 // touch down
                 // touch on rotary, set rotary to focused

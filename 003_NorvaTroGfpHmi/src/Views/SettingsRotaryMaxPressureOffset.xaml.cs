@@ -73,7 +73,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
             // Only touches on the dial change focus or value.
-            if (rotary.Click(e.Location) == true)
+            if (rotary.Click(e.Location) == true || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 SKCanvasView cv = (SKCanvasView)sender;
 

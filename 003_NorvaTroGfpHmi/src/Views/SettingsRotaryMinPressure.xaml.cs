@@ -39,7 +39,7 @@ namespace NorvaTro.Gfp.Hmi.Views
         private void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
             // Touches outside the dial are ignored, including a release there.
-            if (rotary.Click(e.Location))
+            if (rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 SKCanvasView canvasView = (SKCanvasView)sender;
 

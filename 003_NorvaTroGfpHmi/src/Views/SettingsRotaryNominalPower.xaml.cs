@@ -45,7 +45,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         private void SKCanvasView_Touch(object sender, SKTouchEventArgs e)
         {
-            if (rotary.Click(e.Location))
+            if (rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 var canvas = (SKCanvasView)sender;
 

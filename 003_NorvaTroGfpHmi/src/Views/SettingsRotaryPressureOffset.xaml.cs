@@ -54,7 +54,7 @@ namespace NorvaTro.Gfp.Hmi.Views
 
         void SKCanvasView_Touch(System.Object sender, SKTouchEventArgs e)
         {
-            if (rotary.Click(e.Location))
+            if (rotary.Click(e.Location) || e.ActionType == SKTouchAction.Released || e.ActionType == SKTouchAction.Cancelled)
             {
                 var current = (SKCanvasView)sender;
                 switch (e.ActionType)
