@@ -11,7 +11,7 @@ using IAdapter = NorvaTro.NetworkDrivers.WiFiIpAdapter.Contracts.IAdapter;
 namespace NorvaTro.Example
 {
     /// <summary>
-    /// What 004's MainActivity does before LoadApplication: Xamarin.Forms on this machine's
+    /// What GfpDroid's MainActivity does before LoadApplication: Xamarin.Forms on this machine's
     /// platform, and this machine's drivers in the DependencyService.
     /// </summary>
     public static class Host
