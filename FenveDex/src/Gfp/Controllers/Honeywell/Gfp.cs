@@ -347,8 +347,7 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 				ConnectionState = GfpState.Connecting;
 
 				Logging.Log(this, $"{Component.Onbekend}", LogLevel.Info_1, $"{nameof(DeviceConnect)}");
-				var result = false;
-				result = await bluetoothLE.Adapter.ConnectToDevice(StoredFp.Uuid);
+				var result = await bluetoothLE.Adapter.ConnectToDevice(StoredFp.Uuid);
 				var timedOut = Interlocked.Exchange(ref connectPending, 0) == 0;
 				if (!result)
 				{
