@@ -67,13 +67,6 @@ namespace NorvaTro.Gfp.Hmi.Views
             IsMaintenanceEnabled = Controllers.Gfp.Instance.Fireplace.MaintenanceDate.Enabled;
         }
 
-        private int SetMaintenanceDate(DateTime date)
-        {
-            Application.Gfp.Fireplace.MaintenanceDate.Enabled = true;
-            Application.Gfp.Fireplace.MaintenanceDate.Value = date;
-            return 0;
-        }
-
         private int SetMaintenanceHours(uint hours)
         {
             Application.Gfp.Fireplace.MaintenanceBurningHours.Enabled = true;
