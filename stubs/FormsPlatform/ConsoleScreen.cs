@@ -16,7 +16,7 @@ namespace NorvaTro.Stubs.Forms
 	/// A console screen for Application.Current. Commands: tap N, touch N X Y [pressed|moved|released], type N TEXT,
 	/// slide N VALUE, back, menu, snap N FILE.png, sleep, resume, show, quit. A pending alert or action sheet takes the next line as its answer.
 	/// A date picker (a view with a settable DateTime Date) shows as "Date" and takes `type N yyyy-MM-dd`.
-	/// A chart (a view with Series) prints each visible series' points.
+	/// A chart (a view with Series) prints each visible series' points; a carousel (ItemsSource and SelectedIndex) its items.
 	/// A canvas view (SKCanvasView) is touched through its public bool SendTouch(SKTouchAction, SKPoint) and drawn to a file through its public Snap(string file).
 	/// </summary>
 	public sealed class ConsoleScreen : IDisposable
@@ -176,6 +176,9 @@ namespace NorvaTro.Stubs.Forms
 					break;
 				case CarouselView carousel:
 					carousel.Position = index;
+					break;
+				case View carousel when carousel.GetType().GetProperty("SelectedIndex") is PropertyInfo selected:
+					selected.SetValue(carousel, index);
 					break;
 				case IMenuItemController item:
 					item.Activate();
@@ -412,6 +415,14 @@ namespace NorvaTro.Stubs.Forms
 						foreach (object point in Read(line, "ItemsSource") as IEnumerable ?? new object[0])
 							output.WriteLine(FormattableString.Invariant($"  {Read(point, (string)Read(line, "XBindingPath"))}: {Read(point, (string)Read(line, "YBindingPath"))}"));
 					}
+				return;
+			}
+			if (element.GetType().GetProperty("SelectedIndex")?.PropertyType == typeof(int) && Read(element, "ItemsSource") is IEnumerable choices)
+			{
+				// A carousel (a view with ItemsSource and SelectedIndex): its items, the selected one marked; a tap swipes to one.
+				int i = 0;
+				foreach (object item in choices)
+					Add(element, i, "Item", $"{Read(item, "ImageName") ?? item}{(i++ == (int)Read(element, "SelectedIndex") ? " (selected)" : "")}");
 				return;
 			}
 			if (IsCanvas(element.GetType()))
