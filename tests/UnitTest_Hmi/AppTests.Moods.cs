@@ -56,5 +56,30 @@ namespace UnitTest_Hmi
                 lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Remove(ble);
             }
         }
+
+        [Fact]
+        public void MyMoodsEditorKeepsTheChosenBottomTransition()
+        {
+            // An OEM fireplace with both light strips: the big icon opens the moods.
+            var ble = new BleFireplace("Porch", NorvaTro.Gfp.Services.FireplaceType.OEM);
+            ble.SetDetectedEffects((ushort)(DetectedEffects.BelevingStrip1 | DetectedEffects.BelevingStrip2));
+            try
+            {
+                var canvas = Number(BleControl(ble), "Canvas");
+                Until(() => GfpApp.Gfp.Effect.LightPatternAdjustable, "light strips not read");
+                Do($"touch {canvas} 180 280");
+                var page = Do($"tap {Number(WaitFor("== Mood =="), Translations.MyMood)}");
+                Do($"tap {Number(page, $"Button: {Translations.MyMood}")}");
+                Do($"tap {Number(page, $"Button: {Translations.MoodEdit}")}");
+                var edit = WaitFor("== MoodEdit ==");
+                Do($"tap {Number(Do($"tap {Number(edit, "Image (tap)")}"), "iconRotateRight")}");     // the bottom lighting's carousel
+                Do("back");
+                Assert.Contains("iconRotateRight.png (selected)", Do($"tap {Number(WaitFor("== MoodEdit =="), "Image (tap)")}"));
+            }
+            finally
+            {
+                lock (Host.Radio.Fireplaces) Host.Radio.Fireplaces.Remove(ble);
+            }
+        }
     }
 }

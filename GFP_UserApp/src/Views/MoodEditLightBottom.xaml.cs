@@ -36,12 +36,12 @@ namespace NorvaTro.Gfp.Hmi.Views
             // IndexOf returns -1 when the stored transition is not in the carousel list. The
             // carousel then keeps its default selection, and the mismatch is only logged.
             var bottomTransitionIndex = Array.IndexOf(ViewModels.MoodEditLightBottom.MoodEditTransitionBottom, bottomTransition);
-            // Setting SelectedIndex can raise SelectionChanged. myMood is assigned below, so a
-            // handler run from here still writes to the default Undefined mood.
+            // Setting SelectedIndex can raise SelectionChanged, whose handler writes to myMood, so
+            // myMood is assigned first.
+            this.myMood = myMood;
             if (bottomTransitionIndex >= 0) carouselPattern.SelectedIndex = bottomTransitionIndex;
             else Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(bottomTransitionIndex)} = {bottomTransitionIndex} wordt niet ondersteund.");
             
-            this.myMood = myMood;
             // Fills the buttons only after myMood is set, so they show the chosen mood's colours.
             SetBottomPixelBackgroundColor();
         }

@@ -32,11 +32,11 @@ namespace NorvaTro.Gfp.Hmi.Views
             // The IndexOf extension returns -1 when the stored transition is not in the list. In
             // that case the carousel keeps its default selection.
             var groundTransitionIndex = ViewModels.MoodEditLightGround.MoodEditTransition.IndexOf(t => t == groundTransition);
+            // Setting SelectedIndex below can raise SelectionChanged, which runs SetTransition on
+            // myMood, so myMood is assigned first.
+            this.myMood = myMood;
             if (groundTransitionIndex >= 0)
             {
-                // Setting SelectedIndex here can raise SelectionChanged, which runs SetTransition.
-                // At that point myMood is still Undefined, because it is only assigned further
-                // down.
                 carouselPattern.SelectedIndex = groundTransitionIndex;
             }
             else
@@ -44,7 +44,6 @@ namespace NorvaTro.Gfp.Hmi.Views
                 Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error, $"{nameof(groundTransitionIndex)} = {groundTransitionIndex} wordt niet ondersteund.");
             }
 
-            this.myMood = myMood;
             SetPixelBackgroundColor();
         }
 

@@ -44,11 +44,12 @@ namespace NorvaTro.Gfp.Hmi.Views
             MoodEditTransition topTransition = Middleware.Interfaces.Effect.GetMyMoodTopTransition(myMood);
             int topTransitionIndex = Array.IndexOf(NorvaTro.Gfp.Hmi.ViewModels.MoodEditLightTop.MoodEditTransitionTop, topTransition);
 
+            // Must come before SelectedIndex, whose SelectionChanged runs SetTopTransition, and
+            // before SetTopPixelBackgroundColor, which both use myMood.
+            this.myMood = myMood;
+
             if (topTransitionIndex >= 0)
             {
-                // This is set before myMood is assigned. If SelectionChanged fires here,
-                // SetTopTransition writes the transition to CustomMood.Undefined and not to the mood
-                // being edited.
                 carouselPattern.SelectedIndex = topTransitionIndex;
             }
             else
@@ -56,9 +57,6 @@ namespace NorvaTro.Gfp.Hmi.Views
                 Logging.Log(this, 2, 0, $"{Component.Onbekend}", LogLevel.Error,
                     $"{nameof(topTransitionIndex)} = {topTransitionIndex} wordt niet ondersteund.");
             }
-
-            // Must come before SetTopPixelBackgroundColor, which reads the pixels of myMood.
-            this.myMood = myMood;
 
             SetTopPixelBackgroundColor();
         }
