@@ -14,12 +14,13 @@ namespace UnitTest_Hmi
     public partial class AppTests
     {
         /// <summary>Pairs a Bluetooth fireplace at the dealer's level and opens its Settings; the test runs with it in reach.</summary>
-        void SafetyOpenBle(string name, Action<BleFireplace, string> test, byte widthSteps = 0)
+        void SafetyOpenBle(string name, Action<BleFireplace, string> test, byte widthSteps = 0, byte[] valveTables = null)
         {
             string code = GfpStorage.Settings.Code;
             GfpStorage.Settings.Code = GfpApp.DealerCode;     // as the code typed on AboutMe leaves it for the next start
             var ble = new BleFireplace(name);
             ble.SetWidthSteps(widthSteps);
+            valveTables?.CopyTo(ble.Values[G.FirePlaceConfig], 4);
             try
             {
                 BleControl(ble);
@@ -93,6 +94,7 @@ namespace UnitTest_Hmi
             Do($"tap {int.Parse(Number(WaitFor("Min pressure offset"), "Min pressure offset")) - 1}");
             SafetyTurn(180, 110);     // 16 of 0..32 mbar
             Until(() => SafetyBle(ble, G.FirePlaceConfig, 25, 2) == 16000 && fireplace.MinPressure.Value == 16, "min pressure not set");
+            Assert.Equal(Enumerable.Range(1, 18).Select(i => (byte)i), ble.Values[G.FirePlaceConfig].Skip(4).Take(18));     // the valve tables written back in place
             Do("back");
             Do($"tap {Number(WaitFor("Gas type"), "Gas type")}");
             Do($"tap {Number(WaitFor("Propane"), "Propane")}");
@@ -107,7 +109,7 @@ namespace UnitTest_Hmi
             Do($"tap {Number(WaitFor("Start height 80"), "Start width")}");     // a duo step base: the width is a step
             Do($"touch {Number(WaitFor("== SettingsPickerIgnite =="), "Canvas: 329")} 225 255");
             Until(() => SafetyBle(ble, G.StartFlushConfig, 1) == 0xFD && fireplace.IgniteWidth.Value == 2, "start width not set to step 2 or not read back");
-        }, widthSteps: 2);
+        }, widthSteps: 2, valveTables: Enumerable.Range(1, 18).Select(i => (byte)i).ToArray());
 
         [Fact]
         public void DisplaySettingsAreShownAndTheLanguageTakesEffectAtTheNextStart() => SafetyOpenBle("Hall", (ble, page) =>

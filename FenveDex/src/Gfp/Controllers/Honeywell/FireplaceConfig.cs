@@ -97,10 +97,10 @@ namespace NorvaTro.Gfp.Controllers.Honeywell
 
     internal System.Collections.Generic.IEnumerable<byte> GetWidthPowerTable => ReadBuffer.Skip(2).Take(16);
     /// <summary>
-    /// The read side gives min-power at 4 and max-power at 13, the reverse of the order Write uses.
+    /// Max-power at 4 and min-power at 13, in the order Write uses.
     /// </summary>
-    internal System.Collections.Generic.IEnumerable<byte> GetValveMinPowerTable => ReadBuffer.Skip(4).Take(9);
-    internal System.Collections.Generic.IEnumerable<byte> GetValveMaxPowerTable => ReadBuffer.Skip(13).Take(9);
+    internal System.Collections.Generic.IEnumerable<byte> GetValveMinPowerTable => ReadBuffer.Skip(13).Take(9);
+    internal System.Collections.Generic.IEnumerable<byte> GetValveMaxPowerTable => ReadBuffer.Skip(4).Take(9);
     internal GasType GetgasType()
     {
       return (GasType)(Shared.GetByte(ReadBuffer, 22));
