@@ -28,7 +28,7 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
         /// -1 = status report failed with exception.
         /// </summary>
         /// <returns></returns>
-        public static int SendFireplaceStatusReportToEmailApp()
+        public static async Task<int> SendFireplaceStatusReportToEmailApp()
         {
             //Retieval information fireplace and application
             var messageBody = CompileFireplaceStatusReportMessageBody();
@@ -54,9 +54,9 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
             // Start email app and preview the status report before sending
             try
             {
-                    // ComposeAsync is not awaited either, so 0 means the compose request was
-                    // started, not that the mail was sent or even shown.
-                    Email.ComposeAsync(subject, messageBody, recipients);
+                    // Awaited, so a compose that fails reaches the catch; 0 means the mail app was
+                    // shown, not that the mail was sent.
+                    await Email.ComposeAsync(subject, messageBody, recipients);
             }
             catch (Exception ex)
             {
@@ -98,10 +98,8 @@ namespace NorvaTro.Gfp.Hmi.ViewModels
                 {
                     try
                     {
-                        // The launch task is not awaited, so this catch only sees exceptions
-                        // thrown before the task is returned; a failure inside the task still ends
-                        // in the success code 0.
-                        Launcher.OpenAsync(uri);
+                        // Awaited, so a launch that fails reaches this catch and returns -1.
+                        await Launcher.OpenAsync(uri);
                     }
                     catch (Exception ex)
                     {

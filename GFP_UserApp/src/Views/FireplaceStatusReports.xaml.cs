@@ -57,7 +57,7 @@ namespace NorvaTro.Gfp.Hmi.Views
                 }
 
                 // send fireplace status report by email app
-                if (ViewModels.StatusReport.SendFireplaceStatusReportToEmailApp() < 0)
+                if (await ViewModels.StatusReport.SendFireplaceStatusReportToEmailApp() < 0)
                 {
                     // error
                     await DisplayAlert(Translations.DiagnosticError, 
