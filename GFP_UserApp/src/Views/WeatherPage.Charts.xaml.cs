@@ -20,7 +20,6 @@ namespace NorvaTro.Gfp.Hmi.Views
     [QueryProperty(nameof(RoomName), nameof(RoomName))]
     [QueryProperty(nameof(StartDate), nameof(StartDate))]
     [QueryProperty(nameof(EndDate), nameof(EndDate))]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WeatherPage : ContentPage
     {
         public WeatherPage(string roomName)
