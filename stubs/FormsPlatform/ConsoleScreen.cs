@@ -417,12 +417,12 @@ namespace NorvaTro.Stubs.Forms
 					}
 				return;
 			}
-			if (element.GetType().GetProperty("SelectedIndex")?.PropertyType == typeof(int) && Read(element, "ItemsSource") is IEnumerable choices)
+			if (Read(element, "SelectedIndex") is int selected && Read(element, "ItemsSource") is IEnumerable choices)
 			{
 				// A carousel (a view with ItemsSource and SelectedIndex): its items, the selected one marked; a tap swipes to one.
 				int i = 0;
 				foreach (object item in choices)
-					Add(element, i, "Item", $"{Read(item, "ImageName") ?? item}{(i++ == (int)Read(element, "SelectedIndex") ? " (selected)" : "")}");
+					Add(element, i, "Item", $"{Read(item, "ImageName") ?? item}{(i++ == selected ? " (selected)" : "")}");
 				return;
 			}
 			if (IsCanvas(element.GetType()))

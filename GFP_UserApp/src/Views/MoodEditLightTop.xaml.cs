@@ -45,7 +45,7 @@ namespace NorvaTro.Gfp.Hmi.Views
             int topTransitionIndex = Array.IndexOf(NorvaTro.Gfp.Hmi.ViewModels.MoodEditLightTop.MoodEditTransitionTop, topTransition);
 
             // Must come before SelectedIndex, whose SelectionChanged runs SetTopTransition, and
-            // before SetTopPixelBackgroundColor, which both use myMood.
+            // before SetTopPixelBackgroundColor: both use myMood.
             this.myMood = myMood;
 
             if (topTransitionIndex >= 0)
